@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Polylux.Behaviours
+{
+
+	public class BeModal : AbstractSlideBehaviourAdapter
+	{
+	}
+
+	public class BeOpaque : AbstractSlideBehaviourAdapter
+	{
+	}
+
+	public class BeTransparent : AbstractSlideBehaviourAdapter
+	{
+	}
+
+
+}

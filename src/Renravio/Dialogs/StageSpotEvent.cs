@@ -1,0 +1,11 @@
+using SmoothMoves;
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace Renravio.Dialogs
+{
+    [System.Serializable]
+    public class StageSpotEvent : UnityEvent<StageSpot>
+    {
+    }
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using Fungus;
+using GarsaZo.ServiceLoader;
+using Renravio.Services;
+
+namespace Renravio.ExternAssetExtensions
+{
+    [EventHandlerInfo("_Renravio",
+                      "Item Confirmed",
+                      "Triggered in case the user picks up an item of the give name and confirms the following message window.")]
+    public class ItemConfirmedEventHandler : EventHandler
+    {
+        [SerializeField] private string itemName;
+
+        private LevelService levelService;
+
+        protected virtual void Awake()
+        {
+            levelService = ServiceLocator.Instance.GetService<LevelService>();
+            levelService.onItemFound += OnItemFound;
+        }
+
+        protected virtual void OnDestroy()
+        {
+            levelService.onItemFound -= OnItemFound;
+        }
+
+        protected virtual void OnItemFound()
+        {
+            if (levelService.FoundItem.Name == itemName)
+            {
+                ExecuteBlock();
+            }
+        }
+    }
+}

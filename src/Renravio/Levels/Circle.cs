@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using GarsaZo.Editor;
+
+namespace Renravio.Levels
+{
+    public class Circle : Primitive
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Renravio.Levels
+{
+    public class LevelIconMarker : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Renravio.Levels
+{
+    public class LevelShipMarker : MonoBehaviour
+    {
+    }
+
+}

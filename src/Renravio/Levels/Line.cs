@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Renravio.Levels
+{
+  public class Line : Primitive
+  {
+
+  }
+
+}

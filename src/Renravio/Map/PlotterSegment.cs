@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Renravio.Map
+{
+    public class PlotterSegment : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,394 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Audio;
+
+namespace Renravio.Oogatron
+{
+  public class OogatronPlayer : MonoBehaviour
+  {
+
+    [SerializeField]
+    Database database;
+
+    [SerializeField]
+    private string soundVolumeKey;
+
+    [SerializeField]
+    private string musicVolumeKey;
+
+    [SerializeField]
+    private string speechLayerKey;
+
+    [SerializeField]
+    private string eventMusicClipKey;
+
+    [SerializeField]
+    private string eventMusicSyncLayerKey;
+
+    [SerializeField]
+    private AudioMixerSnapshot eventMusicFadeInSnapshot;
+
+    [SerializeField]
+    private float eventMusicFadeInLength;
+
+    [SerializeField]
+    private AudioMixerSnapshot eventMusicFadeOutSnapshot;
+
+    [SerializeField]
+    private float eventMusicFadeOutLength;
+
+    [SerializeField]
+    private string[] introCutsceneLayers;
+
+    private int soundVolumeIndex;
+
+    private int musicVolumeIndex;
+
+    private List<AudioSource> soundSources;
+
+    private List<AudioSource> musicSources;
+
+    Services.AudioService audioService;
+
+    Clips.IndexEntry eventMusicClip;
+
+    Layers.IndexEntry eventMusicLayer;
+
+    Layers.IndexEntry eventMusicSyncLayer;
+
+    private struct PlayData
+    {
+      public Clips.IndexEntry clipEntry;
+      public Layers.IndexEntry layerEntry;
+      public Volumes.IndexEntry volumeEntry;
+    }
+
+    //
+    // API
+    //
+    public void Init ()
+    {
+      database.Init ();
+
+      soundVolumeIndex = TryGetEntryIndex (2, soundVolumeKey, "volume");
+      musicVolumeIndex = TryGetEntryIndex (2, musicVolumeKey, "volume");
+
+      int numLayers = database.layerTable.table.Count;
+      soundSources = new List<AudioSource> (numLayers);
+      musicSources = new List<AudioSource> (numLayers);
+
+      for (int i = 0; i < numLayers; ++i)
+      {
+        AudioSource src = gameObject.AddComponent<AudioSource> ();
+
+        Layers.IndexEntry layerEntry = database.layerIndexTable[i];
+        layerEntry.audioSource = src;
+
+        database.layerIndexTable[i] = layerEntry;
+
+        if (layerEntry.volumeIndex == soundVolumeIndex)
+        {
+          soundSources.Add (layerEntry.audioSource);
+        }
+        else if (layerEntry.volumeIndex == musicVolumeIndex)
+        {
+          musicSources.Add (layerEntry.audioSource);
+        }
+      }
+
+      eventMusicClip = database.clipIndexTable[TryGetEntryIndex (0, eventMusicClipKey, "clip")];
+      eventMusicLayer = database.layerIndexTable[eventMusicClip.layerIndex];
+      eventMusicSyncLayer = database.layerIndexTable[TryGetEntryIndex (1, eventMusicSyncLayerKey, "layer")];
+    }
+
+    public void PostInit ()
+    {
+      audioService = GarsaZo.ServiceLoader.ServiceLocator.Instance.GetService<Services.AudioService> ();
+    }
+
+    public bool HasEntryIndex (int tableIndex, string entryKey)
+    {
+      int index = database.GetIndex (tableIndex, entryKey);
+      if (index == -1)
+      {
+        return false;
+      }
+
+      return true;
+    }
+
+    int TryGetEntryIndex (int tableIndex, string entryKey, string entryTypeName)
+    {
+      int index = database.GetIndex (tableIndex, entryKey);
+      if (index != -1)
+      {
+        return index;
+      }
+
+      Debug.LogErrorFormat ("Can't find {0} <i>{1}</i>", entryTypeName, entryKey);
+
+      return -1;
+    }
+
+    void Play (PlayData playData)
+    {
+      AudioSource audioSource = playData.layerEntry.audioSource;
+      audioSource.outputAudioMixerGroup = playData.layerEntry.audioMixer;
+      audioSource.volume = playData.volumeEntry.volumeValue;
+
+      AudioClip lastClip = audioSource.clip;
+      audioSource.clip = playData.clipEntry.audioClip;
+
+      switch (playData.clipEntry.playMode)
+      {
+        case Clips.PlayMode.Additive:
+          audioSource.PlayOneShot (playData.clipEntry.audioClip);
+          break;
+
+        case Clips.PlayMode.Exclusive:
+          audioSource.Stop ();
+          audioSource.loop = false;
+          audioSource.Play ();
+          break;
+
+        case Clips.PlayMode.Continuous:
+          if (audioSource.clip != lastClip)
+          {
+            audioSource.Stop ();
+          }
+          audioSource.loop = false;
+          if (!audioSource.isPlaying)
+          {
+            audioSource.Play ();
+          }
+          break;
+
+        case Clips.PlayMode.ExclusiveLoop:
+          audioSource.Stop ();
+          audioSource.loop = true;
+          audioSource.Play ();
+          break;
+
+        case Clips.PlayMode.ContinuousLoop:
+          if (audioSource.clip != lastClip || !audioSource.isPlaying)
+          {
+            audioSource.Stop ();
+            audioSource.loop = true;
+            audioSource.Play ();
+          }
+          break;
+      }
+    }
+
+    void Play (Clips.IndexEntry clipEntry)
+    {
+      Layers.IndexEntry layerEntry = database.layerIndexTable[clipEntry.layerIndex];
+      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[layerEntry.volumeIndex];
+
+      Play (new PlayData () {
+        clipEntry = clipEntry,
+        layerEntry = layerEntry,
+        volumeEntry = volumeEntry
+      });
+    }
+
+    void Stop (Layers.IndexEntry layerEntry)
+    {
+      AudioSource audioSource = layerEntry.audioSource;
+      audioSource.Stop ();
+    }
+
+    void Stop (Clips.IndexEntry clipEntry)
+    {
+      Layers.IndexEntry layerEntry = database.layerIndexTable[clipEntry.layerIndex];
+      Stop (layerEntry);
+    }
+
+    void Fade (Faders.IndexEntry faderEntry)
+    {
+      Clips.IndexEntry fadeClip = faderEntry.HasFadeClip ? database.clipIndexTable[faderEntry.fadeClipIndex] : null;
+      Layers.IndexEntry fadeLayer = faderEntry.HasFadeLayer ? database.layerIndexTable[faderEntry.fadeLayerIndex] : null;
+      Layers.IndexEntry crossFadeLayer = faderEntry.HasCrossFadeLayer ? database.layerIndexTable[faderEntry.crossFadeLayerIndex] : null;
+
+      Volumes.IndexEntry fadeLayerVolume = (fadeLayer == null) ? null : database.volumeIndexTable[fadeLayer.volumeIndex];
+      Volumes.IndexEntry crossFadeLayerVolume = (crossFadeLayer == null) ? null : database.volumeIndexTable[crossFadeLayer.volumeIndex];
+
+      if (faderEntry.useLevelMusicAsClip)
+      {
+        string levelMusic = audioService.GetLevelMusic ();
+        int tableIndex = TryGetEntryIndex (0, levelMusic, "clip");
+        if (tableIndex != -1)
+        {
+          fadeClip = database.clipIndexTable[tableIndex];
+        }
+      }
+
+      switch (faderEntry.fadeType)
+      {
+        case Faders.FadeType.PassThrough:
+          break;
+
+        case Faders.FadeType.PlayClip:
+          Play (fadeClip);
+          break;
+
+        case Faders.FadeType.StopLayer:
+          Stop (fadeLayer);
+          break;
+
+        case Faders.FadeType.FadeInClip:
+          Play (fadeClip);
+          break;
+
+        case Faders.FadeType.CrossFadeLayer:
+          break;
+      }
+
+    }
+
+    public void Play (string clipKey)
+    {
+      int tableIndex = TryGetEntryIndex (0, clipKey, "clip");
+      if (tableIndex == -1)
+      {
+        return;
+      }
+
+      Clips.IndexEntry clipEntry = database.clipIndexTable[tableIndex];
+      Play (clipEntry);
+    }
+
+    public void Stop (string clipKey)
+    {
+      int tableIndex = TryGetEntryIndex (0, clipKey, "clip");
+      if (tableIndex == -1)
+      {
+        return;
+      }
+
+      Clips.IndexEntry clipEntry = database.clipIndexTable[tableIndex];
+      Stop (clipEntry);
+    }
+
+    public void StopLayer (string layerKey)
+    {
+      int tableIndex = TryGetEntryIndex (1, layerKey, "layer");
+      if (tableIndex == -1)
+      {
+        return;
+      }
+
+      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Stop (layerEntry);
+    }
+
+    public void Fade (string faderKey)
+    {
+      int tableIndex = TryGetEntryIndex (3, faderKey, "fader");
+      if (tableIndex == -1)
+      {
+        return;
+      }
+
+      Faders.IndexEntry faderEntry = database.faderIndexTable[tableIndex];
+      Fade (faderEntry);
+    }
+
+    //
+    // Settings
+    //
+    void SetVolume (string volumeKey, float volume)
+    {
+      int tableIndex = TryGetEntryIndex (2, volumeKey, "volume");
+      if (tableIndex == -1)
+      {
+        return;
+      }
+
+      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[tableIndex];
+      volumeEntry.volumeValue = volume;
+
+      database.volumeIndexTable[tableIndex] = volumeEntry;
+    }
+
+    public void SetSoundVolume (float volume)
+    {
+      SetVolume (soundVolumeKey, volume);
+
+      for (int idx = 0; idx < soundSources.Count; ++idx)
+      {
+        soundSources[idx].volume = volume;
+      }
+    }
+
+    public void SetMusicVolume (float volume)
+    {
+      SetVolume (musicVolumeKey, volume);
+
+      for (int idx = 0; idx < musicSources.Count; ++idx)
+      {
+        musicSources[idx].volume = volume;
+      }
+    }
+
+    public bool GetSpeechLayerEntry (out Layers.IndexEntry entry)
+    {
+      int tableIndex = TryGetEntryIndex (1, speechLayerKey, "layer");
+      if (tableIndex == -1)
+      {
+        entry = null;
+        return false;
+      }
+
+      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      entry = layerEntry;
+      return true;
+    }
+
+    public bool GetSpeechLayerVolume (out float volume)
+    {
+      int tableIndex = TryGetEntryIndex (1, speechLayerKey, "layer");
+      if (tableIndex == -1)
+      {
+        volume = 0;
+        return false;
+      }
+
+      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[layerEntry.volumeIndex];
+      volume = volumeEntry.volumeValue;
+      return true;
+    }
+
+    //
+    // Event Music
+    //
+    public void PlayEventMusic ()
+    {
+    }
+
+    public void FadeInEventMusic ()
+    {
+      eventMusicFadeInSnapshot.TransitionTo (eventMusicFadeInLength);
+    }
+
+    public void FadeOutEventMusic ()
+    {
+      eventMusicFadeOutSnapshot.TransitionTo (eventMusicFadeOutLength);
+    }
+
+    public void StopEventMusic ()
+    {
+    }
+
+    public void StopIntroCutsceneLayers ()
+    {
+      for (int idx = 0; idx < introCutsceneLayers.Length; ++idx)
+      {
+        StopLayer (introCutsceneLayers[idx]);
+      }
+    }
+
+  }
+
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Renravio.Levels;
+
+namespace Renravio.UI
+{
+    public class RingMenuButton : MonoBehaviour
+    {
+
+    }
+}
