@@ -1,6 +1,4 @@
 using GarsaZo.Generals.Debugging;
-using GarsaZo.Generals.StaticTools;
-using GarsaZo.Generals.TemplateTools;
 using UnityEngine;
 using UnityEngine.Events;
 

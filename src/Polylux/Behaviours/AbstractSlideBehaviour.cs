@@ -1,5 +1,4 @@
 using GarsaZo.Generals.Debugging;
-using GarsaZo.Generals.ReflectionObjects;
 using UnityEngine;
 
 namespace Polylux.Behaviours

@@ -1,5 +1,4 @@
 using GarsaZo.ServiceLoader;
-using GarsaZo.Utility;
 using UnityEngine.SceneManagement;
 using UnityEngine;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ArabicSupport;
 
 using Fungus;
 using GarsaZo.ServiceLoader;
-using TMPro;
 using Renravio.Services;
 
 namespace Renravio.Dialogs

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Fungus;
 using UnityEngine.UI;
-using ArabicSupport;
 using Renravio.Dialogs;
 using Renravio.Services;
 using GarsaZo.ServiceLoader;

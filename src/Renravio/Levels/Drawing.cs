@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using GarsaZo.ServiceLoader;
 using Renravio.Services;
 using UnityEngine.EventSystems;
-using UnityEngine.Animations;
 
 namespace Renravio.Levels
 {

@@ -17,8 +17,8 @@ namespace Renravio.Levels
       UseErazer = 3,
       ScrollText = 4,
       Undo = 5,
-      OpenToolMenu = 100,
-      CloseToolMenu = 101,
+      ToggleMenuOn = 100,
+      ToggleMenuOff = 101,
       Dig = 102,
       Point = 103,
       LineSegment = 200,
@@ -75,7 +75,7 @@ namespace Renravio.Levels
 
     public static bool IsClickAction (Action action)
     {
-      return action >= Action.OpenToolMenu && action <= Action.Point;
+      return action >= Action.ToggleMenuOn && action <= Action.Point;
     }
 
     public static bool IsDragAction (Action action)

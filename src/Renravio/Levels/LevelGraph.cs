@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using Renravio.Services;
 using Renravio.Persistence;
-using Renravio.Utility;
+using GarsaZo.ServiceLoader;
 
 namespace Renravio.Levels
 {

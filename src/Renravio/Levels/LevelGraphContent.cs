@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Renravio.Services;
 using Renravio.Map;
-using Renravio.Utility;
 
 namespace Renravio.Levels
 {

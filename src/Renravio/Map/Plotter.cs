@@ -7,7 +7,6 @@ using Renravio.Oogatron;
 
 
 
-using GarsaZo.Patterns;
 using GarsaZo.ServiceLoader;
 using Renravio.Services;
 

@@ -1,4 +1,3 @@
-using GarsaZo.Patterns;
 using UnityEngine;
 
 namespace Renravio.Map

@@ -59,7 +59,7 @@ namespace Renravio.Services
 
             yield return new WaitForEndOfFrame();
 
-            initFinished(this, true);
+            initFinished.Invoke(this, true);
         }
 
 

@@ -92,7 +92,7 @@ namespace Renravio.Services
 
             yield return new WaitForEndOfFrame();
             
-            initFinished(this, true);
+            initFinished.Invoke(this, true);
         }
 
         override public void AfterAllInitialized()

@@ -6,7 +6,6 @@ using GarsaZo.ServiceLoader;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using ArabicSupport;
 using Fungus;
 using Renravio.Config;
 using Renravio.Levels;
@@ -263,7 +262,7 @@ namespace Renravio.Services {
 
 		public override IEnumerator Init() {
 			yield return new WaitForEndOfFrame();
-			initFinished(this, true);
+			initFinished.Invoke(this, true);
 		}
 
 		public override void AfterAllInitialized() {

@@ -49,7 +49,7 @@ namespace Renravio.Services {
 			Debug.Log("Localization language: " + currentLanguage);
 
 			yield return new WaitForEndOfFrame();
-			this.initFinished(this, true); // mark initialized
+			this.initFinished.Invoke(this, true); // mark initialized
 		}
 
 		public override void Close() {}

@@ -5,7 +5,6 @@ using UnityEngine;
 using GarsaZo.Persistence;
 using GarsaZo.ServiceLoader;
 using GarsaZo.Generals;
-using GarsaZo.FileHandling;
 
 namespace Renravio.Services
 {
@@ -117,7 +116,7 @@ namespace Renravio.Services
 			yield return new WaitForEndOfFrame();
 			
 			//notify savegameService
-			initFinished(this, true);
+			initFinished.Invoke(this, true);
 		}
 		
 		/// <summary>

@@ -3,8 +3,6 @@ using UnityEngine;
 
 using GarsaZo.ServiceLoader;
 
-using Renravio.UI.Screens;
-
 namespace Renravio.Services
 {
 	/// <summary>
@@ -159,7 +157,7 @@ namespace Renravio.Services
 
 			Debug.Log("SHOP SERVICE: initialization started...");
 			
-			this.initFinished(this, true);
+			this.initFinished.Invoke(this, true);
 			
 			yield return new WaitForEndOfFrame();
 		}

@@ -148,7 +148,7 @@ namespace Renravio.Services
 			AddTrans(replayCredits = serviceObject.AddComponent<ReplayCredits>());
 
 			yield return new WaitForEndOfFrame();
-			initFinished(this,true);
+			initFinished.Invoke(this,true);
 		}
 
 		public override void AfterAllInitialized()

@@ -11,49 +11,6 @@ using Candlelight.UI;
 
 namespace Renravio.Services {
 	/////////////////////////////////////////////////////////////////////
-	public interface IUIServiceAccessor {
-		event System.Action<bool> onToolMenuVisibilityChange;
-		event System.Action<bool> onMagnifierVisibilityChange;
-		event System.Action<string> onLevelInstructionHyperLink;
-		event System.Action<int> onMonkeyChatter;
-		event System.Action<DrawingTools> onToolSelected;
-		event System.Action onUpdateErazerStatus;
-		event System.Action onTryActivateErazerFromUI;
-
-		DrawingController DrawingController { get; }
-
-		bool IsInputBlocking { get; }
-		GameObject DiggingScreenContent { get; }
-		Transform ErazerToggleButtonTransform { get; }
-		MessageController MessageController { get; }
-		ToggleButton ErazerButton { get; }
-
-		void RegisterDrawingController(DrawingController drawingController);
-		void RegisterMagnifier(Transform magnifier);
-		void RegisterInputBlocker(GameObject inputBlocker);
-		void RegisterErazerToggleButton(ToggleButton erazerToggleButton);
-		void RegisterDiggingScreenContent(GameObject diggingScreenContent);
-		
-		void PositionMagnifier(Vector2 pos);
-		void ShowMagnifier(bool state);
-
-		void IncreaseInputBlockerCounter();
-		void DecreaseInputBlockerCounter();
-
-		void NotifyToolMenuVisibilityChange(bool isVisible);
-		void NotifyToolSelected(DrawingTools tool);
-		void NotifyTryActivateErazerFromUI();
-		void HandleLevelInstructionHyperLink(HyperText hyperText, HyperText.LinkInfo linkInfo);
-		void NotifyMonkeyChatter(int chatterId);
-
-		void ToggleErazerButtonState();
-		void UpdateErazerStatus();
-
-		void ShowMessage(MessageController.MessageType type);
-		void HideMessage();
-	}
-
-	/////////////////////////////////////////////////////////////////////
 	public class UIService : AbstractNeedInitService, IUIServiceAccessor {
 
 		[SerializeField] MessageController messageController;
@@ -90,7 +47,7 @@ namespace Renravio.Services {
 
 			yield return new WaitForEndOfFrame();
 
-			initFinished(this, true);
+			initFinished.Invoke(this, true);
 		}
 
 		public void RegisterDrawingController(DrawingController drawingController) {

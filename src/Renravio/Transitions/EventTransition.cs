@@ -4,11 +4,8 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using Renravio.Services;
-using Renravio.Numerics;
 using GarsaZo;
 using GarsaZo.Generals;
-using GarsaZo.Generals.Transitions;
-using GarsaZo.FileHandling.Extensions;
 using GarsaZo.ServiceLoader;
 
 namespace Renravio.Transitions{

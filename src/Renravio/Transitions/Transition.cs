@@ -1,18 +1,13 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Rendering;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 using GarsaZo;
-using GarsaZo.Extensions;
-using GarsaZo.FileHandling.Extensions;
 using GarsaZo.Generals;
-using GarsaZo.Generals.Transitions;
 using GarsaZo.ServiceLoader;
 
 using Renravio.Levels;
-using Renravio.Numerics;
 using Renravio.Services;
 
 namespace Renravio.Transitions

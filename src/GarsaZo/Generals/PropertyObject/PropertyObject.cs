@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Linq;
 using GarsaZo.Generals.PropertyObject.Interfaces;
 using GarsaZo.Generals.Debugging;
-using GarsaZo.Exceptions;
 
 namespace GarsaZo.Generals.PropertyObject
 {

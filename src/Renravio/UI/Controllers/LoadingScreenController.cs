@@ -4,7 +4,7 @@ using GarsaZo.ServiceLoader;
 using UnityEngine;
 
 namespace Renravio.UI.Controllers {
-	public class LoadingScreenController : MonoBehaviour {
+	public class LoadingScreenController : SingletonComponent<LoadingScreenController> {
 		[SerializeField] private Animator animator;
 		[SerializeField] private string showTrigger;
 		[SerializeField] private float showTime;

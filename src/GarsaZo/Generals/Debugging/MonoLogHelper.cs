@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GarsaZo.Generals.Debugging
+{
+    public abstract class MonoLogHelper : MonoBehaviour
+    {
+    }
+}

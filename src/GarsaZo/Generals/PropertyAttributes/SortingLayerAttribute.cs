@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace GarsaZo.Generals.PropertyAttributes
+{
+    public class SortingLayerAttribute : PropertyAttribute
+    {
+    }
+}

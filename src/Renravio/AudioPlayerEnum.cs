@@ -1,0 +1,7 @@
+namespace Renravio
+{
+	public enum AudioPlayerEnum
+	{
+		MUSIC = Oogatron.TableIndex.FaderTable
+	}
+}

@@ -1,0 +1,6 @@
+namespace Renravio.Dialogs
+{
+	public interface IDialog : IStage, ICharacterClipPlayer
+	{
+	}
+}

@@ -1,0 +1,6 @@
+namespace Renravio.Transitions
+{
+	public enum NoEvents
+	{
+	}
+}
