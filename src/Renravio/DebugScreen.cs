@@ -26,7 +26,7 @@ namespace Renravio {
 			Refresh();
 
 		}
-		public void Destroy()
+		public void OnDestroy()
 		{
 			DeregisterInstance(this);
 		}

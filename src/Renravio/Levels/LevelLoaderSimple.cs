@@ -34,7 +34,7 @@ namespace Renravio.Levels
 
         protected void Start()
         {
-            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(levelNames[0], UnityEngine.SceneManagement.LoadSceneMode.Additive);
+            UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(levelNames[loadLevelIndex], UnityEngine.SceneManagement.LoadSceneMode.Additive);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276
+        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323
     }
 
     public static class Application
@@ -56,7 +56,8 @@ namespace UnityEngine
         public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
     }
 
-    // Host input device: SetKey/SetAxis; a key is down (or up) during exactly the next frame.
+    // Host input device: SetKey/SetAxis/SetMousePosition (a world point, as EventSystem's pointer;
+    // the button is KeyCode.Mouse0); a key is down (or up) during exactly the next frame.
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
@@ -73,7 +74,9 @@ namespace UnityEngine
             if (pressed ? held.Add(key) : held.Remove(key)) (pressed ? down : up)[key] = EngineLoop.FrameCount + 1;
         }
         public static void SetAxis(string axisName, float value) => axes[axisName] = value;
-        internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); }
+        internal static Vector2? mouse;
+        public static void SetMousePosition(Vector2 worldPoint) => mouse = worldPoint;
+        internal static void Clear() { held.Clear(); down.Clear(); up.Clear(); axes.Clear(); mouse = null; }
     }
 
     public static class Screen

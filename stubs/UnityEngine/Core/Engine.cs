@@ -31,6 +31,7 @@ namespace UnityEngine
             FrameCount++;
             foreach (var op in Eng.ops.ToArray()) op.Tick();
             Eng.Starts();
+            Eng.Mouse();
             Eng.Each(Eng.Update);
             Eng.Cos(1);
             Eng.Each(Eng.LateUpdate);
@@ -52,7 +53,7 @@ namespace UnityEngine
                 if (!o.dead && (o is GameObject g ? (object)g.tr.p == null : !(o is Component))) Eng.Kill(o);
             foreach (var o in Eng.all) o.dead = true;
             Eng.all.Clear(); Eng.comps.Clear(); Eng.startQ.Clear(); Eng.cos.Clear();
-            Eng.pend.Clear(); Eng.ops.Clear(); Eng.woke.Clear(); Eng.sus = 0;
+            Eng.pend.Clear(); Eng.ops.Clear(); Eng.woke.Clear(); Eng.sus = 0; Eng.hover = null;
             SceneManager.Clear();
             Time.t = Time.ut = 0; Time.timeScale = 1f; FrameStep = 1f / 60f; FrameCount = 0; QuitRequested = false;
             Input.Clear(); Screen.width = 1920; Screen.height = 1080; Application.platform = RuntimePlatform.LinuxPlayer;
@@ -72,9 +73,9 @@ namespace UnityEngine
 
         // Messages, found by name on the type or its bases whatever their access level.
         internal const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, LateUpdate = 4, OnDisable = 5, OnDestroy = 6,
-            OnApplicationQuit = 7, ChildrenChanged = 8, ParentChanged = 9;
+            OnApplicationQuit = 7, ChildrenChanged = 8, ParentChanged = 9, OnMouseEnter = 10, OnMouseExit = 11, OnMouseDown = 12;
         static readonly string[] msgNames = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy",
-            "OnApplicationQuit", "OnTransformChildrenChanged", "OnTransformParentChanged" };
+            "OnApplicationQuit", "OnTransformChildrenChanged", "OnTransformParentChanged", "OnMouseEnter", "OnMouseExit", "OnMouseDown" };
         static readonly Dictionary<Type, MethodInfo[]> msgs = new Dictionary<Type, MethodInfo[]>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -174,6 +175,17 @@ namespace UnityEngine
         {
             if (sus == 0 && g.activeInHierarchy)
                 foreach (var c in g.comps.ToArray()) if (c.awoken && !c.dead) Send(c, m);
+        }
+
+        // OnMouseEnter/Exit/Down go to the object of the first collider under the host's mouse.
+        internal static GameObject hover;
+        internal static void Mouse()
+        {
+            if (Input.mouse == null) return;
+            var a = Physics2D.OverlapPointAll(Input.mouse.Value);
+            var h = a.Length > 0 ? a[0].gameObject : null;
+            if (h != hover) { if (hover) Msg(hover, OnMouseExit); hover = h; if (h) Msg(h, OnMouseEnter); }
+            if (h && Input.GetKeyDown(KeyCode.Mouse0)) Msg(h, OnMouseDown);
         }
 
         static void Collect(Transform t, List<GameObject> l) { l.Add(t.go); foreach (var c in t.ch) Collect(c, l); }
