@@ -135,11 +135,10 @@ namespace Renravio
         public void OnBeforeSerialize()
         {
             int count = (dict == null) ? 0 : dict.Count;
-            if (count == 0)
-                return;
-
             serializationKeys = new TKey[count];
             serializationValues = new TValue[count];
+            if (count == 0)
+                return;
 
             // Keys and Values enumerate in the same order, so {a:1, b:2} becomes keys [a, b] and
             // values [1, 2], keeping each pair at one index.

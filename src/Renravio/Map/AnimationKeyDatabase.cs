@@ -15,7 +15,7 @@ namespace Renravio.Map
         static AnimationKeyDatabase()
         {
             enumBegin = 0;
-            enumEnd = 5;
+            enumEnd = 6;
         }
     }
 }

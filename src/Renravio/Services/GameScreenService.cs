@@ -71,7 +71,7 @@ namespace Renravio.Services
             if (groupTrans.childCount == 0)
                 return null;
 
-            var screenTrans = groupTrans.GetChild(0);
+            var screenTrans = groupTrans.GetChild(groupTrans.childCount - 1);
             return screenTrans.GetComponent<GameScreen>();
         }
 

@@ -141,6 +141,7 @@ namespace GarsaZo.Generals.PropertyObject
 			if (propertyList != null)
 			{
 				propertyList.Clear();
+				lastName = string.Empty;
 				return true;
 			}
 			return false;
@@ -184,7 +185,7 @@ namespace GarsaZo.Generals.PropertyObject
 			{
 				CreateNewList();
 			}
-			if ((name != lastName) || (name == "-"))
+			if ((name != lastName) || (name == "-") || (lastProp == null))
 			{
 				lastProp = propertyList.Find(x => x.Name == name);
 			}
