@@ -28,6 +28,7 @@ public static class GameHost
         MenuScene.Register();
         MapContent.Register();
         LevelScenes.Register();
+        CutsceneScene.Register();
         SceneManager.LoadScene(InitScene.Name);
     }
 

@@ -45,7 +45,7 @@ namespace Renravio
             {
                 var group = this.gameScreenService.GetGroup(this.requiredTopLevelGameScreen.GroupName);
                 var topLevel = this.gameScreenService.GetTopScreen(group);
-                if (topLevel == null)
+                if (topLevel != this.requiredTopLevelGameScreen)
                 {
                     return;
                 }

@@ -42,6 +42,7 @@ public static class GlobalScene
         var dialog = Build.Screen(r, GameScreenEnum.Dialog, "Overlay");
         Build.Add<Flowchart>("GlobalFlowchart", dialog.transform);
         dialog.AddComponent<Dialog>();
+        DialogStage.Build(dialog.transform);
 
         var blocker = Build.Obj("InputBlocker", r, typeof(RectTransform), typeof(Image), typeof(InputBlocker));
         ((RectTransform)blocker.transform).sizeDelta = new Vector2(1e5f, 1e5f);

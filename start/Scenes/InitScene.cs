@@ -7,7 +7,6 @@ using I2.Loc;
 using Renravio;
 using Renravio.Config;
 using Renravio.Levels;
-using Renravio.Oogatron;
 using Renravio.Services;
 
 // The init scene: one services object (init queue, services in dependency order, registration,
@@ -62,46 +61,16 @@ public static class InitScene
                 "deregisteredScreens", Build.Add<RectTransform>("DeregisteredScreens", s)),
             Build.Set(go.AddComponent<LevelService>(), "levelConfig", Asset<GlobalLevelConfig>(), "levelGraph", graph, "levelNameGenerator", names,
                 "sceneLoader", Loader(s, "LevelSceneLoader"), "levelIslandContainerName", LevelScenes.IslandContainer),
-            Build.Set(go.AddComponent<AudioService>(), "player", Oogatron(s), "musicMap", Asset<OogatronMusicMap>()),
+            AudioContent.Service(go),
             dialog,
             trans,
             go.AddComponent<ShopService>(),
         });
         Build.Get<InitEvent>(queue, "singleServiceInitFinished").AddListener(go.AddComponent<RegisterServiceToServiceLocator>().Register);
         queue.AddInitFinishedListener((service, ok) => trans.Begin("InitGame"));
+        SettingsAndShop.Init(go);
         go.AddComponent<LaunchNeedInitQueue>();
     }
 
     static SceneLoader Loader(Transform s, string name) => Build.Set(Build.Add<SceneLoader>(name, s), "checkInterval", 0.1f);
-
-    // Oogatron tables: a music and a sound volume, their layers, blank clips and a menu music fader.
-    static OogatronPlayer Oogatron(Transform s)
-    {
-        var clips = Asset<OogatronClipTable>();
-        Build.Set(clips.table, "entries", new[]
-        {
-            new Clips.KeyEntry { clipKey = "EventMusic", audioClip = Build.Silence("EventMusic", 30), layerKey = "Music", playMode = Clips.PlayMode.ContinuousLoop },
-            new Clips.KeyEntry { clipKey = "MenuTheme", audioClip = Build.Silence("MenuTheme", 30), layerKey = "Music", playMode = Clips.PlayMode.ContinuousLoop },
-        });
-        var layers = Asset<OogatronLayerTable>();
-        Build.Set(layers.table, "entries", new[]
-        {
-            new Layers.KeyEntry { layerKey = "Music", volumeKey = "Music" },
-            new Layers.KeyEntry { layerKey = "Sound", volumeKey = "Sound" },
-            new Layers.KeyEntry { layerKey = "Speech", volumeKey = "Sound" },
-        });
-        var volumes = Asset<OogatronVolumeTable>();
-        Build.Set(volumes.table, "entries", new[] { new Volumes.KeyEntry { volumeKey = "Music" }, new Volumes.KeyEntry { volumeKey = "Sound" } });
-        var faders = Asset<OogatronFaderTable>();
-        Build.Set(faders.table, "entries", new[] { new Faders.KeyEntry { faderKey = "MenuMusic", fadeType = Faders.FadeType.FadeInClip, fadeClipKey = "MenuTheme", fadeLayerKey = "Music" } });
-
-        var player = Build.Add<OogatronPlayer>("Oogatron", s);
-        var db = Build.Get<Database>(player, "database");
-        db.clipTable = clips;
-        db.layerTable = layers;
-        db.volumeTable = volumes;
-        db.faderTable = faders;
-        return Build.Set(player, "soundVolumeKey", "Sound", "musicVolumeKey", "Music", "speechLayerKey", "Speech",
-            "eventMusicClipKey", "EventMusic", "eventMusicSyncLayerKey", "Music");
-    }
 }

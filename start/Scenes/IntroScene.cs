@@ -18,6 +18,7 @@ public static class IntroScene
         var intro = Build.Screen(canvas, GameScreenEnum.Intro, "Main");
         var anim = Build.Add<BoneAnimation>("IntroAnimation", intro.transform);
         anim.AddClip("Intro", Length);
+        AudioContent.Triggers(anim, ("Intro", 0.1f, "IntroWaves"), ("Intro", 1f, "IntroVoice"));
         Build.Set(intro.AddComponent<IntroController>(), "introObject", anim.gameObject, "boneAnimation", anim, "animationName", "Intro",
             "forcedAnimationStop", false);
     }

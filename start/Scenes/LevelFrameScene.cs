@@ -22,6 +22,7 @@ public static class LevelFrameScene
         Build.Screen(canvas, GameScreenEnum.UITools, "Main");
         Build.Screen(canvas, GameScreenEnum.Level, "Main");
         Build.Screen(canvas, GameScreenEnum.Instructions, "Main");
+        MenuScreens.LevelQuit(canvas);
 
         var table = Build.Obj("DraftingTable", null, typeof(BoxCollider2D));
         var t = table.transform;
@@ -41,5 +42,6 @@ public static class LevelFrameScene
         Build.Set(table.AddComponent<Drawing>(), "inputReceiver", table.GetComponent<BoxCollider2D>(), "erazerCursor", erazer.transform, "toolButtons", buttons);
         Build.Set(table.AddComponent<DrawingController>(), "menuObject", menu, "crossObject", cross,
             "config", ServiceLocator.Instance.GetService<LevelService>().Config);
+        DraftingTable.Build(table, canvas);
     }
 }

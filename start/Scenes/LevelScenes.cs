@@ -37,5 +37,7 @@ public static class LevelScenes
             level.allowedTools = Level.AllowedTools.OnlyListed;
             level.toolList = new[] { DrawingTools.Dig, DrawingTools.LineSegment, DrawingTools.Undo };
         }
+        LevelPlay.Build(id, level);
+        Flowcharts.Level(root);
     }
 }

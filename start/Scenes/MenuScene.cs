@@ -15,5 +15,8 @@ public static class MenuScene
     {
         var canvas = Build.Obj("MenuCanvas", null, typeof(RectTransform)).transform;
         Build.Screen(canvas, GameScreenEnum.Menu, "Main", ServiceLocator.Instance.GetService<LocalizationService>().Translate("Menu/Title"));
+        SettingsAndShop.Settings(canvas);
+        MenuScreens.Menu(canvas);
+        Flowcharts.Monkeys(canvas);
     }
 }

@@ -37,6 +37,7 @@ namespace Renravio.Dialogs
     }
 
     public override void EnterStage() {
+      lastStageSpot = defaultStageSpot;
       NotifyStageEntered(DefaultStageSpot);
       stageEnterEvent.Invoke(DefaultStageSpot);
     }

@@ -1,5 +1,7 @@
 using UnityEngine;
 using Fungus;
+using GarsaZo.ServiceLoader;
+using Renravio.Services;
 
 
 namespace Renravio.ExternAssetExtensions
@@ -10,17 +12,27 @@ namespace Renravio.ExternAssetExtensions
     public class ForcedActionEventHandler : EventHandler
     {
         [SerializeField] private string actionEventName;
+
+        private LevelService levelService;
         
         protected virtual void Awake()
         {
+            levelService = ServiceLocator.Instance.GetService<LevelService>();
+            levelService.onForcedActionFailed += OnForcedActionFailed;
         }
 
         protected virtual void OnDestroy()
         {
+            levelService.onForcedActionFailed -= OnForcedActionFailed;
         }
 
-        protected virtual void OnItemConfirmed()
+        protected virtual void OnForcedActionFailed()
         {
+            var entry = levelService.GetForcedAction();
+            if (entry != null && entry.actionName == actionEventName)
+            {
+                ExecuteBlock();
+            }
         }
     }
 }

@@ -34,9 +34,9 @@ namespace Renravio.ExternAssetExtensions
                 !string.IsNullOrEmpty(linkName) &&
                 linkName == this.linkName)
             {
-                if (ParentBlock.GetFlowchart().HasVariable("hyperlink"))
+                if (ParentBlock.GetFlowchart().HasVariable("hypertext"))
                 {
-                    ParentBlock.GetFlowchart().SetStringVariable("hyperlink", linkName);
+                    ParentBlock.GetFlowchart().SetStringVariable("hypertext", linkName);
                 }
 
                 ExecuteBlock();

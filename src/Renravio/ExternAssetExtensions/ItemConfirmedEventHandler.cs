@@ -2,6 +2,7 @@ using UnityEngine;
 using Fungus;
 using GarsaZo.ServiceLoader;
 using Renravio.Services;
+using Renravio.Transitions;
 
 namespace Renravio.ExternAssetExtensions
 {
@@ -13,19 +14,21 @@ namespace Renravio.ExternAssetExtensions
         [SerializeField] private string itemName;
 
         private LevelService levelService;
+        private TransitionService transitionService;
 
         protected virtual void Awake()
         {
             levelService = ServiceLocator.Instance.GetService<LevelService>();
-            levelService.onItemFound += OnItemFound;
+            transitionService = ServiceLocator.Instance.GetService<TransitionService>();
+            transitionService.DiggingEvent.Events[DiggingEvent.Event.ItemConfirmed].AddListener(OnItemConfirmed);
         }
 
         protected virtual void OnDestroy()
         {
-            levelService.onItemFound -= OnItemFound;
+            transitionService.DiggingEvent.Events[DiggingEvent.Event.ItemConfirmed].RemoveListener(OnItemConfirmed);
         }
 
-        protected virtual void OnItemFound()
+        protected virtual void OnItemConfirmed()
         {
             if (levelService.FoundItem.Name == itemName)
             {

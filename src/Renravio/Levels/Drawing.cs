@@ -69,7 +69,6 @@ namespace Renravio.Levels
 
         private void OnLevelExit()
         {
-            levelService.onLevelExit -= OnLevelExit;
             Clear();
 
             tool = DrawingTools.None;

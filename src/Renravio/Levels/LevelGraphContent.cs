@@ -27,6 +27,7 @@ namespace Renravio.Levels
         public void FillLevelGraph()
         {
             LevelData[] data = GetComponentsInChildren<LevelData>(true);
+            Vector2 mapSize = GetComponent<RectTransform>().rect.size;
             levelGraph.Init(data.Length);
 
             List<LevelNode> mainLine = new List<LevelNode>();
@@ -37,8 +38,9 @@ namespace Renravio.Levels
                 node.Setup(data[i], dataTransform);
                 levelGraph.NodeDict.Add(node.id, node);
 
-                Vector2 size = dataTransform.rect.size;
-                levelGraph.NodeRects.Add(new Rect(node.centerPos - size * 0.5f, size), node.id);
+                // node rects relative to the map, as the culling gets the viewport
+                Vector2 size = dataTransform.rect.size, min = node.centerPos - size * 0.5f;
+                levelGraph.NodeRects.Add(new Rect(min.x / mapSize.x, min.y / mapSize.y, size.x / mapSize.x, size.y / mapSize.y), node.id);
 
                 if ( node.IsMainLineLevel )
                 {

@@ -191,7 +191,7 @@ namespace Renravio.Map
 
         public void SetLineVisibility( PlotterLine lineComp, float visibility)
         { 
-            int visibleEndKey = lineComp.segmentKeyStart + (int)( lineComp.SegmentCount * visibility);
+            int visibleEndKey = lineComp.segmentKeyStart + (int)( lineComp.SegmentCount * visibility + 0.5f);
 
             // Show visible section
             for ( int i = lineComp.segmentKeyStart; i < visibleEndKey; ++i)

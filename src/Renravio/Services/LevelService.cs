@@ -700,7 +700,7 @@ namespace Renravio.Services {
 			onForcedActionFailed();
 		}
 
-		ForcedActions.Entry GetForcedAction() {
+		public ForcedActions.Entry GetForcedAction() {
 			return DuringForcedAction? level.forcedActions.entries[currentForcedAction] : null;
 		}
 

@@ -286,7 +286,7 @@ namespace Renravio.Services
 			{
 				Debug.Log("SHOP SERVICE: restore prematurely completed!");
 				
-				this.uiService.ShowMessage(UI.Controllers.MessageController.MessageType.RestorePending);
+				this.uiService.ShowMessage(UI.Controllers.MessageController.MessageType.RestoreSuccess);
 				this.restoreState = ProcessState.Success;
 				this.onRestoreEnded();
 			}

@@ -80,7 +80,7 @@ namespace UnityEngine
         internal List<Component> Get(Type t, int mode, bool inactive, bool one)
         {
             var l = new List<Component>();
-            if (mode == 1) Down(tr, t, inactive, l, one);
+            if (mode == 1) Down(tr, t, inactive, l, one, true);
             else
                 for (var x = tr; (object)x != null && !(one && l.Count > 0); x = mode == 2 ? x.p : null)
                     if (mode == 0 || inactive || x.go.activeInHierarchy) Own(x.go, t, l, one);
@@ -90,9 +90,10 @@ namespace UnityEngine
         {
             foreach (var c in g.comps) if (t.IsInstanceOfType(c)) { l.Add(c); if (one) return; }
         }
-        static void Down(Transform x, Type t, bool inactive, List<Component> l, bool one)
+        // The object searched from is always searched, active or not; below it only active ones unless inactive.
+        static void Down(Transform x, Type t, bool inactive, List<Component> l, bool one, bool self = false)
         {
-            if (!inactive && !x.go.activeInHierarchy) return;
+            if (!inactive && !self && !x.go.activeInHierarchy) return;
             Own(x.go, t, l, one);
             foreach (var c in x.ch) { if (one && l.Count > 0) return; Down(c, t, inactive, l, one); }
         }

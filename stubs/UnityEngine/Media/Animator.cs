@@ -9,12 +9,12 @@ namespace UnityEngine
     [Serializable]
     public class AnimatorControllerParameter
     {
-        public string name { get; set; } = "";
+        [field: SerializeField] public string name { get; set; } = "";
         public int nameHash => Animator.StringToHash(name);
-        public AnimatorControllerParameterType type { get; set; }
-        public float defaultFloat { get; set; }
-        public int defaultInt { get; set; }
-        public bool defaultBool { get; set; }
+        [field: SerializeField] public AnimatorControllerParameterType type { get; set; }
+        [field: SerializeField] public float defaultFloat { get; set; }
+        [field: SerializeField] public int defaultInt { get; set; }
+        [field: SerializeField] public bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
@@ -83,19 +83,20 @@ namespace UnityEngine
             ps.Add(p); run.v[p.nameHash] = Def(p);
         }
         public void AddState(string name, float length) { if (S(name) == null) sts.Add(new St { n = name, len = length }); }
-        // from null: any state; condition null: when the state has played once, else a trigger or bool parameter.
+        // from null: any state; condition null: when the state has played once, else a trigger or bool parameter
+        // (kept as "", which is what a copy through the serializer makes of null).
         public void AddTransition(string from, string to, string condition)
         {
             if (from != null) AddState(from, 1);
             AddState(to, 1);
             if (condition != null) AddParameter(condition, AnimatorControllerParameterType.Trigger);
-            trs.Add(new Tr { from = from, to = to, cond = condition });
+            trs.Add(new Tr { from = from ?? "", to = to, cond = condition ?? "" });
         }
         // state null: the behaviour gets the callbacks of every state.
         public T AddBehaviour<T>(string state = null) where T : StateMachineBehaviour
         {
             var run = R;
-            var b = new Bh { b = ScriptableObject.CreateInstance<T>(), st = state, o = this };
+            var b = new Bh { b = ScriptableObject.CreateInstance<T>(), st = state ?? "", o = this };
             bhs.Add(b); run.bs.Add(b);
             return (T)b.b;
         }
@@ -139,9 +140,9 @@ namespace UnityEngine
         void Go(St s)
         {
             var run = R;
-            if (run.cur != null) foreach (var b in run.bs.ToArray()) if (b.st == null || b.st == run.cur.n) b.b.OnStateExit(this, Info(), 0);
+            if (run.cur != null) foreach (var b in run.bs.ToArray()) if (b.st == "" || b.st == run.cur.n) b.b.OnStateExit(this, Info(), 0);
             run.cur = s; run.t = 0;
-            foreach (var b in run.bs.ToArray()) if (b.st == null || b.st == s.n) b.b.OnStateEnter(this, Info(), 0);
+            foreach (var b in run.bs.ToArray()) if (b.st == "" || b.st == s.n) b.b.OnStateEnter(this, Info(), 0);
         }
         void Eval()
         {
@@ -150,10 +151,10 @@ namespace UnityEngine
             if (run.cur == null) return;
             foreach (var t in trs)
             {
-                if (t.from != null && t.from != run.cur.n) continue;
+                if (t.from != "" && t.from != run.cur.n) continue;
                 int h = StringToHash(t.cond);
-                if (t.cond == null ? run.t < 1 : !Get<bool>(h)) continue;
-                if (t.cond != null && P(h).type == AnimatorControllerParameterType.Trigger) run.v[h] = false;
+                if (t.cond == "" ? run.t < 1 : !Get<bool>(h)) continue;
+                if (t.cond != "" && P(h).type == AnimatorControllerParameterType.Trigger) run.v[h] = false;
                 Go(S(t.to));
                 return;
             }
@@ -175,7 +176,7 @@ namespace UnityEngine
             var run = R;
             if (run.cur == null) return;
             run.t += Time.deltaTime * speed / Mathf.Max(run.cur.len, 1e-4f);
-            foreach (var b in run.bs.ToArray()) if (b.st == null || b.st == run.cur.n) b.b.OnStateUpdate(this, Info(), 0);
+            foreach (var b in run.bs.ToArray()) if (b.st == "" || b.st == run.cur.n) b.b.OnStateUpdate(this, Info(), 0);
             Eval();
         }
     }

@@ -105,8 +105,11 @@ namespace UnityEngine.EventSystems
                 for (var t = go.transform; t; t = t.parent) path.Insert(0, t.GetSiblingIndex());
                 paths[go] = path;
             }
+            // Overlay canvases draw over the world: UI hits come before physics hits.
             hits.Sort((a, b) =>
             {
+                bool ua = a.GetComponentInParent<Canvas>(), ub = b.GetComponentInParent<Canvas>();
+                if (ua != ub) return ua ? -1 : 1;
                 List<int> x = paths[a], y = paths[b];
                 for (int i = 0; i < x.Count && i < y.Count; i++) if (x[i] != y[i]) return y[i].CompareTo(x[i]);
                 return y.Count.CompareTo(x.Count);
