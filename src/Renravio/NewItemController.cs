@@ -60,7 +60,7 @@ namespace Renravio
 			image.sprite = item.Sprite;
 
 		}
-		void OnDisabled(){
+		void OnDisable(){
 
 			Clear();
 

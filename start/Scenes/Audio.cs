@@ -84,7 +84,8 @@ public static class AudioContent
         say.AddComponent<OogatronWriterAudio>();
         var beeps = say.AddComponent<WriterAudioExtended>();
         beeps.TargetAudioSource = Build.Add<AudioSource>("Beeps", say.transform);
-        Build.Set(beeps, "audioMode", Fungus.AudioMode.Beeps, "beepSounds", new List<AudioClip> { Build.Silence("Beep", 0.05f) }, "volume", 0.3f);
+        beeps.TargetAudioSource.clip = Build.Silence("Beep", 0.05f);
+        Build.Set(beeps, "audioMode", Fungus.AudioMode.Beeps, "beepSounds", new List<AudioClip> { beeps.TargetAudioSource.clip }, "volume", 0.3f);
     }
 }
 
@@ -105,7 +106,7 @@ public class AudioWatch : MonoBehaviour
             string name = src.name;
             for (int i = 0; i < db.layerIndexTable.Count; i++)
                 if (db.layerIndexTable[i].audioSource == src) name = db.layerTable.table[i].layerKey;
-            string state = (src.isPlaying ? "plays " + (src.clip ? src.clip.name : "one-shots") + (src.loop ? " (loop)" : "") : "silent") + ", volume " + src.volume.ToString("0.##", CultureInfo.InvariantCulture);
+            string state = (src.isPlaying ? "plays " + src.clip.name + (src.loop ? " (loop)" : "") : "silent") + ", volume " + src.volume.ToString("0.##", CultureInfo.InvariantCulture);
             if (seen.TryGetValue(src, out var old) ? old != state : src.isPlaying) Console.WriteLine("audio " + name + ": " + state);
             seen[src] = state;
         }
