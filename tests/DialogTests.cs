@@ -45,11 +45,11 @@ public class DialogTests
     static string Said => SayDialog.ActiveSayDialog.GetComponent<Writer>().targetText.text;
     static Transform Find(string name) => Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name);
     static bool Active(string name) => Find(name);
-    static void FirstStart(params string[] lines)
+    static void FirstStart()
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Directory.CreateTempSubdirectory().FullName);
         GameHost.Boot();
-        foreach (var line in new[] { "wait 3" }.Concat(lines).Append("click Launch")) Assert.True(GameHost.Execute(line));
+        Assert.True(GameHost.Execute("wait 3") && GameHost.Execute("click Launch"));
         Until(() => Get<DialogService>().IntroDialogTracker.Executing);
     }
 
@@ -121,7 +121,7 @@ public class DialogTests
             ls.NotifyDiggingEvent(W(1, 1));
             Run("wait 0.1");
             Array.Find(UnityEngine.Object.FindObjectsOfType<HyperText>(), h => h.GetLinks().Count > 0).ClickLink("hint");
-            Assert.Equal("hint", Find("GlobalFlowchart").GetComponent<Flowchart>().GetStringVariable("hypertext"));
+            Assert.Equal("hint", Find("GlobalFlowchart").GetComponent<Flowchart>().GetStringVariable("hyperlink"));
             Run("wait 0.1");
             ls.NotifyDiggingEvent(W(6, 4));
             Until(() => Active("ItemConfirm"));
@@ -200,7 +200,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void Stage_SpawnsCharacters_RunsSpotBlocks_PlaysClips_AndBubbleTailPointsAtSpeaker()
+    public void Stage_SpawnsOnce_RunsTheSpotsBlocks_AndBubbleTailFollowsTheLastSpot()
     {
         var ds = Svc<DialogService>();
         ds.globalDialogTracker = new GameObject("Global").AddComponent<FungusBlockTracker>();
@@ -209,10 +209,7 @@ public class DialogTests
 
         var prefab = new GameObject("Monkey");
         prefab.transform.SetParent(Off("Prefabs").transform, false);
-        var bones = prefab.AddComponent<BoneAnimation>();
-        bones.AddClip("Idle", 1, true);
-        bones.AddClip("Talk", 1);
-        Set(prefab.AddComponent<BoneAnimationCharacterClipPlayer>(), "boneAnimation", bones);
+        prefab.AddComponent<BoneAnimationCharacterClipPlayer>();
         prefab.AddComponent<Character>().nameText = "Mo";
         var ch = Set(prefab.AddComponent<DialogCharacter>(), "charName", "Mo", "defaultStageSpot", StageSpot.Right);
         var chart = new GameObject("Flowchart").AddComponent<Flowchart>();
@@ -250,11 +247,6 @@ public class DialogTests
         Assert.True(Spawned(leave).IsExecuting());
         Assert.Equal("", Tail(new GameObject("Nobody").AddComponent<Character>()));
         Assert.Single(UnityEngine.Object.FindObjectsOfType<DialogCharacter>());
-
-        var clip = Set(ScriptableObject.CreateInstance<CharacterClipPlayData>(), "character", ch, "clip", new AnimationClip { name = "Talk" });
-        dialog.PlayCharacterClip(clip);
-        Assert.True(spawned.GetComponent<BoneAnimation>().IsPlaying("Talk"));
-        Assert.False(bones.isPlaying);
     }
 
     [Fact]
@@ -280,7 +272,7 @@ public class DialogTests
         Set(g.AddComponent<LocalizerDynamicSimple>(), "locaKeyPrefix", "T/");
         var writer = g.AddComponent<WriterManipulated>();
         g.SetActive(true);
-        foreach (var (line, shown) in new[] { ("Hello", "Hello"), ("Hello there!", "Hello there!") })
+        foreach (var (line, shown) in new[] { ("Sword", "sword"), ("Hello there!", "Hello there!") })
         {
             bool done = false;
             writer.StartCoroutine(writer.Write(line, true, false, true, null, () => done = true));

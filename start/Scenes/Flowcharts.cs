@@ -37,9 +37,9 @@ public static class Flowcharts
     // The global flowchart on the dialog stage: a block for each global event handler.
     public static void Global(Flowchart f)
     {
-        f.gameObject.AddComponent<StringVariable>().Key = "hypertext";
+        f.gameObject.AddComponent<StringVariable>().Key = "hyperlink";
         var log = Cmd<UnityEventCommand>(f);
-        B.Get<UnityEvent>(log, "onEnter").AddListener(() => Debug.Log("Hyperlink clicked: " + f.GetStringVariable("hypertext")));
+        B.Get<UnityEvent>(log, "onEnter").AddListener(() => Debug.Log("Hyperlink clicked: " + f.GetStringVariable("hyperlink")));
         Talk(f, "HyperLink", On<HyperLinkEventHandler>(f, "linkName", "hint"), DialogStage.Mo, "Link", log);
         for (int i = 0; i < 3; i++)
             Talk(f, "MonkeyChatter" + i, On<MonkeyChatterEventHandler>(f, "chatterId", i), i < 2 ? DialogStage.Mo : DialogStage.Cap, "Chatter" + i);

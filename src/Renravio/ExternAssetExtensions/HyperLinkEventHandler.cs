@@ -34,9 +34,9 @@ namespace Renravio.ExternAssetExtensions
                 !string.IsNullOrEmpty(linkName) &&
                 linkName == this.linkName)
             {
-                if (ParentBlock.GetFlowchart().HasVariable("hypertext"))
+                if (ParentBlock.GetFlowchart().HasVariable("hyperlink"))
                 {
-                    ParentBlock.GetFlowchart().SetStringVariable("hypertext", linkName);
+                    ParentBlock.GetFlowchart().SetStringVariable("hyperlink", linkName);
                 }
 
                 ExecuteBlock();
