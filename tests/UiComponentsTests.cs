@@ -522,4 +522,21 @@ public class UiComponentsTests
         Assert.True(SceneManager.GetSceneByName("Cove").isLoaded);
         Assert.False(SceneManager.GetSceneByName("Island").isLoaded);
     }
+
+    [Fact]
+    public void MapFlag_ShowsOnTheMapOnceLevel1IsFinished()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Directory.CreateTempSubdirectory().FullName);
+        void Run(params string[] lines) { foreach (var l in lines) Assert.True(GameHost.Execute(l), l); }
+        GameHost.Boot();
+        Run("wait 2");
+        GameHost.Boot();
+        Run("wait 2", "click Launch", "wait 1", "click Play", "wait 3");
+        var flag = UnityEngine.Object.FindObjectOfType<ProgressionTriggers>().triggers[0].activate;
+        Assert.False(flag.activeSelf);
+        Run("click Island1", "wait 3");
+        ServiceLocator.Instance.GetService<LevelService>().LevelGraph.SetLevelFinished(1, true);
+        Run("click QuitLevel", "click QuitYes", "wait 3");
+        Assert.True(flag.activeInHierarchy);
+    }
 }

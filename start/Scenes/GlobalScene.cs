@@ -43,6 +43,7 @@ public static class GlobalScene
         Build.Add<Flowchart>("GlobalFlowchart", dialog.transform);
         dialog.AddComponent<Dialog>();
         DialogStage.Build(dialog.transform);
+        UiParts.DialogSorting(dialog);
 
         var blocker = Build.Obj("InputBlocker", r, typeof(RectTransform), typeof(Image), typeof(InputBlocker));
         ((RectTransform)blocker.transform).sizeDelta = new Vector2(1e5f, 1e5f);

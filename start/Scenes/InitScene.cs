@@ -69,6 +69,7 @@ public static class InitScene
         Build.Get<InitEvent>(queue, "singleServiceInitFinished").AddListener(go.AddComponent<RegisterServiceToServiceLocator>().Register);
         queue.AddInitFinishedListener((service, ok) => trans.Begin("InitGame"));
         SettingsAndShop.Init(go);
+        UiParts.Init();
         go.AddComponent<LaunchNeedInitQueue>();
     }
 

@@ -142,5 +142,6 @@ public static class MapScene
         scroll.onValueChanged.AddListener(_ => map.OnValuechanged());
         var back = MenuScreens.Button(screen.transform, "MapBack", () => flow.Begin("MapExit"));
         MenuScreens.BackKey(screen, back, false);
+        UiParts.Map(screen, scroll, map);
     }
 }
