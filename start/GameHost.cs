@@ -18,8 +18,7 @@ public static class GameHost
     // A fresh start: empty world, every scene's content registered, the init scene loaded.
     public static void Boot()
     {
-        EngineLoop.Reset();
-        typeof(ServiceLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Fresh();
         pointer = null;
         InitScene.Register();
         GlobalScene.Register();
@@ -30,6 +29,13 @@ public static class GameHost
         LevelScenes.Register();
         CutsceneScene.Register();
         SceneManager.LoadScene(InitScene.Name);
+    }
+
+    // An empty world: no objects, scenes or engine state, no ServiceLocator.
+    public static void Fresh()
+    {
+        EngineLoop.Reset();
+        typeof(ServiceLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     public static void Run(TextReader input)
@@ -93,7 +99,7 @@ public static class GameHost
     // A pointer click on the named active object.
     static void Click(string name)
     {
-        var go = Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
+        var go = Build.Named<Transform>(name)?.gameObject;
         if (!go) { Console.WriteLine("No active object named " + name); return; }
         var d = NewPointer(go.transform.position);
         d.pointerCurrentRaycast = d.pointerPressRaycast = new RaycastResult { gameObject = go, worldPosition = go.transform.position };
@@ -103,7 +109,7 @@ public static class GameHost
     }
 
     // The front-most raycast hit at the pointer's world point.
-    static GameObject Hit(PointerEventData d)
+    public static GameObject Hit(PointerEventData d)
     {
         var hits = new List<RaycastResult>();
         if (EventSystem.current) EventSystem.current.RaycastAll(d, hits);

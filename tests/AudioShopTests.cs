@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Fungus;
 using GarsaZo.ServiceLoader;
 using Renravio;
@@ -17,14 +16,8 @@ using MT = Renravio.UI.Controllers.MessageController.MessageType;
 
 // J14, J15, J19 and J20 through the start (GameHost Boot/Execute), and the rules they rest on:
 // Oogatron play modes, faders and volumes, the level-music map, message popups, the shop per platform.
-public class AudioShopTests
+public class AudioShopTests : World
 {
-    public AudioShopTests()
-    {
-        EngineLoop.Reset();
-        typeof(ServiceLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
     static T Asset<T>(object entries) where T : ScriptableObject
     {
         var a = ScriptableObject.CreateInstance<T>();
@@ -135,8 +128,7 @@ public class AudioShopTests
     public void Message_ShowsItsObjectOrTheDefault_AndHidesAfterItsDuration()
     {
         // The default message, one visual on itself and one naming another object.
-        var root = new GameObject("Messages");
-        root.SetActive(false);
+        var root = Off("Messages");
         GameObject O(string n) => Build.Obj(n, root.transform.childCount > 0 ? root.transform.GetChild(0) : root.transform);
         GameObject box = O("Box"), def = O("Default"), ok = O("Ok"), fail = O("Fail");
         ok.AddComponent<MessageVisuals>().type = MT.PurchaseSuccess;
@@ -179,8 +171,7 @@ public class AudioShopTests
         // On Android (Google): one toggle follows the shop's platform, one forces Apple.
         foreach (var force in new[] { default, ShopService.ShopPlatform.Apple })
         {
-            var g = new GameObject("Toggle");
-            g.SetActive(false);
+            var g = Off("Toggle");
             GameObject onApple = new GameObject("HideOnApple"), onGoogle = new GameObject("HideOnGoogle");
             Build.Set(g.AddComponent<PlatformObjectToggle>(), "forcePlatform", force, "objectsToToggle", new[] {
                 new PlatformObjectToggle.Entry { gameObject = onApple, hideOnPlatforms = new[] { ShopService.ShopPlatform.Apple } },
@@ -191,32 +182,12 @@ public class AudioShopTests
         }
     }
 
-    static T Svc<T>() where T : INeedInitService => ServiceLocator.Instance.GetService<T>();
-    static void Run(params string[] lines) { foreach (var l in lines) Assert.True(GameHost.Execute(l)); }
     static AudioSource Layer(string key) => Src(Svc<AudioService>().Player, key);
-    static T Named<T>(string name) where T : Component => Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name == name);
-    static string Boot()
-    {
-        var dir = Directory.CreateTempSubdirectory().FullName;
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        GameHost.Boot();
-        return dir;
-    }
-    // A second start (the first one marks the first start done) on the Settings screen.
-    static string Settings()
-    {
-        var dir = Boot();
-        Run("wait 3");
-        GameHost.Boot();
-        Run("wait 3", "click Launch", "wait 1", "click OpenSettings");
-        return dir;
-    }
 
     [Fact]
     public void J15_ScreensIntroLevelAndVoiceOverPlayOnTheirLayers()
     {
         Boot();
-        Run("wait 3");
         AudioSource music = Layer("Music"), sfx = Layer("IntroSfx"), voice = Layer("IntroVoice"), speech = Layer("Speech");
         Assert.True(music.isPlaying && music.clip.name == "MenuTheme");
         Run("click Launch", "wait 2");
@@ -233,11 +204,11 @@ public class AudioShopTests
     [Fact]
     public void J14_SettingsShowApplySaveAndReset()
     {
-        var dir = Settings();
-        var saved = Path.Combine(dir, "SaveGames");
+        Menu("click OpenSettings");
+        var saved = Path.Combine(Dir, "SaveGames");
         var ps = Svc<PersistenceService>();
         var graph = Svc<LevelService>().LevelGraph;
-        Assert.Equal(5, Named<Slider>("SoundSlider").value);
+        Assert.Equal(5, Build.Named<Slider>("SoundSlider").value);
         Run("click SoundDown", "click MusicUp", "click MusicUp");
         Assert.Equal((0.4f, 0.7f), (ps.Settings.soundVolume, ps.Settings.musicVolume));
         Assert.Equal((0.4f, 0.4f, 0.7f), (Layer("Sound").volume, Layer("Speech").volume, Layer("Ambience").volume));
@@ -248,21 +219,21 @@ public class AudioShopTests
         Run("click ResetSavegame", "click ResetSettings");
         Assert.False(graph.GetNode(1).progression.levelFinished || graph.GetNode(2).progression.levelUnlocked);
         Assert.Contains("\"finishedLevelIds\": []", File.ReadAllText(Path.Combine(saved, "savegame.json")));
-        Assert.True(ps.Settings.IsFirstStartup && Named<Slider>("MusicSlider").value == 5 && Layer("Music").volume == 0.5f);
+        Assert.True(ps.Settings.IsFirstStartup && Build.Named<Slider>("MusicSlider").value == 5 && Layer("Music").volume == 0.5f);
         Assert.Contains("\"musicVolume\": 0.5", File.ReadAllText(Path.Combine(saved, "settings.json")));
     }
 
     [Fact]
     public void J19_ShopButtonsShowMessagesThatHideByThemselves()
     {
-        Settings();
+        Menu("click OpenSettings");
         var box = Build.Get<GameObject>(Svc<UIService>().MessageController, "messageContainer").transform;
         var log = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(log);
         try { Run("click Rate"); } finally { Console.SetOut(stdout); }
         Assert.Contains("OpenURL: https://example.com/game", log.ToString());
-        Assert.True(Array.Exists(UnityEngine.Object.FindObjectsOfType<Text>(), t => t.text == "Full version") && Named<Button>("Restore") && Named<Button>("Rate").interactable);
+        Assert.True(Array.Exists(UnityEngine.Object.FindObjectsOfType<Text>(), t => t.text == "Full version") && Build.Named<Button>("Restore") && Build.Named<Button>("Rate").interactable);
         Run("click Purchase");
         Assert.True(box.gameObject.activeSelf && box.Find("PurchaseSuccess").gameObject.activeSelf);
         Run("wait 1", "click Restore");
@@ -277,7 +248,7 @@ public class AudioShopTests
     [Fact]
     public void J20_CutsceneLoadsPlaysToItsEndOrStopAndUnloads()
     {
-        Settings();
+        Menu("click OpenSettings");
         var music = Layer("Music");
         Run("click PlayCutscene", "wait 0.3");
         var scene = SceneManager.GetSceneByName(CutsceneScene.Name);
@@ -286,7 +257,7 @@ public class AudioShopTests
         var anim = roots[1].GetComponentInChildren<SmoothMoves.BoneAnimation>();
         Assert.True(anim.isPlaying && !music.isPlaying);
         Run("wait 1");
-        Assert.True(Named<AudioSource>("Gulls").isPlaying);
+        Assert.True(Build.Named<AudioSource>("Gulls").isPlaying);
         Run("wait 3");
         Assert.False(scene.IsValid());
         Assert.True(music.isPlaying && music.clip.name == "MenuTheme");

@@ -77,8 +77,8 @@ namespace CoreTests
         {
             var g = new GameObject();
             g.SetActive(false);
-            var plain = Set(g.AddComponent<TaggedObject>(), "tags", new List<string> { "Enemy" });
-            var hashed = Set(g.AddComponent<HashTaggedObject>(), "tagStrings", new List<string> { "Enemy" });
+            var plain = Build.Set(g.AddComponent<TaggedObject>(), "tags", new List<string> { "Enemy" });
+            var hashed = Build.Set(g.AddComponent<HashTaggedObject>(), "tagStrings", new List<string> { "Enemy" });
             g.SetActive(true);
             foreach (ITaggedObject t in new ITaggedObject[] { plain, hashed })
             {
@@ -101,9 +101,9 @@ namespace CoreTests
             var clips = ScriptableObject.CreateInstance<OogatronClipTable>();
             var layers = ScriptableObject.CreateInstance<OogatronLayerTable>();
             var faders = ScriptableObject.CreateInstance<OogatronFaderTable>();
-            Set(clips.table, "entries", new[] { Clip("theme", "Music"), Clip("click", "Sfx"), Clip("bad", "Missing"), Clip("theme", "Sfx") });
-            Set(layers.table, "entries", new[] { new Layers.KeyEntry { layerKey = "Music", volumeKey = "music" }, new Layers.KeyEntry { layerKey = "Sfx" } });
-            Set(faders.table, "entries", new[] { new Faders.KeyEntry { faderKey = "toMenu", fadeType = Faders.FadeType.FadeInClip, fadeClipKey = "theme", fadeLayerKey = "Music" } });
+            Build.Set(clips.table, "entries", new[] { Clip("theme", "Music"), Clip("click", "Sfx"), Clip("bad", "Missing"), Clip("theme", "Sfx") });
+            Build.Set(layers.table, "entries", new[] { new Layers.KeyEntry { layerKey = "Music", volumeKey = "music" }, new Layers.KeyEntry { layerKey = "Sfx" } });
+            Build.Set(faders.table, "entries", new[] { new Faders.KeyEntry { faderKey = "toMenu", fadeType = Faders.FadeType.FadeInClip, fadeClipKey = "theme", fadeLayerKey = "Music" } });
             var db = new Database { clipTable = clips, layerTable = layers, faderTable = faders, volumeTable = ScriptableObject.CreateInstance<OogatronVolumeTable>() };
             db.Init();
 
@@ -120,7 +120,7 @@ namespace CoreTests
         static AnimationKeyDatabase Keys(params AnimationKeys[] keys)
         {
             var asset = ScriptableObject.CreateInstance<AnimationKeyDatabase>();
-            Set(asset, "entries", keys.Select((k, i) => new AnimationKeyDatabaseEntry { key = k, value = i + ":" + k }).ToArray());
+            Build.Set(asset, "entries", keys.Select((k, i) => new AnimationKeyDatabaseEntry { key = k, value = i + ":" + k }).ToArray());
             AnimationKeyDatabase.DeregisterInstance(asset);
             return Object.Instantiate(asset);
         }
@@ -191,8 +191,8 @@ namespace CoreTests
 
             var c = new GameObject().AddComponent<RectCullingComponent>();
             var log = new List<string>();
-            Get<RectCullingComponent.OnRectAppearedEvent>(c, "onRectAppeared").AddListener((_, id) => log.Add("+" + id));
-            Get<RectCullingComponent.OnRectDisappearedEvent>(c, "onRectDisappeared").AddListener((_, id) => log.Add("-" + id));
+            Build.Get<RectCullingComponent.OnRectAppearedEvent>(c, "onRectAppeared").AddListener((_, id) => log.Add("+" + id));
+            Build.Get<RectCullingComponent.OnRectDisappearedEvent>(c, "onRectDisappeared").AddListener((_, id) => log.Add("-" + id));
             Assert.False(c.UpdateCulling(new Rect(0, 0, 20, 20)));
             c.Init(rects, 3, RectCulling.PhaseAxis.Auto);
             foreach (var screen in new[] { new Rect(-5, -5, 20, 20), new Rect(-5, -5, 20, 20), new Rect(50, -5, 70, 20), new Rect(-5, -5, 200, 200), new Rect(500, 500, 5, 5) })

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Candlelight.UI;
 using Fungus;
 using GarsaZo.ServiceLoader;
@@ -19,12 +18,10 @@ using Xunit;
 
 // J16-J18 through the start (intro dialog, game events in dialogs, another language), then the
 // rules they rest on: block trackers, stage spots and the bubble side, localisation keys and fallbacks.
-public class DialogTests
+public class DialogTests : World
 {
     public DialogTests()
     {
-        EngineLoop.Reset();
-        typeof(ServiceLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         foreach (var (k, en, de) in new[] { ("T/Hello", "Hello", "Hallo"), ("T/Greet", "Hi {0}", "Hallo {0}"), ("T/Two", "{0} and {1}", "{0} und {1}"),
             ("T/Nested", "Item: {0}", "Ding: {0}"), ("T/Sword", "sword", "Schwert"), ("T/Flag", "flag_en", "flag_de") })
         {
@@ -36,29 +33,26 @@ public class DialogTests
 
     class Hold : Command { }
 
-    static S Get<S>() where S : INeedInitService => ServiceLocator.Instance.GetService<S>();
     static void Until(Func<bool> done)
     {
         for (int i = 0; i < 1200 && !done(); i++) EngineLoop.Frame();
         Assert.True(done());
     }
     static string Said => SayDialog.ActiveSayDialog.GetComponent<Writer>().targetText.text;
-    static Transform Find(string name) => Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name);
-    static bool Active(string name) => Find(name);
+    static bool Active(string name) => Build.Named<Transform>(name);
     static void FirstStart()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Directory.CreateTempSubdirectory().FullName);
-        GameHost.Boot();
-        Assert.True(GameHost.Execute("wait 3") && GameHost.Execute("click Launch"));
-        Until(() => Get<DialogService>().IntroDialogTracker.Executing);
+        Boot();
+        Run("click Launch");
+        Until(() => Svc<DialogService>().IntroDialogTracker.Executing);
     }
 
     [Fact]
     public void J16_LevelIntro_CharactersTakeTheirSpotsAndSpeak_InputBlockedUntilInstructionsShow()
     {
         FirstStart();
-        var ds = Get<DialogService>();
-        Assert.True(Get<UIService>().IsInputBlocking);
+        var ds = Svc<DialogService>();
+        Assert.True(Svc<UIService>().IsInputBlocking);
         Assert.False(Active("InstructionScroll"));
         Until(() => Said.StartsWith("Ahoy"));
         var mo = ds.GetCharacter("Mo");
@@ -67,30 +61,22 @@ public class DialogTests
         Assert.Equal("Left", mo.GetComponentInChildren<Flowchart>().GetStringVariable("spot"));
         Until(() => Said == "Aye, captain.");
         var cap = ds.GetCharacter("Cap");
-        Until(() => cap.transform.position == Find("SpotRight").position);
-        Assert.Equal(Find("SpotLeft").position, mo.transform.position);
+        Until(() => cap.transform.position == Build.Named<Transform>("SpotRight").position);
+        Assert.Equal(Build.Named<Transform>("SpotLeft").position, mo.transform.position);
         Assert.True(ds.IntroDialogTracker.Executing);
         Assert.True(cap.transform.localScale.x < 0 && Active("RightTail") && !Active("LeftTail"));
         Until(() => !ds.IntroDialogTracker.Executing);
-        Assert.False(Get<UIService>().IsInputBlocking);
+        Assert.False(Svc<UIService>().IsInputBlocking);
         Assert.True(Active("InstructionScroll"));
         Assert.True(mo.GetComponentInChildren<BoneAnimation>().IsPlaying("Idle"));
     }
 
-    static T Svc<T>() where T : AbstractNeedInitService
+    static T Started<T>() where T : AbstractNeedInitService
     {
         var s = new GameObject(typeof(T).Name).AddComponent<T>();
         ServiceLocator.Instance.Register(s);
         s.StartCoroutine(s.Init());
         return s;
-    }
-    static T Set<T>(T o, params object[] nv) => Build.Set(o, nv);
-    static GameObject Off(string n, Transform parent = null)
-    {
-        var g = new GameObject(n);
-        g.SetActive(false);
-        if (parent) g.transform.SetParent(parent, false);
-        return g;
     }
     static Block NewBlock(Flowchart f, Fungus.EventHandler handler = null)
     {
@@ -110,8 +96,8 @@ public class DialogTests
         try
         {
             FirstStart();
-            LevelService ls = Get<LevelService>();
-            UIService ui = Get<UIService>();
+            LevelService ls = Svc<LevelService>();
+            UIService ui = Svc<UIService>();
             void Run(string line) { Assert.True(GameHost.Execute(line)); Until(() => !ui.IsInputBlocking); }
             Vector2 W(float x, float y) => ls.Config.GridToWorld(new Vector2(x, y));
             Until(() => !ui.IsInputBlocking);
@@ -121,14 +107,14 @@ public class DialogTests
             ls.NotifyDiggingEvent(W(1, 1));
             Run("wait 0.1");
             Array.Find(UnityEngine.Object.FindObjectsOfType<HyperText>(), h => h.GetLinks().Count > 0).ClickLink("hint");
-            Assert.Equal("hint", Find("GlobalFlowchart").GetComponent<Flowchart>().GetStringVariable("hyperlink"));
+            Assert.Equal("hint", Build.Named<Transform>("GlobalFlowchart").GetComponent<Flowchart>().GetStringVariable("hyperlink"));
             Run("wait 0.1");
             ls.NotifyDiggingEvent(W(6, 4));
             Until(() => Active("ItemConfirm"));
             Assert.Equal(new[] { "Intro", "ForcedAction", "TriedToDigInWater", "HyperLink", "ItemFound" }, started);
             GameHost.Execute("click ItemConfirm");
             Until(() => started.Contains("Outro"));
-            Until(() => !Get<DialogService>().OutroDialogTracker.Executing);
+            Until(() => !Svc<DialogService>().OutroDialogTracker.Executing);
             Assert.True(ls.HasLevel);
             Until(() => started.Contains("SecretLevelReminder"));
             Assert.False(ls.HasLevel);
@@ -149,9 +135,9 @@ public class DialogTests
         try
         {
             FirstStart();
-            Assert.Equal("German", Get<LocalizationService>().CurrentLanguage);
+            Assert.Equal("German", Svc<LocalizationService>().CurrentLanguage);
             Until(() => Said.StartsWith("Ahoi!"));
-            Assert.Equal("flag_de", Find("Flag").GetComponent<Image>().sprite.name);
+            Assert.Equal("flag_de", Build.Named<Transform>("Flag").GetComponent<Image>().sprite.name);
         }
         finally { LocalizationManager.CurrentLanguage = "English"; }
     }
@@ -187,7 +173,7 @@ public class DialogTests
         Release(a);
         Assert.Equal(new[] { "begin", "end", "end", "begin", "end", "begin", "end" }, log);
 
-        var ui = Svc<UIService>();
+        var ui = Started<UIService>();
         EngineLoop.Frame();
         var blocking = NewBlock(f, f.gameObject.AddComponent<InputBlockingEventHandler>());
         for (int i = 0; i < 2; i++)
@@ -202,20 +188,20 @@ public class DialogTests
     [Fact]
     public void Stage_SpawnsOnce_RunsTheSpotsBlocks_AndBubbleTailFollowsTheLastSpot()
     {
-        var ds = Svc<DialogService>();
+        var ds = Started<DialogService>();
         ds.globalDialogTracker = new GameObject("Global").AddComponent<FungusBlockTracker>();
-        Set(Svc<LevelService>(), "dialogService", ds);
+        Build.Set(Started<LevelService>(), "dialogService", ds);
         EngineLoop.Frame();
 
         var prefab = new GameObject("Monkey");
         prefab.transform.SetParent(Off("Prefabs").transform, false);
         prefab.AddComponent<BoneAnimationCharacterClipPlayer>();
         prefab.AddComponent<Character>().nameText = "Mo";
-        var ch = Set(prefab.AddComponent<DialogCharacter>(), "charName", "Mo", "defaultStageSpot", StageSpot.Right);
+        var ch = Build.Set(prefab.AddComponent<DialogCharacter>(), "charName", "Mo", "defaultStageSpot", StageSpot.Right);
         var chart = new GameObject("Flowchart").AddComponent<Flowchart>();
         chart.transform.SetParent(prefab.transform, false);
-        var enterLeft = NewBlock(chart, Set(chart.gameObject.AddComponent<EnterStageEventHandler>(), "dialogCharacter", ch, "stageSpot", StageSpot.Left));
-        var leave = NewBlock(chart, Set(chart.gameObject.AddComponent<LeaveStageEventHandler>(), "dialogCharacter", ch));
+        var enterLeft = NewBlock(chart, Build.Set(chart.gameObject.AddComponent<EnterStageEventHandler>(), "dialogCharacter", ch, "stageSpot", StageSpot.Left));
+        var leave = NewBlock(chart, Build.Set(chart.gameObject.AddComponent<LeaveStageEventHandler>(), "dialogCharacter", ch));
 
         var stage = new GameObject("Stage");
         new GameObject("GlobalFlowchart", typeof(Flowchart)).transform.SetParent(stage.transform);
@@ -224,7 +210,7 @@ public class DialogTests
 
         var say = Off("Say");
         GameObject left = new GameObject("Left"), right = new GameObject("Right");
-        var sayDialog = Set(say.AddComponent<CustomSayDialog>(), "leftBubbleTrail", left, "rightBubbleTrail", right);
+        var sayDialog = Build.Set(say.AddComponent<CustomSayDialog>(), "leftBubbleTrail", left, "rightBubbleTrail", right);
         say.SetActive(true);
         Assert.False(left.activeSelf || right.activeSelf);
         string Tail(Character c) { sayDialog.SetCharacter(c); return (left.activeSelf ? "L" : "") + (right.activeSelf ? "R" : ""); }
@@ -252,7 +238,7 @@ public class DialogTests
     [Fact]
     public void Localisation_KeysFallbacksLanguageAndSprite()
     {
-        var loc = Svc<LocalizationService>();
+        var loc = Started<LocalizationService>();
         Assert.Equal("Hello", loc.Translate("T/Hello"));
         Assert.Null(loc.Translate("T/Missing"));
         Assert.Equal("Hi 5", loc.Translate("T/Greet", 5));
@@ -269,7 +255,7 @@ public class DialogTests
         // WriterManipulated puts out the translation of a key, and plain text as it is.
         var g = Off("Writer");
         var text = g.AddComponent<Text>();
-        Set(g.AddComponent<LocalizerDynamicSimple>(), "locaKeyPrefix", "T/");
+        Build.Set(g.AddComponent<LocalizerDynamicSimple>(), "locaKeyPrefix", "T/");
         var writer = g.AddComponent<WriterManipulated>();
         g.SetActive(true);
         foreach (var (line, shown) in new[] { ("Sword", "sword"), ("Hello there!", "Hello there!") })
@@ -286,7 +272,7 @@ public class DialogTests
         localize.Term = "T/Flag";
         foreach (var n in new[] { "flag_en", "flag_de" })
         {
-            var s = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            var s = Build.BlankSprite();
             s.name = n;
             localize.TranslatedObjects.Add(s);
         }
@@ -299,7 +285,7 @@ public class DialogTests
 
         try
         {
-            var german = Set(new GameObject("Loc").AddComponent<LocalizationService>(), "overwriteLanguage", "German");
+            var german = Build.Set(new GameObject("Loc").AddComponent<LocalizationService>(), "overwriteLanguage", "German");
             german.StartCoroutine(german.Init());
             Assert.Equal("German", german.CurrentLanguage);
             Assert.Equal("Hallo 5", german.Translate("T/Greet", 5));

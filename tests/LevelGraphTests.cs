@@ -25,7 +25,7 @@ namespace CoreTests
                 d.requiredBottleIds = bottles;
             }
             var graph = ScriptableObject.CreateInstance<LevelGraph>();
-            Set(content, "levelGraph", graph).FillLevelGraph();
+            Build.Set(content, "levelGraph", graph).FillLevelGraph();
             return graph;
         }
 

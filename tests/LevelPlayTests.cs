@@ -1,10 +1,8 @@
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using Candlelight.UI;
-using GarsaZo.ServiceLoader;
 using Renravio;
 using Renravio.Config;
 using Renravio.Levels;
@@ -20,17 +18,12 @@ using Tool = Renravio.Levels.DrawingTools;
 
 // Level play (J4's level part, J5-J11) through the start's scenes with typed pointer commands on
 // the drafting table, in a temp save folder; then the rules those jobs rest on.
-public class LevelPlayTests
+public class LevelPlayTests : World
 {
-    static string dir;
-    static T Svc<T>() where T : INeedInitService => ServiceLocator.Instance.GetService<T>();
     static LevelService L => Svc<LevelService>();
     static DrawingController DC => Svc<UIService>().DrawingController;
-    static bool Shown(GameScreenEnum s) => Svc<GameScreenService>()[s].IsScreenEnabled;
-    static GameObject Obj(string name) => Array.Find(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
-    static string Saved() => string.Concat(File.ReadAllText(Path.Combine(dir, "SaveGames", "savegame.json")).Where(c => !char.IsWhiteSpace(c)));
+    static string Saved() => string.Concat(File.ReadAllText(Path.Combine(Dir, "SaveGames", "savegame.json")).Where(c => !char.IsWhiteSpace(c)));
 
-    static void Run(params string[] lines) { foreach (var l in lines) Assert.True(GameHost.Execute(l)); }
     static string At(Vector2 p) => string.Format(CultureInfo.InvariantCulture, "{0} {1}", p.x, p.y);
     static Vector2 W(float x, float y) => L.GridToWorld(new Vector2(x, y));
     static Vector2 Button(Tool t) => L.Drawing.transform.Find("ToolMenu/" + t + "Tool").position;
@@ -45,14 +38,6 @@ public class LevelPlayTests
     }
     static Vector2[] Grid(IPrimitive p) => p.Points.Select(v => L.WorldToGrid(((Component)p).transform.TransformPoint(v))).ToArray();
     static string[] Shapes() => L.Drawing.Primitives.Select(p => ((Component)p).name.Replace("(Clone)", "")).ToArray();
-
-    static void Boot()
-    {
-        dir = Directory.CreateTempSubdirectory().FullName;
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        GameHost.Boot();
-        Run("wait 3");
-    }
 
     // First start: intro, then the tutorial level 1 once its intro dialog is over.
     static void FirstLevel()
@@ -178,7 +163,7 @@ public class LevelPlayTests
         Assert.Contains("\"finishedLevelIds\":[1,2]", Saved());
         Run("wait 2");
         Assert.True(Shown(GameScreenEnum.Item));
-        Assert.Contains("Map piece", Obj("ItemPopup").GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Contains("Map piece", Build.Named<Transform>("ItemPopup").GetComponentsInChildren<Text>().Select(t => t.text));
         Run("wait 5");
         Assert.True(Shown(GameScreenEnum.Item) && L.LevelId == 2);
         Run("click ItemConfirm", "wait 15");
@@ -197,7 +182,7 @@ public class LevelPlayTests
         Assert.True(L.LevelGraph.GetNode(1).progression.bottleMessageFound && L.LevelGraph.GetNode(3).progression.levelUnlocked);
         Assert.Contains("\"foundBottleIds\":[1]", Saved());
         Assert.True(Shown(GameScreenEnum.Item));
-        Assert.Contains("A message in a bottle.", Obj("ItemPopup").GetComponentsInChildren<Text>().Select(t => t.text));
+        Assert.Contains("A message in a bottle.", Build.Named<Transform>("ItemPopup").GetComponentsInChildren<Text>().Select(t => t.text));
         Run("click ItemConfirm");
         Assert.False(Shown(GameScreenEnum.Item));
     }
@@ -215,7 +200,7 @@ public class LevelPlayTests
         Tap(a);
         Assert.Equal(1, failed);
         Assert.False(DC.IsMenuVisible);
-        Vector2 view = Obj("InstructionScroll").transform.position;
+        Vector2 view = Build.Named<Transform>("InstructionScroll").position;
         Run("wait 6", "down " + At(view + new Vector2(0, -0.1f)), "drag " + At(view + new Vector2(0, -0.09f)), "drag " + At(view + new Vector2(0, 0.1f)),
             "up " + At(view + new Vector2(0, 0.1f)));
         Assert.Equal("Menu", Step());
@@ -239,7 +224,7 @@ public class LevelPlayTests
     public void HelpDrawsTheHelpDrawingsOnceRechargedThenLocks()
     {
         Level2();
-        var help = Obj("HelpButton").GetComponent<Button>();
+        var help = Build.Named<Transform>("HelpButton").GetComponent<Button>();
         Assert.True(help.interactable);
         L.ResetHelpScreenRecharge();
         Run("wait 5", "click HelpButton");

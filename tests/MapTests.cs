@@ -18,20 +18,8 @@ namespace CoreTests
     // rest on: island modes, line visibility, culling, the screen stack.
     public class MapTests : World
     {
-        static T Svc<T>() where T : INeedInitService => ServiceLocator.Instance.GetService<T>();
-        static bool Shown(GameScreenEnum s) => Svc<GameScreenService>()[s]?.IsScreenEnabled == true;
-        static void Run(params string[] lines) { foreach (var l in lines) Assert.True(GameHost.Execute(l), l); }
         static IslandVisualizer Map => Object.FindObjectOfType<IslandVisualizer>();
         static int Dots(Plotter p, int from, int to) => p.GetLine(new LineId(to, from))?.GetComponentsInChildren<PlotterSegment>().Length ?? -1;
-
-        // Past the first start (which only saves that it happened): the menu after the launch screen.
-        static void Menu()
-        {
-            GameHost.Boot();
-            Run("wait 2");
-            GameHost.Boot();
-            Run("wait 2", "click Launch", "wait 1");
-        }
 
         // Level 1 entered from the map, finished by the calls a found treasure makes, then left by its quit popup.
         static void FinishLevel1()
@@ -47,8 +35,7 @@ namespace CoreTests
         [Fact]
         public void J12_ScrollingCullsAndAFinishedLevelLiftsTheCloudGrowsTheLineAndMovesTheShip()
         {
-            Menu();
-            Run("click Play", "wait 3");
+            Menu("click Play", "wait 3");
             var map = Map;
             var plotter = map.GetComponent<Plotter>();
             Assert.NotNull(map.GetIslandVisuals(1));
@@ -83,15 +70,14 @@ namespace CoreTests
         [Fact]
         public void J3_AFinishedLevelUnlocksTheNextIsSavedAndReadBackWithTheSecretLevelReminder()
         {
-            Menu();
-            Run("click Play", "wait 3");
+            Menu("click Play", "wait 3");
             FinishLevel1();
             Run("wait 4");
             var graph = Svc<LevelService>().LevelGraph;
             Assert.Equal((true, true, false), (graph.GetNode(1).progression.levelFinished, graph.GetNode(2).progression.levelUnlocked, graph.GetNode(3).progression.levelUnlocked));
 
-            GameHost.Boot();
-            Run("wait 2", "click Launch", "wait 1");
+            Boot();
+            Run("click Launch", "wait 1");
             int reminders = 0;
             Svc<TransitionService>().EndMapEnter.Events[EndMapEnter.Event.SecretLevelReminder].AddListener(() => reminders++);
             Run("click Play", "wait 5");
@@ -104,8 +90,7 @@ namespace CoreTests
         [Fact]
         public void J4_ClickingALockedIslandRaisesTheLockedEventsAndAnUnlockedOneEntersItsLevel()
         {
-            Menu();
-            Run("click Play", "wait 3");
+            Menu("click Play", "wait 3");
             var levels = Svc<LevelService>();
             int main = 0, secret = 0;
             levels.onMainLevelLocked += () => main++;
@@ -121,8 +106,7 @@ namespace CoreTests
         [Fact]
         public void J13_MenuFlowsAndTheBackKey()
         {
-            Menu();
-            Run("click OpenSettings", "key Escape");
+            Menu("click OpenSettings", "key Escape");
             Assert.True(Shown(GameScreenEnum.Menu) && !Shown(GameScreenEnum.Settings) && !EngineLoop.QuitRequested);
 
             Run("click OpenSettings", "click ReplayCredits", "wait 1");
@@ -149,8 +133,8 @@ namespace CoreTests
         {
             var graph = ScriptableObject.CreateInstance<LevelGraph>();
             var prefab = MapContent.MakePrefab(Build.PrefabHolder("Prefabs"));
-            Set(prefab.GetComponent<LevelGraphContent>(), "levelGraph", graph).FillLevelGraph();
-            ServiceLocator.Instance.Register(Set(new GameObject("Services").AddComponent<LevelService>(), "levelGraph", graph));
+            Build.Set(prefab.GetComponent<LevelGraphContent>(), "levelGraph", graph).FillLevelGraph();
+            ServiceLocator.Instance.Register(Build.Set(new GameObject("Services").AddComponent<LevelService>(), "levelGraph", graph));
             graph.ResetProgression(true);
             var map = Object.Instantiate(prefab);
             var v = map.GetComponent<IslandVisualizer>();
@@ -230,8 +214,8 @@ namespace CoreTests
             var s = Svc<GameScreenService>();
             SceneManager.RegisterScene("Stack", () =>
             {
-                var group = Set(Ui<GameScreenGroup>("StackGroup"), "groupName", "Stack");
-                foreach (var n in "ABC") Set(Ui<GameScreen>(n.ToString(), group.transform), "groupName", "Stack");
+                var group = Build.Set(Ui<GameScreenGroup>("StackGroup"), "groupName", "Stack");
+                foreach (var n in "ABC") Build.Set(Ui<GameScreen>(n.ToString(), group.transform), "groupName", "Stack");
             });
             SceneManager.LoadScene("Stack", LoadSceneMode.Additive);
             EngineLoop.Frame();

@@ -13,7 +13,7 @@ namespace CoreTests
     public class PersistenceTests : World
     {
         PersistenceService Service(AbstractPersisterComponent persister) =>
-            Set(new GameObject("Persistence").AddComponent<PersistenceService>(), "readSavegameFromAppFolder", false,
+            Build.Set(new GameObject("Persistence").AddComponent<PersistenceService>(), "readSavegameFromAppFolder", false,
                 "readSettingsFromAppFolder", false, "writeSavegameToAppFolder", false, "writeSettingsToAppFolder", false,
                 "userFolderPersister", persister, "appFolderPersister", new GameObject().AddComponent<AssetPersister>());
 
@@ -21,13 +21,13 @@ namespace CoreTests
         {
             var p = new GameObject("OneFile").AddComponent<OneFilePersister>();
             p.PersistType = type;
-            return Set(p, "relativePath", "Saves/data.json");
+            return Build.Set(p, "relativePath", "Saves/data.json");
         }
 
         [Fact]
         public void SavegameAndSettingsSurviveARestartAndAReset()
         {
-            var first = Service(Set(new GameObject().AddComponent<EachKeyOneFilePersister>(), "relativePath", "Saves/", "fileEnding", ".json"));
+            var first = Service(Build.Set(new GameObject().AddComponent<EachKeyOneFilePersister>(), "relativePath", "Saves/", "fileEnding", ".json"));
             first.Read();
             Assert.Equal(-1, first.Savegame.shipLevelId);
             Assert.True(first.Settings.IsFirstStartup);
@@ -38,7 +38,7 @@ namespace CoreTests
             first.Write();
             Assert.Contains("\"shipLevelId\": 2", File.ReadAllText(Path.Combine(Dir, "Saves", "savegame.json")));
 
-            var again = Service(Set(new GameObject().AddComponent<EachKeyOneFilePersister>(), "relativePath", "Saves/", "fileEnding", ".json"));
+            var again = Service(Build.Set(new GameObject().AddComponent<EachKeyOneFilePersister>(), "relativePath", "Saves/", "fileEnding", ".json"));
             again.Read();
             Assert.Equal(new[] { 1, 2 }, again.Savegame.finishedLevelIds);
             Assert.Equal(2, again.Savegame.shipLevelId);
@@ -114,7 +114,7 @@ namespace CoreTests
             var service = Service(std);
             service.Read();
             service.Savegame.shipLevelId = 9;
-            var agg = Set(new GameObject().AddComponent<PersistenceAggregatorService>(), "stdPersister", std,
+            var agg = Build.Set(new GameObject().AddComponent<PersistenceAggregatorService>(), "stdPersister", std,
                 "persistenceServices", new List<AbstractPersistenceService> { service }, "currentVersion", 3, "minimalVersion", 2);
             agg.ReadVersion(); // no version yet counts as the current one
             agg.Write();

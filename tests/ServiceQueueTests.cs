@@ -36,8 +36,8 @@ namespace CoreTests
             Probe.Log.Clear();
             go = new GameObject("Services");
             queue = go.AddComponent<NeedInitServiceQueue>();
-            Get<InitEvent>(queue, "singleServiceInitFinished").AddListener(go.AddComponent<RegisterServiceToServiceLocator>().Register);
-            Get<InitEvent>(queue, "singleServiceInitFinished").AddListener((s, ok) => Probe.Log.Add("done " + s.Name + " " + ok));
+            Build.Get<InitEvent>(queue, "singleServiceInitFinished").AddListener(go.AddComponent<RegisterServiceToServiceLocator>().Register);
+            Build.Get<InitEvent>(queue, "singleServiceInitFinished").AddListener((s, ok) => Probe.Log.Add("done " + s.Name + " " + ok));
             queue.AddInitFinishedListener((s, ok) => Probe.Log.Add("all " + (s == null) + " " + ok));
         }
 
@@ -46,7 +46,7 @@ namespace CoreTests
         {
             var b = go.AddComponent<ProbeB>();
             b.ok = false;
-            Set(queue, "services", new List<AbstractNeedInitService> { go.AddComponent<NeedInitDummyService>(), go.AddComponent<ProbeA>(), b });
+            Build.Set(queue, "services", new List<AbstractNeedInitService> { go.AddComponent<NeedInitDummyService>(), go.AddComponent<ProbeA>(), b });
             go.AddComponent<LaunchNeedInitQueue>();
 
             EngineLoop.RunFor(0.4f);
@@ -65,7 +65,7 @@ namespace CoreTests
         [Fact]
         public void SingleInitReportsOnlyThatServiceAndFinishesNothing()
         {
-            Set(queue, "services", new List<AbstractNeedInitService> { go.AddComponent<ProbeA>(), go.AddComponent<ProbeB>() });
+            Build.Set(queue, "services", new List<AbstractNeedInitService> { go.AddComponent<ProbeA>(), go.AddComponent<ProbeB>() });
             queue.Init("ProbeB");
             queue.Init("Missing");
             queue.Init(2);

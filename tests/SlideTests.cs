@@ -32,7 +32,7 @@ namespace CoreTests
                 s.BeforeFocusEvent.AddListener(old => log.Add(s.name + " focus from " + old.name));
                 s.BeforeRegainFocusEvent.AddListener(child => log.Add(s.name + " regains from " + child.name));
             }
-            Set(root, "stock", stock, "baseTransform", view, "rootSlide", a);
+            Build.Set(root, "stock", stock, "baseTransform", view, "rootSlide", a);
         }
 
         [Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -9,34 +8,17 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // J1 and J2 through the start's own scenes: GameHost.Boot and typed commands, in a temp save folder.
-public class StartTests
+public class StartTests : World
 {
-    static T Svc<T>() where T : INeedInitService => ServiceLocator.Instance.GetService<T>();
-    static bool Shown(GameScreenEnum s) => Svc<GameScreenService>()[s]?.IsScreenEnabled == true;
-
-    static string NewSaveFolder()
-    {
-        var dir = Directory.CreateTempSubdirectory().FullName;
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
-        return dir;
-    }
-
-    static void Start(params string[] lines)
-    {
-        GameHost.Boot();
-        foreach (var line in lines) Assert.True(GameHost.Execute(line));
-    }
-
     [Fact]
     public void FirstStartReachesTheFirstLevelAndALaterStartTheMenu()
     {
-        var dir = NewSaveFolder();
-        Start("wait 3");
+        Boot();
         var names = new[] { "PersistenceService", "LocalizationService", "UIService", "GameScreenService", "LevelService",
             "AudioService", "DialogService", "TransitionService", "InAppPurchaseService" };
         Assert.Equal(Enumerable.Range(0, names.Length), names.Select(ServiceLocator.Instance.GetServiceIndex));
         Assert.False(Svc<PersistenceService>().Settings.IsFirstStartup);
-        Assert.Contains("\"firstStartup\": false", File.ReadAllText(Path.Combine(dir, "SaveGames", "settings.json")));
+        Assert.Contains("\"firstStartup\": false", File.ReadAllText(Path.Combine(Dir, "SaveGames", "settings.json")));
         Assert.True(Shown(GameScreenEnum.Launch));
         Assert.True(SceneManager.GetSceneByName(IntroScene.Name).IsValid());
 
@@ -59,7 +41,7 @@ public class StartTests
         Assert.False(Shown(GameScreenEnum.Loading) || Shown(GameScreenEnum.Intro));
         Assert.False(Svc<UIService>().IsInputBlocking);
 
-        Start("wait 3");
+        Boot();
         Assert.True(SceneManager.GetSceneByName(MenuScene.Name).IsValid());
         Assert.False(Shown(GameScreenEnum.Menu));
         GameHost.Execute("click Launch");
@@ -71,8 +53,7 @@ public class StartTests
     [Fact]
     public void SavegameAndSettingsAreReadBack()
     {
-        var dir = NewSaveFolder();
-        Start("wait 3");
+        Boot();
         var p = Svc<PersistenceService>();
         Assert.Equal(0.5f, p.Settings.musicVolume);
         p.Settings.musicVolume = 0.2f;
@@ -80,7 +61,7 @@ public class StartTests
         p.Savegame.foundBottleIds = new List<int> { 1 };
         p.Write();
 
-        Start("wait 3");
+        Boot();
         p = Svc<PersistenceService>();
         Assert.Equal(0.2f, p.Settings.musicVolume);
         Assert.Equal(new[] { 1 }, p.Savegame.finishedLevelIds);
@@ -89,8 +70,8 @@ public class StartTests
         Assert.True(SceneManager.GetSceneByName(MenuScene.Name).IsValid());
 
         // An empty settings file gives the defaults: a first start again.
-        File.WriteAllText(Path.Combine(dir, "SaveGames", "settings.json"), "");
-        Start("wait 3");
+        File.WriteAllText(Path.Combine(Dir, "SaveGames", "settings.json"), "");
+        Boot();
         Assert.Equal(0.5f, Svc<PersistenceService>().Settings.musicVolume);
         Assert.True(SceneManager.GetSceneByName(IntroScene.Name).IsValid());
     }

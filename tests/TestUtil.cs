@@ -1,44 +1,34 @@
 using System;
 using System.IO;
-using System.Reflection;
 using GarsaZo.ServiceLoader;
+using Renravio;
+using Renravio.Services;
 using UnityEngine;
+using Xunit;
 
-namespace CoreTests
+// Each test starts from an empty engine world, an empty ServiceLocator and its own save folder (Dir).
+public abstract class World
 {
-    // Each test starts from an empty engine world, an empty ServiceLocator and its own save folder.
-    public abstract class World
+    protected static string Dir;
+
+    protected World()
     {
-        protected readonly string Dir = Directory.CreateTempSubdirectory().FullName;
-
-        protected World()
-        {
-            EngineLoop.Reset();
-            typeof(ServiceLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Dir);
-        }
-
-        // Sets serialized fields by name (private ones too), as a scene would: Set(o, "a", 1, "b", x).
-        public static T Set<T>(T o, params object[] nameValues)
-        {
-            for (int i = 0; i < nameValues.Length; i += 2) Field(o, (string)nameValues[i]).SetValue(o, nameValues[i + 1]);
-            return o;
-        }
-
-        public static T Get<T>(object o, string name) => (T)Field(o, name).GetValue(o);
-
-        static FieldInfo Field(object o, string name)
-        {
-            for (var t = o.GetType(); ; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) is FieldInfo f) return f;
-        }
-
-        // A UI object with component T under parent.
-        public static T Ui<T>(string name, Transform parent = null) where T : Component
-        {
-            var g = new GameObject(name, typeof(RectTransform));
-            if (parent) g.transform.SetParent(parent, false);
-            return g.AddComponent<T>();
-        }
+        GameHost.Fresh();
+        Dir = Directory.CreateTempSubdirectory().FullName;
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Dir);
     }
+
+    public static T Svc<T>() where T : INeedInitService => ServiceLocator.Instance.GetService<T>();
+    public static bool Shown(GameScreenEnum s) => Svc<GameScreenService>()[s]?.IsScreenEnabled == true;
+    public static void Run(params string[] lines) { foreach (var l in lines) Assert.True(GameHost.Execute(l), l); }
+
+    // The start booted and its first seconds run; Menu: past a first start (which only saves that
+    // it happened), the menu after the launch screen, then the lines.
+    public static void Boot() { GameHost.Boot(); Run("wait 3"); }
+    public static void Menu(params string[] lines) { Boot(); Boot(); Run("click Launch", "wait 1"); Run(lines); }
+
+    // A UI object (with a component T) under parent; an inactive object.
+    public static GameObject Ui(string name, Transform parent = null) => Build.Obj(name, parent, typeof(RectTransform));
+    public static T Ui<T>(string name, Transform parent = null) where T : Component => Ui(name, parent).AddComponent<T>();
+    public static GameObject Off(string name) => Build.PrefabHolder(name).gameObject;
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using GarsaZo.ServiceLoader;
 using GarsaZo.UI;
 using Renravio;
@@ -16,33 +15,9 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class UiComponentsTests
+public class UiComponentsTests : World
 {
-    public UiComponentsTests()
-    {
-        EngineLoop.Reset();
-        typeof(ServiceLocator).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-    }
-
-    static FieldInfo Fld(Type t, string n)
-    {
-        for (; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(n, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        return null;
-    }
-    static T Set<T>(T o, string n, object v) { Fld(o.GetType(), n).SetValue(o, v); return o; }
-    static E Ev<E>(object o, string n) => (E)Fld(o.GetType(), n).GetValue(o);
-    static GameObject Ui(string n, Transform parent = null)
-    {
-        var g = new GameObject(n, typeof(RectTransform));
-        if (parent) g.transform.SetParent(parent, false);
-        return g;
-    }
-    static GameObject Off(string n) { var g = new GameObject(n); g.SetActive(false); return g; }
-    static T Svc<T>() where T : AbstractNeedInitService
+    static T Registered<T>() where T : AbstractNeedInitService
     {
         var s = new GameObject(typeof(T).Name).AddComponent<T>();
         ServiceLocator.Instance.Register(s);
@@ -51,9 +26,7 @@ public class UiComponentsTests
     static PointerEventData Ptr(float x, float y)
     {
         var d = new PointerEventData(EventSystem.current) { position = new Vector2(x, y) };
-        var r = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(d, r);
-        if (r.Count > 0) d.pointerCurrentRaycast = r[0];
+        GameHost.Hit(d);
         return d;
     }
     static GameObject Box(string n, Vector2 at, float size)
@@ -88,10 +61,10 @@ public class UiComponentsTests
         anim.AddTransition("Shown", "Hidden", "Hide");
         var ringMenu = host.AddComponent<RingMenuConnector>();
         var blocker = new GameObject("Blocker");
-        Set(Set(Set(ringMenu, "ringLayout", layout), "ringAnimator", anim), "inputBlocker", blocker);
+        Build.Set(ringMenu, "ringLayout", layout, "ringAnimator", anim, "inputBlocker", blocker);
         // The ring's clips call SetActive/SetInactive; state behaviours stand in for those clip events.
-        Ev<UnityEvent>(anim.AddBehaviour<BoneAnimationClipToMechAnimStateConnectionBehaviour>("Shown"), "onStateEnter").AddListener(ringMenu.SetActive);
-        Ev<UnityEvent>(anim.AddBehaviour<BoneAnimationClipToMechAnimStateConnectionBehaviour>("Hidden"), "onStateEnter").AddListener(ringMenu.SetInactive);
+        Build.Get<UnityEvent>(anim.AddBehaviour<BoneAnimationClipToMechAnimStateConnectionBehaviour>("Shown"), "onStateEnter").AddListener(ringMenu.SetActive);
+        Build.Get<UnityEvent>(anim.AddBehaviour<BoneAnimationClipToMechAnimStateConnectionBehaviour>("Hidden"), "onStateEnter").AddListener(ringMenu.SetInactive);
         host.SetActive(true);
         EngineLoop.Frame();
         Assert.All(items, i => Assert.False(i.activeSelf));
@@ -117,9 +90,9 @@ public class UiComponentsTests
         anim.AddState("Idle", 1);
         anim.AddTransition("Idle", "Wave", "Wave");
         var b = anim.AddBehaviour<BoneAnimationClipToMechAnimStateConnectionBehaviour>("Wave");
-        Set(b, "clip", new AnimationClip { name = "Wave" });
+        Build.Set(b, "clip", new AnimationClip { name = "Wave" });
         int entered = 0;
-        Ev<UnityEvent>(b, "onStateEnter").AddListener(() => entered++);
+        Build.Get<UnityEvent>(b, "onStateEnter").AddListener(() => entered++);
         g.SetActive(true);
         EngineLoop.Frame();
         Assert.False(bones.IsPlaying("Wave"));
@@ -139,8 +112,8 @@ public class UiComponentsTests
         more.onPointerDown.AddListener(d => log.Add("moreDown"));
         more.onPointerUp.AddListener(d => log.Add("moreUp"));
         var raiser = more.gameObject.AddComponent<ToolEventRaiser>();
-        Set(raiser, "tool", DrawingTools.Circle);
-        Ev<ToolEventRaiser.ToolEvent>(raiser, "onToolRaised").AddListener(t => log.Add("tool" + t));
+        Build.Set(raiser, "tool", DrawingTools.Circle);
+        Build.Get<ToolEventRaiser.ToolEvent>(raiser, "onToolRaised").AddListener(t => log.Add("tool" + t));
         more.onClick.AddListener(raiser.RaiseTool);
         var d1 = Ptr(3, 0);
         ExecuteEvents.Execute(more.gameObject, d1, ExecuteEvents.pointerDownHandler);
@@ -160,7 +133,7 @@ public class UiComponentsTests
 
         var g = Off("LevelItem");
         var text = Ui("Label", g.transform).AddComponent<Text>();
-        var item = Set(g.AddComponent<LevelItem>(), "text", text);
+        var item = Build.Set(g.AddComponent<LevelItem>(), "text", text);
         g.SetActive(true);
         item.LevelName = "Island 3";
         item.LevelIndex = 3;
@@ -188,7 +161,7 @@ public class UiComponentsTests
             foreach (var e in new[] { "onPointerDown", "onDrag", "onPointerClick", "onScroll" })
             {
                 string tag = c.name + "." + e;
-                Ev<EventTrigger.TriggerEvent>(c, e).AddListener(d => log.Add(tag + ((PointerEventData)d).position.x));
+                Build.Get<EventTrigger.TriggerEvent>(c, e).AddListener(d => log.Add(tag + ((PointerEventData)d).position.x));
             }
         var at0 = Ptr(0.5f, 0);
         ExecuteEvents.Execute(proxy.gameObject, at0, ExecuteEvents.pointerDownHandler);
@@ -208,14 +181,14 @@ public class UiComponentsTests
         drag.onBeginDrag.AddListener(() => log.Add("begin"));
         drag.onEndDrag.AddListener(() => log.Add("end"));
         var toVector = area.AddComponent<PointerEventDataToVector2>();
-        Ev<UnityEvent<Vector2>>(toVector, "onPointerEventData").AddListener(v => log.Add("vec" + v));
+        Build.Get<UnityEvent<Vector2>>(toVector, "onPointerEventData").AddListener(v => log.Add("vec" + v));
         var input = area.AddComponent<DrawingInputReceiver>();
         foreach (var e in new[] { "pencilDown", "pencilDraw", "pencilUp" })
         {
             string tag = e;
-            Ev<UnityEvent<Vector2>>(input, e).AddListener(v => log.Add(tag + v));
+            Build.Get<UnityEvent<Vector2>>(input, e).AddListener(v => log.Add(tag + v));
         }
-        Ev<UnityEvent>(input, "cancel").AddListener(() => log.Add("cancel"));
+        Build.Get<UnityEvent>(input, "cancel").AddListener(() => log.Add("cancel"));
         var trigger = area.AddComponent<EventTrigger>();
         void On(EventTriggerType id, UnityAction<BaseEventData> a)
         {
@@ -252,7 +225,7 @@ public class UiComponentsTests
     {
         var g = Off("Group");
         var graphics = new Graphic[] { Ui("A", g.transform).AddComponent<Image>(), Ui("B", g.transform).AddComponent<Text>() };
-        var dist = Set(g.AddComponent<GraphicDistributor>(), "graphicItems", graphics);
+        var dist = Build.Set(g.AddComponent<GraphicDistributor>(), "graphicItems", graphics);
         g.SetActive(true);
         dist.CrossFadeAlpha(0, 1, false);
         EngineLoop.RunFor(0.5f);
@@ -271,7 +244,7 @@ public class UiComponentsTests
         g.SetActive(false);
         g.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
         var k = g.AddComponent<Krakel>();
-        Set(k, "vertices", new[] { new Vector3(0, 0, 255), new Vector3(0, 1, 255), new Vector3(0.5f, 0, 128), new Vector3(0.5f, 1, 128), new Vector3(1, 0, 0), new Vector3(1, 1, 0) });
+        Build.Set(k, "vertices", new[] { new Vector3(0, 0, 255), new Vector3(0, 1, 255), new Vector3(0.5f, 0, 128), new Vector3(0.5f, 1, 128), new Vector3(1, 0, 0), new Vector3(1, 1, 0) });
         g.SetActive(true);
         EngineLoop.Frame();
         var m = k.canvasRenderer.GetMesh();
@@ -281,7 +254,7 @@ public class UiComponentsTests
         Assert.InRange(m.colors[2].a, 0.5f, 0.51f);
 
         var src = new Mesh { vertices = new[] { Vector3.zero, new Vector3(1, 0, 0), new Vector3(0, 1, 0) }, triangles = new[] { 0, 1, 2 } };
-        Set(k, "mesh", src);
+        Build.Set(k, "mesh", src);
         k.SetVerticesDirty();
         EngineLoop.Frame();
         m = k.canvasRenderer.GetMesh();
@@ -297,7 +270,7 @@ public class UiComponentsTests
         {
             var g = Off("Camera");
             var cam = g.AddComponent<Camera>();
-            Set(g.AddComponent<CameraUISetup>(), "targetAspectRatio", aspect);
+            Build.Set(g.AddComponent<CameraUISetup>(), "targetAspectRatio", aspect);
             g.SetActive(true);
             return cam;
         }
@@ -314,7 +287,7 @@ public class UiComponentsTests
     [Fact]
     public void InputBlocker_FollowsTheUIServiceCounter()
     {
-        var ui = Set(Svc<UIService>(), "inputBlockers", new List<GameObject>());
+        var ui = Build.Set(Registered<UIService>(), "inputBlockers", new List<GameObject>());
         var blocker = Ui("Blocker");
         blocker.AddComponent<InputBlocker>();
         Assert.False(blocker.activeSelf);
@@ -331,7 +304,7 @@ public class UiComponentsTests
     [Fact]
     public void Magnifier_RegistersAndBlendsWithTheUIService()
     {
-        var ui = Svc<UIService>();
+        var ui = Registered<UIService>();
         var g = Off("Magnifier");
         g.AddComponent<RegisterMagnifierToService>();
         var anim = g.AddComponent<Animator>();
@@ -339,13 +312,13 @@ public class UiComponentsTests
         var mat = new Material((Shader)null);
         var mr = g.AddComponent<MeshRenderer>();
         mr.sharedMaterial = mat;
-        var blender = Set(Set(g.AddComponent<MagnifierBlender>(), "meshRenderer", mr), "shaderPropColor", "_Tint");
+        var blender = Build.Set(g.AddComponent<MagnifierBlender>(), "meshRenderer", mr, "shaderPropColor", "_Tint");
         g.SetActive(true);
         ui.PositionMagnifier(new Vector2(3, 4));
         Assert.Equal(new Vector3(3, 4, 0), g.transform.position);
         ui.ShowMagnifier(true);
         Assert.True(anim.GetBool("isVisible"));
-        Set(blender, "blendFactor", 0.25f); // the visibility clip animates this field
+        Build.Set(blender, "blendFactor", 0.25f); // the visibility clip animates this field
         EngineLoop.Frame();
         Assert.Equal(new Color(1, 1, 1, 0.25f), mat.GetColor("_Tint"));
         ui.ShowMagnifier(false);
@@ -359,7 +332,7 @@ public class UiComponentsTests
         graph.Init(2);
         foreach (int id in new[] { 1, 2 }) graph.NodeDict.Add(id, new LevelNode { id = id, progression = new LevelProgression() });
         graph.SetLevelFinished(1, false);
-        Set(Svc<LevelService>(), "levelGraph", graph);
+        Build.Set(Registered<LevelService>(), "levelGraph", graph);
         var g = Off("Progression");
         var o = new GameObject[4];
         for (int i = 0; i < 4; i++) o[i] = new GameObject("O" + i);
@@ -415,17 +388,15 @@ public class UiComponentsTests
         var g = Off("Auto");
         var cam = g.AddComponent<Camera>();
         cam.enabled = false;
-        Set(g.AddComponent<AutoEnableComponent>(), "componentType", "Camera");
+        Build.Set(g.AddComponent<AutoEnableComponent>(), "componentType", "Camera");
         var target = Off("Target");
-        Set(Set(g.AddComponent<AutoEnableObject>(), "objectReference", target), "enabledState", true);
+        Build.Set(g.AddComponent<AutoEnableObject>(), "objectReference", target, "enabledState", true);
         var child = Ui("Child", g.transform);
         var canvas = child.AddComponent<Canvas>();
         var sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
         sprite.transform.SetParent(child.transform);
         var force = g.AddComponent<ForceSortingLayer>();
-        Set(force, "recursive", true);
-        Set(force, "applyToRenderer", true);
-        Set(force, "applyToCanvas", true);
+        Build.Set(force, "recursive", true, "applyToRenderer", true, "applyToCanvas", true);
         force.settings = new ForceSortingLayer.Settings { changeLayer = true, layer = 3, changeOrder = true, order = 7 };
         g.SetActive(true);
         Assert.True(cam.enabled);
@@ -473,7 +444,7 @@ public class UiComponentsTests
         {
             var g = Off("Debug");
             var t = g.AddComponent<Text>();
-            var s = Set(g.AddComponent<DebugScreen>(), "text", t);
+            var s = Build.Set(g.AddComponent<DebugScreen>(), "text", t);
             g.SetActive(true);
             return s;
         }
@@ -500,7 +471,7 @@ public class UiComponentsTests
         foreach (var e in new[] { "onBegin", "onFinished", "onFailed", "onEnd", "onFinishedUnload" })
         {
             string tag = e;
-            Ev<UnityEvent>(loader, e).AddListener(() => log.Add(tag));
+            Build.Get<UnityEvent>(loader, e).AddListener(() => log.Add(tag));
         }
         loader.Load("Island", LoadSceneMode.Additive);
         Assert.Equal(new[] { "onBegin" }, log);
@@ -516,7 +487,7 @@ public class UiComponentsTests
 
         var g = Off("LevelLoader");
         var simple = g.AddComponent<LevelLoaderSimple>();
-        Set(Set(simple, "levelNames", new List<string> { "Island", "Cove" }), "loadLevelIndex", 1);
+        Build.Set(simple, "levelNames", new List<string> { "Island", "Cove" }, "loadLevelIndex", 1);
         g.SetActive(true);
         EngineLoop.RunFor(0.2f);
         Assert.True(SceneManager.GetSceneByName("Cove").isLoaded);
@@ -526,16 +497,11 @@ public class UiComponentsTests
     [Fact]
     public void MapFlag_ShowsOnTheMapOnceLevel1IsFinished()
     {
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", System.IO.Directory.CreateTempSubdirectory().FullName);
-        void Run(params string[] lines) { foreach (var l in lines) Assert.True(GameHost.Execute(l), l); }
-        GameHost.Boot();
-        Run("wait 2");
-        GameHost.Boot();
-        Run("wait 2", "click Launch", "wait 1", "click Play", "wait 3");
+        Menu("click Play", "wait 3");
         var flag = UnityEngine.Object.FindObjectOfType<ProgressionTriggers>().triggers[0].activate;
         Assert.False(flag.activeSelf);
         Run("click Island1", "wait 3");
-        ServiceLocator.Instance.GetService<LevelService>().LevelGraph.SetLevelFinished(1, true);
+        Svc<LevelService>().LevelGraph.SetLevelFinished(1, true);
         Run("click QuitLevel", "click QuitYes", "wait 3");
         Assert.True(flag.activeInHierarchy);
     }
