@@ -1,6 +1,8 @@
 using System;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Renravio;
 using Renravio.Services;
@@ -35,6 +37,14 @@ public static class Build
     }
 
     public static T Add<T>(string name, Transform parent) where T : Component => Obj(name, parent, typeof(T)).GetComponent<T>();
+
+    // An EventTrigger entry, as the inspector would add one.
+    public static void On(EventTrigger trigger, EventTriggerType id, UnityAction<BaseEventData> a)
+    {
+        var e = new EventTrigger.Entry { eventID = id };
+        e.callback.AddListener(a);
+        trigger.triggers.Add(e);
+    }
 
     // The first active component T on an object of that name.
     public static T Named<T>(string name) where T : Component => Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), c => c.name == name);

@@ -190,12 +190,7 @@ public class UiComponentsTests : World
         }
         Build.Get<UnityEvent>(input, "cancel").AddListener(() => log.Add("cancel"));
         var trigger = area.AddComponent<EventTrigger>();
-        void On(EventTriggerType id, UnityAction<BaseEventData> a)
-        {
-            var en = new EventTrigger.Entry { eventID = id };
-            en.callback.AddListener(a);
-            trigger.triggers.Add(en);
-        }
+        void On(EventTriggerType id, UnityAction<BaseEventData> a) => Build.On(trigger, id, a);
         On(EventTriggerType.PointerClick, toVector.OnPointerEventData);
         On(EventTriggerType.PointerDown, input.OnPointerDown);
         On(EventTriggerType.Drag, input.OnPointerDrag);

@@ -62,12 +62,7 @@ public static class DraftingTable
         var drawing = table.GetComponent<Drawing>();
         var dc = table.GetComponent<DrawingController>();
         var trigger = table.AddComponent<EventTrigger>();
-        void On(EventTriggerType id, UnityAction<BaseEventData> a)
-        {
-            var e = new EventTrigger.Entry { eventID = id };
-            e.callback.AddListener(a);
-            trigger.triggers.Add(e);
-        }
+        void On(EventTriggerType id, UnityAction<BaseEventData> a) => global::Build.On(trigger, id, a);
         On(EventTriggerType.PointerEnter, dc.OnPointerEnter);
         On(EventTriggerType.PointerExit, dc.OnPointerExit);
         On(EventTriggerType.PointerDown, dc.OnPointerDown);
