@@ -96,11 +96,13 @@ public static class GameHost
     static PointerEventData NewPointer(Vector2 p) =>
         new PointerEventData(EventSystem.current) { position = p, pressPosition = p, button = PointerEventData.InputButton.Left, eligibleForClick = true };
 
-    // A pointer click on the named active object.
+    // A pointer click on the named active object; an active input blocker lies over everything and takes it.
     static void Click(string name)
     {
         var go = Build.Named<Transform>(name)?.gameObject;
         if (!go) { Console.WriteLine("No active object named " + name); return; }
+        var blocker = UnityEngine.Object.FindObjectOfType<Renravio.UI.InputBlocker>();
+        if (blocker) go = blocker.gameObject;
         var d = NewPointer(go.transform.position);
         d.pointerCurrentRaycast = d.pointerPressRaycast = new RaycastResult { gameObject = go, worldPosition = go.transform.position };
         d.pointerPress = ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);

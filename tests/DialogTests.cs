@@ -112,6 +112,7 @@ public class DialogTests : World
             ls.NotifyDiggingEvent(W(6, 4));
             Until(() => Active("ItemConfirm"));
             Assert.Equal(new[] { "Intro", "ForcedAction", "TriedToDigInWater", "HyperLink", "ItemFound" }, started);
+            Until(() => !ui.IsInputBlocking);
             GameHost.Execute("click ItemConfirm");
             Until(() => started.Contains("Outro"));
             Until(() => !Svc<DialogService>().OutroDialogTracker.Executing);

@@ -97,7 +97,7 @@ namespace CoreTests
             levels.onSecretLevelLocked += () => secret++;
             Run("click Island3");
             Assert.Equal((1, 1, -1), (main, secret, levels.LevelId));
-            Run("click Island1", "wait 3");
+            Run("wait 3", "click Island1", "wait 3");
             Assert.Equal(1, levels.LevelId);
             Assert.True(Shown(GameScreenEnum.Level) && !Shown(GameScreenEnum.Map));
             Assert.True(SceneManager.GetSceneByName(LevelScenes.SceneName(1)).IsValid());

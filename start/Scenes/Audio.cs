@@ -48,7 +48,7 @@ public static class AudioContent
         db.volumeTable = Table<OogatronVolumeTable>(new[] { new Volumes.KeyEntry { volumeKey = "Music" }, new Volumes.KeyEntry { volumeKey = "Sound" } });
         db.faderTable = Table<OogatronFaderTable>(new[]
         {
-            F("LaunchMusic", FT.FadeInClip, "MenuTheme"), F("MenuMusic", FT.FadeInClip, "MenuTheme"), F("CreditsMusic", FT.FadeInClip, "CreditsTheme"),
+            F("LaunchMusic", FT.FadeInClip, "MenuTheme"), F("MenuMusic", FT.FadeInClip, "MenuTheme"), F("MenuAmbience", FT.StopLayer, "", "Ambience"), F("CreditsMusic", FT.FadeInClip, "CreditsTheme"),
             F("IntroMusic", FT.StopLayer), F("MapMusic", FT.FadeInClip, "MapTheme"), F("MapAmbience", FT.PlayClip, "SeaAmbience", "Ambience"),
             F("LevelMusic", FT.FadeInClip, "", "Music", true), F("LevelAmbience", FT.StopLayer, "", "Ambience"), F("SettingsMusic", FT.FadeInClip, "MenuTheme"), F("PopupMusic", FT.PassThrough),
         });

@@ -20,7 +20,7 @@ public static class GlobalScene
 
     static void BuildScene()
     {
-        var root = Build.Obj("GlobalCanvas", null, typeof(RectTransform), typeof(EventSystem), typeof(GameFlowConnector));
+        var root = Build.Obj("GlobalCanvas", null, typeof(RectTransform), typeof(Canvas), typeof(EventSystem), typeof(GameFlowConnector));
         var r = root.transform;
         var flow = root.GetComponent<GameFlowConnector>();
         var loc = ServiceLocator.Instance.GetService<LocalizationService>();
