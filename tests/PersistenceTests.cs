@@ -52,6 +52,16 @@ namespace CoreTests
         }
 
         [Fact]
+        public void AppFolderSavegameIsReadFromItsTextAsset()
+        {
+            var service = Build.Set(Service(OneFile(PersistTypes.Clean)), "readSavegameFromAppFolder", true, "appFolderPersister",
+                Build.Set(new GameObject().AddComponent<AssetPersister>(), "savegame", new TextAsset("{\"shipLevelId\": 4}")));
+            service.Read();
+            Assert.Equal(4, service.Savegame.shipLevelId);
+            Assert.True(service.Settings.IsFirstStartup);
+        }
+
+        [Fact]
         public void OneFileHoldsAllKeysForAFreshPersister()
         {
             var writer = OneFile(PersistTypes.Clean);

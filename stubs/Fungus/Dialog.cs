@@ -29,9 +29,7 @@ namespace Fungus
 	{
 		public Text targetText;
 		public float writingSpeed = 60f;
-		protected bool isWriting, exitFlag, inputFlag;
-
-		public virtual bool IsWriting { get { return isWriting; } }
+		protected bool inputFlag;
 
 		protected virtual void Awake()
 		{
@@ -43,8 +41,6 @@ namespace Fungus
 			foreach (var l in GetComponents<IWriterListener>()) call(l);
 		}
 
-		public virtual void Stop() { if (isWriting) exitFlag = true; }
-
 		public virtual void OnNextLineEvent()
 		{
 			inputFlag = true;
@@ -55,12 +51,11 @@ namespace Fungus
 		{
 			if (clear) targetText.text = "";
 			string before = targetText.text;
-			isWriting = true;
-			exitFlag = inputFlag = false;
+			inputFlag = false;
 			Notify(l => l.OnStart(audioClip));
 			float elapsed = 0f;
 			int shown = 0;
-			while (shown < content.Length && !exitFlag)
+			while (shown < content.Length)
 			{
 				int due = writingSpeed <= 0f ? content.Length : Mathf.Min(content.Length, 1 + (int)(elapsed * writingSpeed));
 				if (due > shown)
@@ -78,10 +73,8 @@ namespace Fungus
 			if (waitForInput)
 			{
 				inputFlag = false;
-				while (!inputFlag && !exitFlag) yield return null;
+				while (!inputFlag) yield return null;
 			}
-			isWriting = false;
-			exitFlag = false;
 			Notify(l => l.OnEnd(stopAudio));
 			if (onComplete != null) onComplete();
 		}

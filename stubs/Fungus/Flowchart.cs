@@ -8,20 +8,6 @@ namespace Fungus
 {
 	public class Flowchart : MonoBehaviour
 	{
-		public virtual Block FindBlock(string blockName)
-		{
-			foreach (var b in GetComponentsInChildren<Block>(true))
-				if (b.BlockName == blockName) return b;
-			return null;
-		}
-
-		public virtual void ExecuteBlock(string blockName)
-		{
-			var b = FindBlock(blockName);
-			if (b == null) Debug.LogError("Block " + blockName + " does not exist");
-			else ExecuteBlock(b);
-		}
-
 		public virtual bool ExecuteBlock(Block block, int commandIndex = 0, Action onComplete = null)
 		{
 			return block != null && block.Execute(commandIndex, onComplete);
@@ -147,8 +133,6 @@ namespace Fungus
 			var f = parentBlock.GetFlowchart();
 			return f != null && f.ExecuteBlock(parentBlock);
 		}
-
-		public virtual string GetSummary() { return ""; }
 	}
 
 	// Runs its block one frame after its object (the flowchart's) is enabled, once the scene is built.
@@ -190,24 +174,12 @@ namespace Fungus
 	[AttributeUsage(AttributeTargets.Class)]
 	public class CommandInfo : Attribute
 	{
-		public CommandInfo(string category, string commandName, string helpText)
-		{
-			Category = category; CommandName = commandName; HelpText = helpText;
-		}
-		public string Category { get; set; }
-		public string CommandName { get; set; }
-		public string HelpText { get; set; }
+		public CommandInfo(string category, string commandName, string helpText) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
 	public class EventHandlerInfo : Attribute
 	{
-		public EventHandlerInfo(string category, string eventHandlerName, string helpText)
-		{
-			Category = category; EventHandlerName = eventHandlerName; HelpText = helpText;
-		}
-		public string Category { get; set; }
-		public string EventHandlerName { get; set; }
-		public string HelpText { get; set; }
+		public EventHandlerInfo(string category, string eventHandlerName, string helpText) { }
 	}
 }

@@ -7,14 +7,12 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323
+        Escape = 27, Mouse0 = 323
     }
 
     public static class Application
@@ -43,11 +41,8 @@ namespace UnityEngine
     {
         static void W(string kind, object m) => Console.Out.WriteLine(kind + (m ?? "Null"));
         public static void Log(object message) => W("", message);
-        public static void Log(object message, Object context) => W("", message);
         public static void LogWarning(object message) => W("Warning: ", message);
-        public static void LogWarning(object message, Object context) => W("Warning: ", message);
         public static void LogError(object message) => W("Error: ", message);
-        public static void LogError(object message, Object context) => W("Error: ", message);
         public static void LogException(Exception exception) => W("Exception: ", exception.GetType().FullName + ": " + exception.Message + At(exception.StackTrace));
         public static void LogException(Exception exception, Object context) => LogException(exception);
         static string At(string s) => s == null ? "" : " (" + s.Split('\n')[0].Trim() + ")";
@@ -64,7 +59,6 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, int> down = new Dictionary<KeyCode, int>(), up = new Dictionary<KeyCode, int>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.TryGetValue(key, out var f) && f == EngineLoop.FrameCount;
         public static bool GetKeyUp(KeyCode key) => up.TryGetValue(key, out var f) && f == EngineLoop.FrameCount;
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;

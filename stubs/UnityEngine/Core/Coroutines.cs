@@ -47,7 +47,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         // Advanced once a frame by the loop: ready to activate after one frame, activated the next.
         internal void Tick()
@@ -67,7 +66,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour mb;
-        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> st = new Stack<IEnumerator>();
         object w;
         double until;
@@ -75,7 +73,7 @@ namespace UnityEngine
         internal bool done;
         List<Coroutine> waiters;
 
-        internal Coroutine(MonoBehaviour m, IEnumerator e) { mb = m; root = e; st.Push(e); }
+        internal Coroutine(MonoBehaviour m, IEnumerator e) { mb = m; st.Push(e); }
 
         internal void Stop() { done = true; Eng.cos.Remove(this); }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => EngineLoop.FrameStep;
         public static float realtimeSinceStartup => (float)ut;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => EngineLoop.FrameCount;
     }
 
     public static class EngineLoop
@@ -73,9 +72,9 @@ namespace UnityEngine
 
         // Messages, found by name on the type or its bases whatever their access level.
         internal const int Awake = 0, OnEnable = 1, Start = 2, Update = 3, LateUpdate = 4, OnDisable = 5, OnDestroy = 6,
-            OnApplicationQuit = 7, ChildrenChanged = 8, ParentChanged = 9, OnMouseEnter = 10, OnMouseExit = 11, OnMouseDown = 12;
+            OnApplicationQuit = 7, ChildrenChanged = 8, OnMouseEnter = 9, OnMouseExit = 10, OnMouseDown = 11;
         static readonly string[] msgNames = { "Awake", "OnEnable", "Start", "Update", "LateUpdate", "OnDisable", "OnDestroy",
-            "OnApplicationQuit", "OnTransformChildrenChanged", "OnTransformParentChanged", "OnMouseEnter", "OnMouseExit", "OnMouseDown" };
+            "OnApplicationQuit", "OnTransformChildrenChanged", "OnMouseEnter", "OnMouseExit", "OnMouseDown" };
         static readonly Dictionary<Type, MethodInfo[]> msgs = new Dictionary<Type, MethodInfo[]>();
         const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 

@@ -47,7 +47,7 @@ namespace UnityEngine
                 return tr;
             }
             foreach (RequireComponent r in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var q in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                foreach (var q in new[] { r.m_Type0, r.m_Type1 })
                     if (q != null && !q.IsAbstract && !q.IsInterface && GetComponent(q) == null) AddComponent(q);
             var c = Make(componentType);
             Eng.Fill(c, true, 0);
@@ -104,19 +104,12 @@ namespace UnityEngine
         public Component GetComponent(Type type) => One<Component>(Get(type, 0, true, true));
         public Component GetComponent(string type) => comps.Find(c => c.GetType().Name == type || c.GetType().FullName == type);
         public T GetComponent<T>() => One<T>(Get(typeof(T), 0, true, true));
-        public Component[] GetComponents(Type type) => Get(type, 0, true, false).ToArray();
         public T[] GetComponents<T>() => Arr<T>(Get(typeof(T), 0, true, false));
-        public void GetComponents<T>(List<T> results) => Fill(Get(typeof(T), 0, true, false), results);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => One<Component>(Get(type, 1, includeInactive, true));
         public T GetComponentInChildren<T>() => One<T>(Get(typeof(T), 1, false, true));
         public T GetComponentInChildren<T>(bool includeInactive) => One<T>(Get(typeof(T), 1, includeInactive, true));
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Get(type, 1, includeInactive, false).ToArray();
         public T[] GetComponentsInChildren<T>() => Arr<T>(Get(typeof(T), 1, false, false));
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Arr<T>(Get(typeof(T), 1, includeInactive, false));
         public void GetComponentsInChildren<T>(List<T> results) => Fill(Get(typeof(T), 1, false, false), results);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => Fill(Get(typeof(T), 1, includeInactive, false), results);
-        public Component GetComponentInParent(Type type) => One<Component>(Get(type, 2, false, true));
         public T GetComponentInParent<T>() => One<T>(Get(typeof(T), 2, false, true));
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => Arr<T>(Get(typeof(T), 2, includeInactive, false));
     }
 }

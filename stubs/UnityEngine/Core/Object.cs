@@ -34,7 +34,6 @@ namespace UnityEngine
         public static implicit operator bool(Object exists) => (object)exists != null && !exists.dead;
 
         public static void Destroy(Object obj, float t = 0f) { if (obj) Eng.pend.Add((obj, Time.t + t)); }
-        public static void DestroyImmediate(Object obj) { if (obj) Eng.Kill(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var g = target as GameObject ?? (target as Component)?.go;
@@ -44,11 +43,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) { foreach (var o in Eng.Found(type)) return o; return null; }
         public static T[] FindObjectsOfType<T>() where T : Object => new List<Object>(Eng.Found(typeof(T))).ConvertAll(o => (T)o).ToArray();
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Eng.Found(type)).ToArray();
 
-        public static Object Instantiate(Object original) => Eng.Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Eng.Clone(original, parent, false);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Eng.Clone(original, parent, instantiateInWorldSpace);
         public static T Instantiate<T>(T original) where T : Object => (T)Eng.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Eng.Clone(original, parent, false);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Eng.Clone(original, parent, worldPositionStays);

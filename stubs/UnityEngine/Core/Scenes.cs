@@ -50,7 +50,6 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) => Load(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Load(sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation { act = () => Load(sceneName, mode) };
@@ -59,7 +58,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static bool UnloadScene(string sceneName) => Unload(loaded.Find(d => d.name == sceneName));
-        public static bool UnloadScene(Scene scene) => Unload(scene.d);
 
         static bool Unload(SceneData d)
         {

@@ -21,13 +21,8 @@ namespace UnityEngine
         public Vector3 position { get => (object)p != null ? p.TransformPoint(LP) : LP; set => LP = (object)p != null ? p.InverseTransformPoint(value) : value; }
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Quaternion rotation { get => (object)p != null ? p.rotation * lr : lr; set => lr = (object)p != null ? Quaternion.Inverse(p.rotation) * value : value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localScale { get => ls; set => ls = value; }
         public Vector3 lossyScale => (object)p != null ? Vector3.Scale(p.lossyScale, ls) : ls;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 position)
         {
@@ -61,16 +56,13 @@ namespace UnityEngine
                 else { var s = parent.lossyScale; ls = new Vector3(D(ws.x, s.x), D(ws.y, s.y), D(ws.z, s.z)); }
             }
             if (go.activeInHierarchy != was) Eng.Sync(go);
-            Told(this);
             if ((object)old != null) Eng.Msg(old.go, Eng.ChildrenChanged);
             if ((object)parent != null) Eng.Msg(parent.go, Eng.ChildrenChanged);
         }
-        static void Told(Transform t) { Eng.Msg(t.go, Eng.ParentChanged); foreach (var c in t.ch.ToArray()) Told(c); }
 
         public int childCount => ch.Count;
         public Transform GetChild(int index) => ch[index];
         public Transform root { get { var t = this; while ((object)t.p != null) t = t.p; return t; } }
-        public bool IsChildOf(Transform parent) { for (var t = this; (object)t != null; t = t.p) if (t == parent) return true; return false; }
         public Transform Find(string n)
         {
             var t = this;
@@ -94,7 +86,6 @@ namespace UnityEngine
     // parent's size plus sizeDelta. A parent without a RectTransform counts as a zero rect at its origin.
     public sealed class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
         static Vector2 Half => new Vector2(0.5f, 0.5f);
         internal Vector2 amin = Half, amax = Half, ap, sd = new Vector2(100, 100), pv = Half;
         internal float z;
@@ -155,12 +146,6 @@ namespace UnityEngine
         {
             GetLocalCorners(fourCornersArray);
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-        }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var s = ParentSize;
-            if (axis == Axis.Horizontal) sd.x = size - s.x * (amax.x - amin.x);
-            else sd.y = size - s.y * (amax.y - amin.y);
         }
     }
 }

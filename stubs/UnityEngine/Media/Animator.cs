@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
+    public enum AnimatorControllerParameterType { Bool = 4, Trigger = 9 }
 
     [Serializable]
     public class AnimatorControllerParameter
@@ -12,20 +12,15 @@ namespace UnityEngine
         [field: SerializeField] public string name { get; set; } = "";
         public int nameHash => Animator.StringToHash(name);
         [field: SerializeField] public AnimatorControllerParameterType type { get; set; }
-        [field: SerializeField] public float defaultFloat { get; set; }
-        [field: SerializeField] public int defaultInt { get; set; }
         [field: SerializeField] public bool defaultBool { get; set; }
     }
 
     public struct AnimatorStateInfo
     {
-        string n; float len, t, spd;
-        internal AnimatorStateInfo(string n, float len, float t, float spd) { this.n = n; this.len = len; this.t = t; this.spd = spd; }
+        string n;
+        internal AnimatorStateInfo(string n) { this.n = n; }
         public int shortNameHash => Animator.StringToHash(n);
         public int fullPathHash => Animator.StringToHash("Base Layer." + n);
-        public float normalizedTime => t;
-        public float length => len;
-        public float speed => spd;
         public bool IsName(string name) { int h = Animator.StringToHash(name); return h == shortNameHash || h == fullPathHash; }
     }
 
@@ -70,7 +65,7 @@ namespace UnityEngine
                 return r;
             }
         }
-        static object Def(AnimatorControllerParameter p) => p.type == AnimatorControllerParameterType.Float ? p.defaultFloat : p.type == AnimatorControllerParameterType.Int ? p.defaultInt : (object)p.defaultBool;
+        static object Def(AnimatorControllerParameter p) => p.defaultBool;
         St S(string n) => sts.Find(s => s.n == n);
         AnimatorControllerParameter P(int h) => ps.Find(p => p.nameHash == h);
 
@@ -101,10 +96,7 @@ namespace UnityEngine
             return (T)b.b;
         }
 
-        public AnimatorControllerParameter[] parameters => ps.ToArray();
-        public int parameterCount => ps.Count;
         public T GetBehaviour<T>() where T : StateMachineBehaviour { foreach (var b in R.bs) if (b.b is T t) return t; return null; }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { var l = new List<T>(); foreach (var b in R.bs) if (b.b is T t) l.Add(t); return l.ToArray(); }
 
         void Set(int h, object val, string n)
         {
@@ -117,22 +109,10 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => Set(StringToHash(name), true, name);
         public void SetTrigger(int id) => Set(id, true, null);
-        public void ResetTrigger(string name) => Set(StringToHash(name), false, name);
-        public void ResetTrigger(int id) => Set(id, false, null);
-        public void SetBool(string name, bool value) => Set(StringToHash(name), value, name);
         public void SetBool(int id, bool value) => Set(id, value, null);
         public bool GetBool(string name) => Get<bool>(StringToHash(name));
-        public bool GetBool(int id) => Get<bool>(id);
-        public void SetInteger(string name, int value) => Set(StringToHash(name), value, name);
-        public void SetInteger(int id, int value) => Set(id, value, null);
-        public int GetInteger(string name) => Get<int>(StringToHash(name));
-        public int GetInteger(int id) => Get<int>(id);
-        public void SetFloat(string name, float value) => Set(StringToHash(name), value, name);
-        public void SetFloat(int id, float value) => Set(id, value, null);
-        public float GetFloat(string name) => Get<float>(StringToHash(name));
-        public float GetFloat(int id) => Get<float>(id);
 
-        AnimatorStateInfo Info() { var run = R; return run.cur == null ? default : new AnimatorStateInfo(run.cur.n, run.cur.len, run.t, speed); }
+        AnimatorStateInfo Info() { var run = R; return run.cur == null ? default : new AnimatorStateInfo(run.cur.n); }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { Init(); return Info(); }
         public bool IsInTransition(int layerIndex) => false;
 

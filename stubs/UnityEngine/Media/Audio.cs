@@ -7,11 +7,10 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-            => new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            => new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     public class AudioSource : Behaviour
@@ -20,25 +19,22 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
-        [NonSerialized] bool on, paused;
+        [NonSerialized] bool on;
         [NonSerialized] float t0, pos, shotEnd = -1;
 
         // Playback follows the unscaled clock.
         static float Now => Time.unscaledTime;
-        float E => paused ? pos : pos + (Now - t0) * pitch;
+        float E => pos + (Now - t0) * pitch;
         bool Alive => clip != null && (loop || E < clip.length);
-        public bool isPlaying => (on && !paused && Alive) || Now < shotEnd;
+        public bool isPlaying => (on && Alive) || Now < shotEnd;
         public float time
         {
             get => on && Alive ? (loop && clip.length > 0 ? E % clip.length : E) : 0;
             set { pos = value; t0 = Now; }
         }
-        public void Play() { on = true; paused = false; pos = 0; t0 = Now; }
-        public void Stop() { on = paused = false; pos = 0; shotEnd = -1; }
-        public void Pause() { if (on && !paused) { pos = E; paused = true; } }
-        public void UnPause() { if (paused) { paused = false; t0 = Now; } }
+        public void Play() { on = true; pos = 0; t0 = Now; }
+        public void Stop() { on = false; pos = 0; shotEnd = -1; }
         public void PlayOneShot(AudioClip clip, float volumeScale = 1)
         {
             if (clip != null) shotEnd = Mathf.Max(shotEnd, Now + clip.length / pitch);
@@ -53,9 +49,8 @@ namespace UnityEngine.Audio
 
     public class AudioMixerSnapshot : Object
     {
-        // The snapshot last transitioned to, and the transition time asked for, for code and tests to read.
+        // The snapshot last transitioned to, for code and tests to read.
         public static AudioMixerSnapshot current { get; private set; }
-        public static float currentTransitionTime { get; private set; }
-        public void TransitionTo(float timeToReach) { current = this; currentTransitionTime = timeToReach; }
+        public void TransitionTo(float timeToReach) { current = this; }
     }
 }

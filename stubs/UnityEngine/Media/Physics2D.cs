@@ -10,7 +10,6 @@ namespace UnityEngine
 
         // True when the circle (p, r) touches the shape; r = 0 is a point test.
         internal virtual bool Hit(Vector2 p, float r) => false;
-        public bool OverlapPoint(Vector2 point) => Hit(point, 0);
         protected Vector2 W(Vector2 v) => transform.TransformPoint(offset + v);
 
         internal static float Dist(Vector2 p, Vector2[] v, bool closed)
@@ -60,7 +59,6 @@ namespace UnityEngine
         Vector2[] m_Points = { new Vector2(-0.5f, 0), new Vector2(0.5f, 0) };
         public float edgeRadius { get; set; }
         public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = (Vector2[])value.Clone(); }
-        public int pointCount => m_Points.Length;
         internal override bool Hit(Vector2 p, float r) => Dist(p, Array.ConvertAll(m_Points, W), false) <= edgeRadius + r;
     }
 
@@ -68,7 +66,6 @@ namespace UnityEngine
     {
         Vector2[] m_Points = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
         public Vector2[] points { get => (Vector2[])m_Points.Clone(); set => m_Points = (Vector2[])value.Clone(); }
-        public int pathCount => 1;
         internal override bool Hit(Vector2 p, float r) => Poly(p, r, Array.ConvertAll(m_Points, W));
     }
 
@@ -79,6 +76,5 @@ namespace UnityEngine
             => Array.FindAll(Object.FindObjectsOfType<Collider2D>(), c => c.enabled && c.gameObject.activeInHierarchy && c.Hit(p, r));
         public static Collider2D[] OverlapPointAll(Vector2 point) => All(point, 0);
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => All(point, radius);
-        public static Collider2D OverlapPoint(Vector2 point) { var a = All(point, 0); return a.Length > 0 ? a[0] : null; }
     }
 }

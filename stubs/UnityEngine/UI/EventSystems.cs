@@ -18,32 +18,24 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        protected readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() => used = true;
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left, Right, Middle }
+        public enum InputButton { Left }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public GameObject pointerEnter, pointerPress, rawPointerPress, pointerDrag;
         public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
         public bool eligibleForClick, dragging;
-        public int pointerId, clickCount;
-        public Vector2 position, delta, pressPosition, scrollDelta;
+        public Vector2 position, delta, pressPosition;
         public InputButton button;
     }
 
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
-        public int index;
         public Vector3 worldPosition;
-        public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
     }
 
     public interface IEventSystemHandler { }
@@ -115,7 +107,7 @@ namespace UnityEngine.EventSystems
                 return y.Count.CompareTo(x.Count);
             });
             for (int i = 0; i < hits.Count; i++)
-                raycastResults.Add(new RaycastResult { gameObject = hits[i], index = i, worldPosition = new Vector3(p.x, p.y, 0), screenPosition = p });
+                raycastResults.Add(new RaycastResult { gameObject = hits[i], worldPosition = new Vector3(p.x, p.y, 0) });
         }
     }
 
@@ -172,8 +164,7 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected,
-        Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel
+        PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, InitializePotentialDrag = 12, BeginDrag, EndDrag
     }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler,

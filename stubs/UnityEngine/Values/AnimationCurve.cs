@@ -22,13 +22,7 @@ namespace UnityEngine
     {
         [SerializeField] Keyframe[] m_Curve;
         public AnimationCurve() { m_Curve = new Keyframe[0]; }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        public Keyframe[] keys
-        {
-            get => (Keyframe[])(m_Curve ?? new Keyframe[0]).Clone();
-            set { m_Curve = (Keyframe[])(value ?? new Keyframe[0]).Clone(); Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time)); }
-        }
+        public AnimationCurve(params Keyframe[] keys) { m_Curve = (Keyframe[])(keys ?? new Keyframe[0]).Clone(); Array.Sort(m_Curve, (a, b) => a.time.CompareTo(b.time)); }
         public int length => m_Curve == null ? 0 : m_Curve.Length;
 
         public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
