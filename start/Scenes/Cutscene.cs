@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using SmoothMoves;
 using Renravio.Intro;
 using Renravio.Services;
@@ -13,7 +12,6 @@ using Renravio.UI;
 public static class CutsceneScene
 {
     public const string Name = "Cutscene";
-    public const float Length = 4f;
 
     public static void Register() => SceneManager.RegisterScene(Name, BuildScene);
 
@@ -22,7 +20,7 @@ public static class CutsceneScene
         Build.Obj("CutsceneCamera", null);
         var root = Build.Obj("CutsceneContent", null, typeof(CutsceneContent));
         var anim = Build.Add<BoneAnimation>("CutsceneAnimation", root.transform);
-        anim.AddClip("Cutscene", Length);
+        anim.AddClip("Cutscene", 4);
         anim.AddUserTrigger("Cutscene", 0.5f, "Gulls");
         anim.AddUserTrigger("Cutscene", 2f, "Splash");
         anim.gameObject.AddComponent<IntroSoundsPlayer>();
@@ -33,13 +31,12 @@ public static class CutsceneScene
     // A CutscenePlayer wired as the editor would: load, then finalise, then play, and unload once
     // the animation stopped (at its end or by the Stop button, shown while it plays); the music
     // pauses meanwhile.
-    public static CutscenePlayer Player(GameObject host, AudioServiceConnector audio)
+    public static void Player(GameObject host, AudioServiceConnector audio)
     {
         var p = Build.Set(host.AddComponent<CutscenePlayer>(), "sceneName", Name, "animationCheckInterval", 0.25f, "sceneCheckInterval", 0.1f);
-        var stop = Build.Add<Button>("StopCutscene", host.transform);
-        stop.onClick.AddListener(p.Stop);
+        var stop = MenuScreens.Button(host.transform, "StopCutscene", p.Stop);
         stop.gameObject.SetActive(false);
-        Build.Add<Button>("PlayCutscene", host.transform).onClick.AddListener(p.Load);
+        MenuScreens.Button(host.transform, "PlayCutscene", p.Load);
         void On(string ev, string say, UnityAction call)
         {
             var e = Build.Get<UnityEvent>(p, ev);
@@ -50,6 +47,5 @@ public static class CutsceneScene
         On("onLoadingFinalized", "plays", () => { stop.gameObject.SetActive(true); audio.StopLayer("Music"); p.Play(); });
         On("onAnimationStopped", "stopped", () => { stop.gameObject.SetActive(false); p.Unload(); audio.Fade("MenuMusic"); });
         On("onLoadingFailed", "failed", () => { });
-        return p;
     }
 }

@@ -8,7 +8,6 @@ using Renravio.UI.Controllers;
 public static class IntroScene
 {
     public const string Name = "Intro";
-    public const float Length = 3f;
 
     public static void Register() => SceneManager.RegisterScene(Name, BuildScene);
 
@@ -17,7 +16,7 @@ public static class IntroScene
         var canvas = Build.Obj("IntroCanvas", null, typeof(RectTransform)).transform;
         var intro = Build.Screen(canvas, GameScreenEnum.Intro, "Main");
         var anim = Build.Add<BoneAnimation>("IntroAnimation", intro.transform);
-        anim.AddClip("Intro", Length);
+        anim.AddClip("Intro", 3);
         AudioContent.Triggers(anim, ("Intro", 0.1f, "IntroWaves"), ("Intro", 1f, "IntroVoice"));
         Build.Set(intro.AddComponent<IntroController>(), "introObject", anim.gameObject, "boneAnimation", anim, "animationName", "Intro",
             "forcedAnimationStop", false);

@@ -11,8 +11,6 @@ using Renravio.Services;
 public static class LevelFrameScene
 {
     public const string Name = "LevelFrame";
-    public static readonly DrawingTools[] Tools =
-        { DrawingTools.Dig, DrawingTools.LineSegment, DrawingTools.HalfLine, DrawingTools.Line, DrawingTools.Circle, DrawingTools.Undo, DrawingTools.Point };
 
     public static void Register() => SceneManager.RegisterScene(Name, BuildScene);
 
@@ -29,7 +27,7 @@ public static class LevelFrameScene
         var menu = Build.Obj("ToolMenu", t);
         menu.SetActive(false);
         var buttons = new List<ToolButton>();
-        foreach (var tool in Tools)
+        foreach (var tool in new[] { DrawingTools.Dig, DrawingTools.LineSegment, DrawingTools.HalfLine, DrawingTools.Line, DrawingTools.Circle, DrawingTools.Undo, DrawingTools.Point })
         {
             var b = Build.Add<ToolButton>(tool + "Tool", menu.transform);
             b.tool = tool;

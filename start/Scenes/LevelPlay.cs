@@ -8,7 +8,7 @@ using Act = Renravio.Levels.ForcedActions.Action;
 // What each level holds for playing it, in grid units: its instruction, the item in its treasure,
 // preset and help drawings between anchor points. Level 1 is the tutorial (forced actions with their
 // animator: scroll the instructions halfway, open the menu on A, a segment A-B, erazer on, menu
-// off, erase it, erazer off; a TutorialErazerMarker; it also allows the erazer); level 2 is free,
+// off, erase it, erazer off; a TutorialErazerMarker); level 2 is free,
 // with a bottle to pick up (it unlocks the secret level 3); level 3 has the help screen disabled.
 public static class LevelPlay
 {
@@ -50,20 +50,17 @@ public static class LevelPlay
     static Item Item(GameObject g, string key, int bottle = -1) => B.Set(g.AddComponent<Item>(), "title", "Item/" + key + "/Title",
         "description", "Item/" + key + "/Text", "itemName", key, "showPopup", true, "unlockedBottleId", bottle, "sprite", B.BlankSprite());
 
-    static LevelInstruction Instruction(params string[] keys)
-    {
-        var i = ScriptableObject.CreateInstance<LevelInstruction>();
-        return B.Set(i, "instructionBlocks", new List<string>(keys));
-    }
+    static LevelInstruction Instruction(params string[] keys) =>
+        B.Set(ScriptableObject.CreateInstance<LevelInstruction>(), "instructionBlocks", new List<string>(keys));
 
     public static void Build(int id, Level level)
     {
         foreach (var term in Terms) LocalizationManager.AddTerm("English", term.Key, term.Value);
         var root = level.transform;
+        if (id < 3) B.Set(level, "instruction", id == 1 ? Instruction("Tutorial1", "Tutorial2") : Instruction("Free1", "Free2"),
+            "itemInTreasure", Item(B.Obj("MapPiece", root), "MapPiece"));
         if (id == 1)
         {
-            B.Set(level, "instruction", Instruction("Tutorial1", "Tutorial2"), "itemInTreasure", Item(B.Obj("MapPiece", root), "MapPiece"));
-            level.toolList = new List<DrawingTools>(level.toolList) { DrawingTools.Erazer }.ToArray();
             level.helpScreenDrawings = Drawings(root, (LevelDrawings.Type.LineSegment, A.x, A.y, 8, 5));
             var anim = B.Add<Animator>("TutorialHand", root);
             anim.AddState("TutorialStart", 1);
@@ -83,7 +80,6 @@ public static class LevelPlay
         }
         else if (id == 2)
         {
-            B.Set(level, "instruction", Instruction("Free1", "Free2"), "itemInTreasure", Item(B.Obj("MapPiece", root), "MapPiece"));
             level.drawings = Drawings(root, (LevelDrawings.Type.LineSegment, 4, 6, 10, 6));
             level.helpScreenDrawings = Drawings(root, (LevelDrawings.Type.Circle, 7, 6, 7, 4), (LevelDrawings.Type.Line, 7, 6, 7, 4));
             var bottle = P(root, Bottle.x, Bottle.y);

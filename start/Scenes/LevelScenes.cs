@@ -35,7 +35,7 @@ public static class LevelScenes
         if (id == 1)
         {
             level.allowedTools = Level.AllowedTools.OnlyListed;
-            level.toolList = new[] { DrawingTools.Dig, DrawingTools.LineSegment, DrawingTools.Undo };
+            level.toolList = new[] { DrawingTools.Dig, DrawingTools.LineSegment, DrawingTools.Undo, DrawingTools.Erazer };
         }
         LevelPlay.Build(id, level);
         Flowcharts.Level(root);

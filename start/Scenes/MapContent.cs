@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Renravio;
 using Renravio.Levels;
 using Renravio.Map;
 
@@ -43,9 +42,5 @@ public static class MapContent
         return Prefab;
     }
 
-    static void BuildScene()
-    {
-        var canvas = Build.Obj("MapCanvas", null, typeof(RectTransform)).transform;
-        MapScene.BuildScene(canvas);
-    }
+    static void BuildScene() => MapScene.BuildScene(Build.Obj("MapCanvas", null, typeof(RectTransform)).transform);
 }

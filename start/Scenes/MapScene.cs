@@ -13,8 +13,6 @@ using Renravio.UI.Controllers;
 // ship, a LevelButton per island), and the map scene whose OverviewMapController loads that content.
 public static class MapScene
 {
-    public static readonly Vector2 ViewSize = new Vector2(1200, 800);
-
     // The listeners the editor stores on the content's culling events (Instantiate copies no runtime ones).
     public class ContentLinks : MonoBehaviour
     {
@@ -133,7 +131,7 @@ public static class MapScene
         var map = screen.AddComponent<OverviewMapScript>();
         map.onUnlockedLevelClicked.AddListener(() => flow.Begin("LevelEnter"));
         var scroll = Build.Obj("MapScroll", screen.transform, typeof(RectTransform), typeof(ScrollRect)).GetComponent<ScrollRect>();
-        ((RectTransform)scroll.transform).sizeDelta = ViewSize;
+        ((RectTransform)scroll.transform).sizeDelta = new Vector2(1200, 800);
         scroll.horizontal = false;
         scroll.viewport = (RectTransform)Build.Obj("Viewport", scroll.transform, typeof(RectTransform), typeof(Image)).transform;
         scroll.viewport.anchorMin = Vector2.zero;

@@ -21,12 +21,10 @@ public static class MenuScreens
     public static void BackKey(GameObject screen, Button button, bool quit) =>
         Build.Set(screen.AddComponent<OnBackKeyEvent>(), "pushButton", button, "quitApplication", quit, "requiredTopLevelGameScreen", screen.GetComponent<GameScreen>());
 
-    static GameFlowConnector Flow(Transform canvas) => canvas.GetComponent<GameFlowConnector>() ? canvas.GetComponent<GameFlowConnector>() : canvas.gameObject.AddComponent<GameFlowConnector>();
-
     // Menu scene, after its Menu and Settings screens.
     public static void Menu(Transform canvas)
     {
-        var flow = Flow(canvas);
+        var flow = canvas.GetComponent<GameFlowConnector>();
         var menu = canvas.Find(GameScreenEnum.Menu.ToString()).gameObject;
         Button(menu.transform, "Play", () => flow.Begin("MapEnter"));
         BackKey(menu, null, true);
@@ -52,7 +50,7 @@ public static class MenuScreens
     // Level frame, after its screens: the level's quit button asks in a popup, yes cancels the level.
     public static void LevelQuit(Transform canvas)
     {
-        var flow = Flow(canvas);
+        var flow = canvas.gameObject.AddComponent<GameFlowConnector>();
         Button(canvas.Find(GameScreenEnum.Level.ToString()), "QuitLevel", () => flow.PushScreen("Popup"));
         var popup = Build.Screen(canvas, GameScreenEnum.Popup, "Main", "Back to the map?");
         Button(popup.transform, "QuitYes", () => flow.Begin("LevelCanceled"));

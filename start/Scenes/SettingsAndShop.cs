@@ -6,19 +6,13 @@ using Renravio;
 using Renravio.Services;
 using Renravio.UI;
 using Renravio.UI.Controllers;
+using static MenuScreens;
 using MT = Renravio.UI.Controllers.MessageController.MessageType;
 
 // The shop's URLs and the message popups (init scene, beside the services), and the Settings screen
 // (menu scene): volume sliders, reset and cheat buttons, the shop's buttons and a cutscene replay.
 public static class SettingsAndShop
 {
-    static Button Button(Transform parent, string name, UnityAction onClick)
-    {
-        var b = Build.Add<Button>(name, parent);
-        b.onClick.AddListener(onClick);
-        return b;
-    }
-
     public static void Init(GameObject services)
     {
         var shop = services.GetComponent<ShopService>();

@@ -35,8 +35,7 @@ namespace UnityEngine
             {
                 if (en == value) return;
                 en = value;
-                if ((object)go == null) return;
-                if (Eng.sus > 0) Eng.woke.Add(go); else Eng.Comp(this);
+                if ((object)go != null) Eng.Sync(this);
             }
         }
         public bool isActiveAndEnabled => en && (object)go != null && go.activeInHierarchy;

@@ -99,6 +99,7 @@ namespace UnityEngine
 
         // Lifecycle: brings components to the state their object's activity and enabled flag ask for.
         internal static void Sync(GameObject g) { if (sus > 0) woke.Add(g); else Tree(g.tr); }
+        internal static void Sync(Component c) { if (sus > 0) woke.Add(c.go); else Comp(c); }
 
         internal static void Tree(Transform t)
         {
@@ -289,7 +290,7 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var r) ? r : o;
             var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string) return v;
+            if (Leaf(t)) return v;
             if (v is Array a)
             {
                 var n = Array.CreateInstance(t.GetElementType(), a.Length);
@@ -302,9 +303,8 @@ namespace UnityEngine
                 foreach (var x in (IList)v) n.Add(Val(x, map, d));
                 return n;
             }
-            if (d > 7 || t.IsValueType && t.Assembly == Unity) return v;
-            var c = t.IsValueType ? v : t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            if (d > 7) return v;
+            var c = t.IsValueType ? v : New(t);
             CopyFields(v, c, map, false, d + 1);
             return c;
         }
@@ -320,19 +320,23 @@ namespace UnityEngine
         static readonly Dictionary<(Type, bool), List<FieldInfo>> fcache = new Dictionary<(Type, bool), List<FieldInfo>>();
 
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+        static bool Leaf(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType && t.Assembly == Unity;
+        static bool Ctor(Type t) => t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) != null;
+        // A new object the way the serializer makes one: its parameterless constructor if it has one, else none run.
+        internal static object New(Type t) => Ctor(t) ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 
         static bool Core(Type b) => b == typeof(Object) || b == typeof(Component) || b == typeof(Behaviour) || b == typeof(MonoBehaviour) || b == typeof(ScriptableObject);
 
         static bool Ser(Type t)
         {
-            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (Leaf(t) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray || IsList(t))
             {
                 var e = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
                 return (!t.IsArray || t.GetArrayRank() == 1) && !e.IsArray && !IsList(e) && Ser(e);
             }
             if (t.IsAbstract || t.IsInterface || t.Assembly == typeof(object).Assembly || typeof(Delegate).IsAssignableFrom(t)) return false;
-            return t.IsValueType && t.Assembly == Unity || t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsDefined(typeof(SerializableAttribute), false);
         }
 
         // Top level (a component or asset): public or [SerializeField] fields, and for the engine's own
@@ -348,7 +352,7 @@ namespace UnityEngine
             return fcache[(t, top)] = l;
         }
 
-        static bool Deep(object x) => x != null && !(x is Object) && !(x is string) && !(x is IList) && !x.GetType().IsPrimitive && !x.GetType().IsEnum && !(x.GetType().IsValueType && x.GetType().Assembly == Unity);
+        static bool Deep(object x) => x != null && !(x is Object) && !(x is IList) && !Leaf(x.GetType());
 
         internal static void Fill(object o, bool top, int d)
         {
@@ -374,7 +378,7 @@ namespace UnityEngine
             if (t == typeof(string)) return "";
             if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
             if (IsList(t)) return Activator.CreateInstance(t);
-            if (d >= 7 || t.IsValueType || typeof(Object).IsAssignableFrom(t) || t.GetConstructor(All & ~BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null) == null) return null;
+            if (d >= 7 || t.IsValueType || typeof(Object).IsAssignableFrom(t) || !Ctor(t)) return null;
             var o = Activator.CreateInstance(t, true);
             Fill(o, false, d + 1);
             return o;

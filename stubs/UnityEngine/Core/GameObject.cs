@@ -51,7 +51,7 @@ namespace UnityEngine
                     if (q != null && !q.IsAbstract && !q.IsInterface && GetComponent(q) == null) AddComponent(q);
             var c = Make(componentType);
             Eng.Fill(c, true, 0);
-            if (Eng.sus > 0) Eng.woke.Add(this); else Eng.Comp(c);
+            Eng.Sync(c);
             return c;
         }
 

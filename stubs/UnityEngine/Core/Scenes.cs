@@ -57,11 +57,10 @@ namespace UnityEngine.SceneManagement
             return op;
         }
 
-        public static bool UnloadScene(string sceneName) => Unload(loaded.Find(d => d.name == sceneName));
-
-        static bool Unload(SceneData d)
+        public static bool UnloadScene(string sceneName)
         {
-            if (d == null || !loaded.Contains(d) || loaded.Count < 2) return false;
+            var d = loaded.Find(x => x.name == sceneName);
+            if (d == null || loaded.Count < 2) return false;
             Drop(d);
             return true;
         }

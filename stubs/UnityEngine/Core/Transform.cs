@@ -32,10 +32,10 @@ namespace UnityEngine
         public Vector3 InverseTransformPoint(Vector3 position)
         {
             if ((object)p != null) position = p.InverseTransformPoint(position);
-            var v = Quaternion.Inverse(lr) * (position - LP);
-            return new Vector3(D(v.x, ls.x), D(v.y, ls.y), D(v.z, ls.z));
+            return D(Quaternion.Inverse(lr) * (position - LP), ls);
         }
         static float D(float a, float b) => b == 0 ? 0 : a / b;
+        static Vector3 D(Vector3 a, Vector3 b) => new Vector3(D(a.x, b.x), D(a.y, b.y), D(a.z, b.z));
 
         public Transform parent { get => p; set => SetParent(value); }
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -52,8 +52,7 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = wp; rotation = wr;
-                if ((object)parent == null) ls = ws;
-                else { var s = parent.lossyScale; ls = new Vector3(D(ws.x, s.x), D(ws.y, s.y), D(ws.z, s.z)); }
+                ls = (object)parent == null ? ws : D(ws, parent.lossyScale);
             }
             if (go.activeInHierarchy != was) Eng.Sync(go);
             if ((object)old != null) Eng.Msg(old.go, Eng.ChildrenChanged);

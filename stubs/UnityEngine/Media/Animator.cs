@@ -36,7 +36,7 @@ namespace UnityEngine
         [Serializable] class St { public string n; public float len; }
         [Serializable] class Tr { public string from, to, cond; }
         [Serializable] class Bh { public StateMachineBehaviour b; public string st; [NonSerialized] public Animator o; }
-        class Run { public Animator o; public St cur; public float t; public Dictionary<int, object> v = new Dictionary<int, object>(); public List<Bh> bs = new List<Bh>(); }
+        class Run { public St cur; public float t; public Dictionary<int, object> v = new Dictionary<int, object>(); public List<Bh> bs = new List<Bh>(); }
 
         List<AnimatorControllerParameter> ps = new List<AnimatorControllerParameter>();
         List<St> sts = new List<St>();
@@ -58,8 +58,8 @@ namespace UnityEngine
         {
             get
             {
-                if (r != null && r.o == this) return r;
-                r = new Run { o = this };
+                if (r != null) return r;
+                r = new Run();
                 foreach (var p in ps) r.v[p.nameHash] = Def(p);
                 foreach (var b in bhs) r.bs.Add(b.o == this ? b : new Bh { b = Instantiate(b.b), st = b.st, o = this });
                 return r;

@@ -13,7 +13,7 @@ namespace UnityEngine
                 Camera first = null;
                 foreach (var c in FindObjectsOfType<Camera>())
                 {
-                    if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+                    if (!c.enabled) continue;
                     if (c.CompareTag("MainCamera")) return c;
                     if (first == null) first = c;
                 }

@@ -73,7 +73,7 @@ namespace UnityEngine
     {
         // Enabled colliders of active objects, triggers included.
         static Collider2D[] All(Vector2 p, float r)
-            => Array.FindAll(Object.FindObjectsOfType<Collider2D>(), c => c.enabled && c.gameObject.activeInHierarchy && c.Hit(p, r));
+            => Array.FindAll(Object.FindObjectsOfType<Collider2D>(), c => c.enabled && c.Hit(p, r));
         public static Collider2D[] OverlapPointAll(Vector2 point) => All(point, 0);
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => All(point, radius);
     }

@@ -77,7 +77,7 @@ namespace UnityEngine.EventSystems
             Vector2 p = eventData.position;
             var hits = new List<GameObject>();
             foreach (var c in Physics2D.OverlapPointAll(p))
-                if (c.enabled && c.gameObject.activeInHierarchy && !hits.Contains(c.gameObject)) hits.Add(c.gameObject);
+                if (!hits.Contains(c.gameObject)) hits.Add(c.gameObject);
             var corners = new Vector3[4];
             void Rect(Behaviour b)
             {
@@ -90,18 +90,18 @@ namespace UnityEngine.EventSystems
             }
             foreach (var g in FindObjectsOfType<Graphic>()) if (g.raycastTarget) Rect(g);
             foreach (var s in FindObjectsOfType<Selectable>()) Rect(s);
+            // Overlay canvases draw over the world: UI hits come before physics hits (the path's
+            // first entry, 1 under a Canvas, sorts them in front).
             var paths = new Dictionary<GameObject, List<int>>();
             foreach (var go in hits)
             {
                 var path = new List<int>();
                 for (var t = go.transform; t; t = t.parent) path.Insert(0, t.GetSiblingIndex());
+                path.Insert(0, go.GetComponentInParent<Canvas>() ? 1 : 0);
                 paths[go] = path;
             }
-            // Overlay canvases draw over the world: UI hits come before physics hits.
             hits.Sort((a, b) =>
             {
-                bool ua = a.GetComponentInParent<Canvas>(), ub = b.GetComponentInParent<Canvas>();
-                if (ua != ub) return ua ? -1 : 1;
                 List<int> x = paths[a], y = paths[b];
                 for (int i = 0; i < x.Count && i < y.Count; i++) if (x[i] != y[i]) return y[i].CompareTo(x[i]);
                 return y.Count.CompareTo(x.Count);
@@ -145,21 +145,20 @@ namespace UnityEngine.EventSystems
             return hs.Count > 0;
         }
 
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        // The first object from root up its parents for which f holds.
+        static GameObject Up(GameObject root, Func<GameObject, bool> f)
         {
             for (var t = root ? root.transform : null; t; t = t.parent)
-                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
+                if (f(t.gameObject)) return t.gameObject;
             return null;
         }
+
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+            => Up(root, g => Execute(g, eventData, callbackFunction));
 
         public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;
 
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (var t = root ? root.transform : null; t; t = t.parent)
-                if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
-            return null;
-        }
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler => Up(root, CanHandleEvent<T>);
     }
 
     public enum EventTriggerType

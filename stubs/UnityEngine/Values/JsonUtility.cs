@@ -76,9 +76,7 @@ namespace UnityEngine
         static object Empty(Type t)
         {
             if (t == typeof(string)) return "";
-            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
-            return t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
+            return t.IsArray ? Array.CreateInstance(t.GetElementType(), 0) : Eng.New(t);
         }
 
         sealed class UnityFieldResolver : DefaultContractResolver
