@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Candlelight.UI;
 using GarsaZo.ServiceLoader;
 using Renravio.Services;
 
@@ -86,6 +87,7 @@ public static class GameHost
                 Input.SetKey(key, false);
                 break;
             case "wait": EngineLoop.RunFor(F(1)); break;
+            case "link": Link(string.Join(" ", a, 1, a.Length - 1)); break;
             case "look": Look(); break;
             case "quit": Application.Quit(); return false;
             default: throw new ArgumentException();
@@ -101,8 +103,22 @@ public static class GameHost
     {
         var go = Build.Named<Transform>(name)?.gameObject;
         if (!go) { Console.WriteLine("No active object named " + name); return; }
-        var blocker = UnityEngine.Object.FindObjectOfType<Renravio.UI.InputBlocker>();
-        if (blocker) go = blocker.gameObject;
+        Press(Blocker() ?? go);
+    }
+
+    static GameObject Blocker() => UnityEngine.Object.FindObjectOfType<Renravio.UI.InputBlocker>()?.gameObject;
+
+    // A pointer on the named link's glyphs in the active HyperText holding it (or on the input blocker over it).
+    static void Link(string name)
+    {
+        var text = Array.Find(UnityEngine.Object.FindObjectsOfType<HyperText>(), h => h.GetLinks().Exists(l => l.Name == name));
+        if (!text) Console.WriteLine("No active link named " + name);
+        else if (Blocker() is GameObject blocker) Press(blocker);
+        else text.ClickLink(name);
+    }
+
+    static void Press(GameObject go)
+    {
         var d = NewPointer(go.transform.position);
         d.pointerCurrentRaycast = d.pointerPressRaycast = new RaycastResult { gameObject = go, worldPosition = go.transform.position };
         d.pointerPress = ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.pointerDownHandler) ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
@@ -166,7 +182,10 @@ public static class GameHost
         pointer = null;
     }
 
-    // No renderer: prints the enabled screens and the texts on them.
+    static string Grid(Vector2 p) => string.Format(System.Globalization.CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y);
+
+    // No renderer: prints the enabled screens and the texts on them, then the level's shapes and the
+    // visible magnifier in grid units.
     static void Look()
     {
         foreach (var screen in UnityEngine.Object.FindObjectsOfType<GameScreen>())
@@ -175,5 +194,15 @@ public static class GameHost
             Console.WriteLine("screen " + screen.ScreenName + " (" + screen.GroupName + ")");
             foreach (var text in screen.GetComponentsInChildren<Text>()) Console.WriteLine("  text: " + text.text);
         }
+        var levels = ServiceLocator.Instance.GetService<LevelService>();
+        if (!levels.HasLevel || !levels.Drawing) return;
+        foreach (var shape in levels.Drawing.Primitives)
+        {
+            var t = ((Component)shape).transform;
+            Console.WriteLine("  shape " + t.name.Replace("(Clone)", "") + string.Concat(shape.Points.ConvertAll(p => Grid(levels.WorldToGrid(t.TransformPoint(p))))));
+        }
+        var magnifier = levels.Drawing.GetComponentInChildren<Schatzaffe.UI.MagnifierBlender>();
+        if (magnifier && magnifier.GetComponent<Animator>().GetBool("isVisible"))
+            Console.WriteLine("  magnifier" + Grid(levels.WorldToGrid(magnifier.transform.position, Renravio.Config.GlobalLevelConfig.WorldToGridMode.Transform)));
     }
 }

@@ -224,6 +224,14 @@ public class AudioShopTests : World
     }
 
     [Fact]
+    public void QuittingWritesSettingsThatWereChangedButNotSaved()
+    {
+        Menu("click OpenSettings", "click MusicUp");
+        Assert.False(GameHost.Execute("quit"));
+        Assert.Contains("\"musicVolume\": 0.6", File.ReadAllText(Path.Combine(Dir, "SaveGames", "settings.json")));
+    }
+
+    [Fact]
     public void J19_ShopButtonsShowMessagesThatHideByThemselves()
     {
         Menu("click OpenSettings");

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Candlelight.UI;
 using Fungus;
 using GarsaZo.ServiceLoader;
 using I2.Loc;
@@ -106,7 +105,7 @@ public class DialogTests : World
             Run($"up {off.x} {off.y}");
             ls.NotifyDiggingEvent(W(1, 1));
             Run("wait 0.1");
-            Array.Find(UnityEngine.Object.FindObjectsOfType<HyperText>(), h => h.GetLinks().Count > 0).ClickLink("hint");
+            Run("link hint");
             Assert.Equal("hint", Build.Named<Transform>("GlobalFlowchart").GetComponent<Flowchart>().GetStringVariable("hyperlink"));
             Run("wait 0.1");
             ls.NotifyDiggingEvent(W(6, 4));

@@ -171,6 +171,18 @@ public class LevelPlayTests : World
         Assert.True(Shown(GameScreenEnum.Map) && !Shown(GameScreenEnum.Item) && !Shown(GameScreenEnum.Level));
     }
 
+    [Fact] // J7, the last treasure: it finishes the game
+    public void TheLastMainLevelsTreasureRollsTheCreditsThenAsksForARating()
+    {
+        Level2();
+        L.LevelGraph.SetLevelFinished(3, false);
+        Use(Tool.Dig, 7, 4);
+        Run("wait 2", "click ItemConfirm", "wait 2");
+        Assert.True(Shown(GameScreenEnum.Credits) && !Shown(GameScreenEnum.Level) && !Shown(GameScreenEnum.Rate));
+        Run("wait 3");
+        Assert.True(Shown(GameScreenEnum.Menu) && Shown(GameScreenEnum.Rate) && !Shown(GameScreenEnum.Credits));
+    }
+
     [Fact] // J8
     public void TappingTheBottleFindsItUnlocksTheSecretLevelAndSaves()
     {
@@ -260,7 +272,7 @@ public class LevelPlayTests : World
         var texts = scroll.GetComponentsInChildren<HyperText>();
         Assert.Equal(new[] { "Scroll down to read on. Then tap the flag and draw a line to the palm.",
             "Erase it again, then dig on the island. <a name=\"hint\">Hint?</a>" }, texts.Select(t => t.text));
-        Assert.True(texts[1].ClickLink("hint"));
+        Run("link hint");
         Assert.Equal(new[] { "hint" }, links);
     }
 

@@ -91,5 +91,20 @@ namespace CoreTests
             Assert.True(a.gameObject.activeSelf);
             Assert.False(b.gameObject.activeInHierarchy);
         }
+
+        [Fact]
+        public void UIStartPutsACopyOfItsContextUnderItselfWithTheCamera()
+        {
+            var prefab = Ui("Context", Off("Prefabs").transform);
+            prefab.AddComponent<Canvas>();
+            var context = Build.Set(prefab.AddComponent<UIRootContextNeedsCam>(), "stock", Ui<Slide>("Stock", prefab.transform));
+            var cam = new GameObject("UICamera", typeof(Camera)).GetComponent<Camera>();
+            var start = Build.Set(Ui<UIStart>("UIStart"), "rootContextPrefab", context, "uiCamera", cam);
+            start.LoadUIContext();
+            var made = start.GetComponentInChildren<UIRootContextNeedsCam>();
+            Assert.NotSame(context, made);
+            Assert.Same(start.transform, made.transform.parent);
+            Assert.Same(cam, made.GetComponent<Canvas>().worldCamera);
+        }
     }
 }

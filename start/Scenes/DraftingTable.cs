@@ -18,7 +18,7 @@ using B = Build;
 // The drafting table as the level frame holds it, around the Drawing and DrawingController the
 // frame made: the EventTrigger passing the table's pointer events on, the ring menu (RadialLayout,
 // RingMenuConnector, a close button), the primitive prefabs with their renderer and collider
-// observers, grid, magnifier; the tool bar (erazer toggle, help), the instructions panel, the
+// observers, grid, magnifier (its blender's animator and material); the tool bar (erazer toggle, help), the instructions panel, the
 // digging screen and the item popup. UI sits beside the board (world units, board at the origin).
 public static class DraftingTable
 {
@@ -97,7 +97,10 @@ public static class DraftingTable
         var gridLine = B.Add<LineRenderer>("GridLine", holder);
         gridLine.useWorldSpace = false;
         B.Set(B.Add<GridRendererLineRenderer>("Grid", t), "linePrefab", gridLine);
-        B.Add<RegisterMagnifierToService>("Magnifier", t);
+        var magnifier = B.Obj("Magnifier", t, typeof(RegisterMagnifierToService), typeof(MeshRenderer), typeof(Animator));
+        magnifier.GetComponent<MeshRenderer>().sharedMaterial = new Material(null);
+        magnifier.GetComponent<Animator>().AddParameter("isVisible", AnimatorControllerParameterType.Bool);
+        B.Set(magnifier.AddComponent<Schatzaffe.UI.MagnifierBlender>(), "meshRenderer", magnifier.GetComponent<MeshRenderer>(), "shaderPropColor", "_Color");
 
         // Tool bar: erazer toggle (shown while there are shapes), help button, and the level slide wiring them.
         var bar = canvas.Find(GameScreenEnum.UITools.ToString());

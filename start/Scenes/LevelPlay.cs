@@ -9,7 +9,7 @@ using Act = Renravio.Levels.ForcedActions.Action;
 // preset and help drawings between anchor points. Level 1 is the tutorial (forced actions with their
 // animator: scroll the instructions halfway, open the menu on A, a segment A-B, erazer on, menu
 // off, erase it, erazer off; a TutorialErazerMarker); level 2 is free,
-// with a bottle to pick up (it unlocks the secret level 3); level 3 has the help screen disabled.
+// with a bottle to pick up (it unlocks the secret level 3); level 3 has one instruction block and the help screen disabled.
 public static class LevelPlay
 {
     // Grid points: the tutorial's A and B, the bottle, the treasure at (5 + id, 4) as the level scenes place it.
@@ -22,6 +22,7 @@ public static class LevelPlay
         { "Instructions/Tutorial2", "Erase it again, then dig on the island. <a name=\"hint\">Hint?</a>" },
         { "Instructions/Free1", "The treasure lies below the line." },
         { "Instructions/Free2", "Where the circle meets the line, dig." },
+        { "Instructions/Secret1", "The bottle's message: no help here, find the treasure on your own." },
         { "Item/MapPiece/Title", "Map piece" }, { "Item/MapPiece/Text", "A piece of the map." },
         { "Item/Bottle/Title", "Bottle" }, { "Item/Bottle/Text", "A message in a bottle." },
     };
@@ -86,6 +87,10 @@ public static class LevelPlay
             bottle.AddComponent<CircleCollider2D>().radius = 0.5f;
             B.Set(bottle.AddComponent<PickupItem>(), "item", Item(bottle, "Bottle", 1));
         }
-        else level.disableHelpScreen = true;
+        else
+        {
+            B.Set(level, "instruction", Instruction("Secret1"));
+            level.disableHelpScreen = true;
+        }
     }
 }

@@ -185,6 +185,10 @@ namespace Renravio.Services
 
 		protected void OnDisable()
 		{}
+
+		protected void OnApplicationQuit() {
+			Close();
+		}
 		#endregion
 	}
 }
