@@ -267,20 +267,11 @@ public class DialogTests : World
             Assert.Equal(shown, text.text);
         }
 
-        var flag = Off("Flag");
-        var localize = flag.AddComponent<Localize>();
-        localize.Term = "T/Flag";
-        foreach (var n in new[] { "flag_en", "flag_de" })
-        {
-            var s = Build.BlankSprite();
-            s.name = n;
-            localize.TranslatedObjects.Add(s);
-        }
-        var provider = flag.AddComponent<LocalizerSpriteProvider>();
+        var holder = Off("Holder");
+        var provider = DialogStage.Flag(holder.transform, "T/Flag");
         Sprite got = null;
         Build.Get<UnityEvent<Sprite>>(provider, "spriteChange").AddListener(s => got = s);
-        localize.LocalizeEvent.AddListener(provider.OnModifyLocalization);
-        flag.SetActive(true);
+        holder.SetActive(true);
         Assert.Equal("flag_en", got.name);
 
         try

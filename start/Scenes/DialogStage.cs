@@ -56,18 +56,7 @@ public static class DialogStage
         var panel = B.Obj("Panel", say.transform, typeof(RectTransform));
         panel.SetActive(false);
         var trails = new[] { B.Obj("LeftTail", panel.transform), B.Obj("RightTail", panel.transform) };
-        var flag = B.Obj("Flag", panel.transform, typeof(RectTransform), typeof(Image), typeof(Localize));
-        var localize = flag.GetComponent<Localize>();
-        localize.Term = "Dialog/Flag";
-        foreach (var n in new[] { "flag_en", "flag_de" })
-        {
-            var s = B.BlankSprite();
-            s.name = n;
-            localize.TranslatedObjects.Add(s);
-        }
-        var sprites = flag.AddComponent<LocalizerSpriteProvider>();
-        B.Get<UnityEvent<Sprite>>(sprites, "spriteChange").AddListener(s => flag.GetComponent<Image>().sprite = s);
-        localize.LocalizeEvent.AddListener(sprites.OnModifyLocalization);
+        Flag(panel.transform, "Dialog/Flag");
         var sayDialog = B.Set(say.AddComponent<CustomSayDialog>(), "leftBubbleTrail", trails[0], "rightBubbleTrail", trails[1]);
         sayDialog.nameText = B.Text(panel.transform, "");
         say.AddComponent<RegisterSayDialogToDialogService>();
@@ -82,6 +71,24 @@ public static class DialogStage
         Cap = Character(prefabs, "Cap", StageSpot.Right, spots, out CapTalk, out CapWave);
         B.Set(screen.GetComponent<Dialog>(), "dialogCharacterPrefabs", new List<DialogCharacter> { Mo, Cap });
         Flowcharts.Global(screen.GetComponentInChildren<Flowchart>());
+    }
+
+    // The speaker's flag: an Image showing the sprite (flag_en or flag_de) that the term picks.
+    public static LocalizerSpriteProvider Flag(Transform parent, string term)
+    {
+        var flag = B.Obj("Flag", parent, typeof(RectTransform), typeof(Image), typeof(Localize));
+        var localize = flag.GetComponent<Localize>();
+        localize.Term = term;
+        foreach (var n in new[] { "flag_en", "flag_de" })
+        {
+            var s = B.BlankSprite();
+            s.name = n;
+            localize.TranslatedObjects.Add(s);
+        }
+        var sprites = flag.AddComponent<LocalizerSpriteProvider>();
+        B.Get<UnityEvent<Sprite>>(sprites, "spriteChange").AddListener(s => flag.GetComponent<Image>().sprite = s);
+        localize.LocalizeEvent.AddListener(sprites.OnModifyLocalization);
+        return sprites;
     }
 
     // A character prefab: bones with clips, a Fungus Character, the clip player, and its own
