@@ -38,6 +38,7 @@ namespace CoreTests
             var g = Graph();
             g.ResetProgression(true);
             Assert.Equal(new[] { 1 }, Unlocked(g));
+            Assert.Equal((1, 0), (g.UnlockedMainLineLevels, g.UnlockedSecretLevels));
             Assert.Equal(1, g.NextMainLineLevel);
             Assert.False(g.SetLevelUnlocked(3, false, true)); // level 2 not finished yet
 
@@ -71,7 +72,7 @@ namespace CoreTests
             g.ResetProgression(false);
             g.SetLevelFinished(1, false);
             g.SetBottleFound(1, false);
-            g.WriteToSavegame();
+            Assert.True(g.WriteToSavegame());
             Assert.Equal(new[] { 1 }, service.Savegame.finishedLevelIds);
             Assert.Equal(new[] { 1 }, service.Savegame.foundBottleIds);
 
@@ -97,6 +98,12 @@ namespace CoreTests
             g.ApplyCheat(LevelGraph.Cheat.FinishAllSecretLevels, false);
             g.ApplyCheat(LevelGraph.Cheat.FinishLastLevel, false);
             Assert.True(g.IsGameFinished);
+
+            var locked = Graph();
+            locked.ResetProgression(false);
+            locked.ApplyCheat(LevelGraph.Cheat.FinishLastLevel, false); // level 3 is still locked
+            Assert.Equal(new[] { 1, 3 }, Unlocked(locked));
+            Assert.Equal((2, 0), (locked.UnlockedMainLineLevels, locked.UnlockedSecretLevels));
         }
     }
 }

@@ -133,7 +133,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return nodeDict[nextMainLineLevel].levelOrder;
+                return IsValidLevel(nextMainLineLevel) ? nodeDict[nextMainLineLevel].levelOrder : -1;
             }
         }
 
@@ -379,7 +379,7 @@ namespace Renravio.Levels
             }
 
             // ensure node is unlocked and mark as finished
-            node.progression.levelUnlocked = true;
+            SetLevelUnlocked(levelId, false, false);
             node.progression.levelFinished = true;
 
             // try to unlock the following levels
@@ -458,14 +458,14 @@ namespace Renravio.Levels
                 nodeDict[id].progression.Init();
             }
 
+            finishedMainLineLevels = finishedSecretLevels = unlockedMainLineLevels = unlockedSecretLevels = 0;
+
             // unlock the first main line level
             if ( HasMainLineLevels )
             {
                 nextMainLineLevel = nodeOrder[0];
                 SetLevelUnlocked(nextMainLineLevel, false, false);
             }
-
-            finishedMainLineLevels = finishedSecretLevels = unlockedMainLineLevels = unlockedSecretLevels = 0;
 
             if ( updateProgressionChanges )
             {
@@ -568,7 +568,7 @@ namespace Renravio.Levels
                 }
             }
 
-            return false;
+            return true;
         }
 
         public enum Cheat
