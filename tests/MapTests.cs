@@ -183,6 +183,10 @@ namespace CoreTests
             Assert.Equal((28, -1), (Dots(p, 1, 2), Dots(p, 1, 3)));
             p.OnRectDisappeared(null, 2);
             Assert.Equal(-1, Dots(p, 1, 2));
+
+            Build.Set(p, "maxLineCount", 1).Init();
+            p.OnRectAppeared(null, 1); // the second line finds the pool full
+            Assert.Equal((28, -1), (Dots(p, 1, 2), Dots(p, 1, 3)));
         }
 
         [Fact]

@@ -433,7 +433,7 @@ namespace Renravio.Map
                 IEnumerator lineCoroutine = plotter.AnimateLineVisibility( line, audioPlayer);
                 while ( lineCoroutine.MoveNext())
                 {
-                    yield return lineCoroutine;
+                    yield return lineCoroutine.Current;
                 }
 
                 yield return AnimationConfigDatabase.PlaySoundAndDelay( AnimationConfigs.DelayAfterSecretLine, audioPlayer);
@@ -448,7 +448,7 @@ namespace Renravio.Map
                 IEnumerator lineCoroutine = plotter.AnimateLineVisibility( line, audioPlayer);
                 while ( lineCoroutine.MoveNext())
                 {
-                    yield return lineCoroutine;
+                    yield return lineCoroutine.Current;
                 }
 
                 yield return AnimationConfigDatabase.PlaySoundAndDelay( AnimationConfigs.DelayAfterMainLine, audioPlayer);
@@ -474,7 +474,7 @@ namespace Renravio.Map
                     yield return new WaitForSeconds( this.shipDisappearAnimationLengthOverwrite);
                 }            
 
-                yield return AnimationConfigDatabase.PlaySoundAndDelay( AnimationConfigs.DelayAfterShipAppears, audioPlayer);
+                yield return AnimationConfigDatabase.PlaySoundAndDelay( AnimationConfigs.DelayAfterShipDisappears, audioPlayer);
 
                 // Move to new position                
                 islandVisualizer.UpdateShip( updateParams.toShipLevelId);
@@ -495,7 +495,7 @@ namespace Renravio.Map
                     yield return new WaitForSeconds( this.shipAppearAnimationLengthOverwrite);
                 }               
 
-                yield return AnimationConfigDatabase.PlaySoundAndDelay( AnimationConfigs.DelayAfterShipDisappears, audioPlayer);
+                yield return AnimationConfigDatabase.PlaySoundAndDelay( AnimationConfigs.DelayAfterShipAppears, audioPlayer);
             }
 
             this.firstContentUpdate = false;

@@ -104,6 +104,7 @@ namespace Renravio.Map
                 if ( linePool.Add( key: lineId, parameters: BuildLineParameters( lineId)) == InstancePool<GameObject, PlotterLineParameters>.InvalidIndex)
                 {
                     Debug.LogErrorFormat("Running out of line instances!");
+                    return;
                 }
                 UpdateLine( lineId);
             }
