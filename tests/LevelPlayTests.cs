@@ -115,6 +115,14 @@ public class LevelPlayTests : World
         Assert.False(DC.IsMenuVisible || DC.IsCrossVisible);
         Assert.Equal(4, prims.Count);
         Assert.Equal(Tool.None, DC.Tool);
+
+        // A destroyed controller no longer answers the level exit.
+        var menuShown = new List<bool>();
+        Svc<UIService>().onToolMenuVisibilityChange += menuShown.Add;
+        Object.Destroy(DC);
+        EngineLoop.Frame();
+        L.UnloadLevel();
+        Assert.Empty(menuShown);
     }
 
     [Fact] // J6
@@ -316,6 +324,14 @@ public class LevelPlayTests : World
         Assert.Equal((2, 2), (main, secret));
         Assert.Equal(LevelService.PrepareLoadLevelResult.Allowed, L.PrepareLoadLevel(1));
         Assert.Equal((2, 2), (main, secret));
+    }
+
+    [Fact]
+    public void LevelNamesGiveTheirIdBackAndOtherScenesNone()
+    {
+        var names = ScriptableObject.CreateInstance<LevelNameGenerator>();
+        Assert.Equal("Level_007.unity", names.GetName(7));
+        Assert.Equal(new[] { 7, -1, -1 }, new[] { "Level_007.unity", "Level_007", "Menu" }.Select(names.GetId));
     }
 
     [Fact]

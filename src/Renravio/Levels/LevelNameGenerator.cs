@@ -24,7 +24,11 @@ namespace Renravio.Levels
         {
             Int32 firstIndex = sceneName.IndexOf( prefix );
             Int32 startIndex = firstIndex + prefix.Length;
-            Int32 lastIndex = sceneName.IndexOf( postfix, startIndex );
+            Int32 lastIndex = firstIndex < 0 ? -1 : sceneName.IndexOf( postfix, startIndex );
+            if( lastIndex < 0 )
+            {
+                return -1;
+            }
             Int32 count = lastIndex - startIndex;
             String idStringSubstr = sceneName.Substring( startIndex, count );
             Int32 result;

@@ -101,6 +101,11 @@ namespace Renravio.Levels
             levelService.onLevelExit += OnLevelExit;
         }
 
+        private void OnDestroy()
+        {
+            levelService.onLevelExit -= OnLevelExit;
+        }
+
         private void OnLevelExit()
         {
             ShowCross(false);
@@ -449,7 +454,7 @@ namespace Renravio.Levels
             Vector2 dist = new Vector2(Mathf.Abs(closest.x - gridFree.x), Mathf.Abs(closest.y - gridFree.y));
             float snapDist = config.SnapDistance;
             Vector2 normDist = new Vector2(dist.x / snapDist, dist.y / snapDist);
-            Vector2 normDeltaLen = new Vector2(Mathf.Clamp01(delta.x / gridSnapMaxDelta), Mathf.Clamp01(delta.y / gridSnapMaxDelta));
+            Vector2 normDeltaLen = new Vector2(Mathf.Clamp01(Mathf.Abs(delta.x) / gridSnapMaxDelta), Mathf.Clamp01(Mathf.Abs(delta.y) / gridSnapMaxDelta));
 
             Vector2 minLen = new Vector2(gridSnapThresholdMin, gridSnapThresholdMin);
             Vector2 maxLen = new Vector2(gridSnapThresholdMax, gridSnapThresholdMax);
