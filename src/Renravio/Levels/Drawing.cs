@@ -67,6 +67,11 @@ namespace Renravio.Levels
             erazerRadius *= levelService.Config.Scale.x;
         }
 
+        private void OnDestroy()
+        {
+            levelService.onLevelExit -= OnLevelExit;
+        }
+
         private void OnLevelExit()
         {
             Clear();
