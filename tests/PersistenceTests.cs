@@ -115,6 +115,7 @@ namespace CoreTests
             Assert.Equal(4, b.shipLevelId);
             Assert.Equal(new[] { 1, 5 }, b.finishedLevelIds);
             Assert.Null(bin.Deserialize(""));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => bin.Deserialize(bin.Serialize(new Version(1, 2)))); // no type but the game's own
         }
 
         [Fact]

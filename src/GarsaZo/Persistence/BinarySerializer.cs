@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace GarsaZo.Persistence
@@ -9,7 +12,7 @@ namespace GarsaZo.Persistence
     public class BinarySerializer : ISerializer
     {
 
-        BinaryFormatter binFormatter = new BinaryFormatter();
+        BinaryFormatter binFormatter = new BinaryFormatter { Binder = new SaveTypeBinder() };
 
         /*
         * serializes this object to return a serialized String
@@ -48,6 +51,31 @@ namespace GarsaZo.Persistence
 			if (deserialized is IKSSerializationCallbackReceiver)
 				(deserialized as IKSSerializationCallbackReceiver).OnAfterDeserialize();
 			return deserialized;
+        }
+
+        /*
+         * Lets the formatter make only this assembly's types, primitives, strings and lists or arrays of them,
+         * so that serialized data cannot name any other type.
+         * */
+        class SaveTypeBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (type == null || !IsSaveType(type))
+                    throw new SerializationException("Type not allowed in serialized data: " + typeName);
+                return type;
+            }
+
+            static bool IsSaveType(Type type)
+            {
+                if (type.IsArray)
+                    return IsSaveType(type.GetElementType());
+                if (type.IsGenericType && !Array.TrueForAll(type.GetGenericArguments(), IsSaveType))
+                    return false;
+                return type.Assembly == typeof(BinarySerializer).Assembly || type.IsPrimitive || type == typeof(string)
+                    || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>));
+            }
         }
 
     }
