@@ -38,10 +38,12 @@ namespace CoreTests
         [Fact]
         public void SlidesSwitchToChildrenAndBackAlongTheChain()
         {
+            var heard = a.gameObject.AddComponent<FocusCount>();
             root.ShowRootSlide(); // before Awake: shown once the root wakes
             Assert.Null(root.CurrentSlide);
             root.gameObject.SetActive(true);
             Assert.Same(a, root.CurrentSlide);
+            Assert.Equal(1, heard.focused); // its behaviours hear the focus too
             Assert.Same(view, a.transform.parent);
             Assert.True(a.gameObject.activeInHierarchy);
 
@@ -90,6 +92,33 @@ namespace CoreTests
             Assert.Same(a, root.CurrentSlide);
             Assert.True(a.gameObject.activeSelf);
             Assert.False(b.gameObject.activeInHierarchy);
+        }
+
+        [Fact]
+        public void EscapeClosesOnlyTheSlideInFocus()
+        {
+            var d = Ui<Slide>("D", stock.transform); // made after C: C updates before its parent D
+            root.gameObject.SetActive(true);
+            root.ShowRootSlide();
+            a.SwitchTo(d);
+            d.SwitchTo(c);
+
+            EngineLoop.Frame();
+            Input.SetKey(KeyCode.Escape, true);
+            EngineLoop.Frame();
+            Input.SetKey(KeyCode.Escape, false);
+            EngineLoop.Frame();
+            Assert.Same(d, root.CurrentSlide);
+            Assert.True(a.gameObject.activeSelf && d.gameObject.activeSelf);
+            Assert.Same(view, a.transform.parent);
+            Assert.False(c.gameObject.activeSelf);
+        }
+
+        // A slide behaviour that counts the focus it hears.
+        public class FocusCount : AbstractSlideBehaviourAdapter
+        {
+            public int focused;
+            public override void OnFocus(AbstractSlide oldFocus) => focused++;
         }
 
         [Fact]

@@ -15,8 +15,9 @@ namespace Polylux
 
 	    protected void Update()
         {
-            if (switchBackOnEsc && Input.GetKeyUp(KeyCode.Escape))
+            if (switchBackOnEsc && Input.GetKeyUp(KeyCode.Escape) && UIContext.CurrentSlide == this && UIContext.EscapeFrame != Time.frameCount)
             {
+                UIContext.EscapeFrame = Time.frameCount;
                 SwitchBack();
             }
         }

@@ -30,6 +30,7 @@ namespace Polylux
 		private AbstractSlide delayedSlide = null;
 
 		private AbstractSlide currentSlide;
+		private int escapeFrame = -1;
 
 		private List<AbstractSlide> slidesOnCanvas = new List<AbstractSlide>();
 
@@ -38,12 +39,12 @@ namespace Polylux
 			rectTransform = baseTransform;
 			stock.UIContext = this;
 			isReady = true;
+			AwakeSlides();
 
 			if (delayedSlide != null)
 			{
 				ShowRootSlide(delayedSlide);
 			}
-			AwakeSlides();
 		}
 
         public void Start()
@@ -55,6 +56,7 @@ namespace Polylux
 		internal AbstractSlide Stock { get { return stock; } }
 		internal List<AbstractSlide> SlidesOnCavas { get { return slidesOnCanvas; } }
 		public AbstractSlide CurrentSlide { get { return currentSlide; } set { currentSlide = value; } }
+		internal int EscapeFrame { get { return escapeFrame; } set { escapeFrame = value; } }
 
 
 		/// <summary>

@@ -17,6 +17,7 @@ namespace UnityEngine
         public static float unscaledDeltaTime => EngineLoop.FrameStep;
         public static float realtimeSinceStartup => (float)ut;
         public static float timeScale { get; set; } = 1f;
+        public static int frameCount => EngineLoop.FrameCount;
     }
 
     public static class EngineLoop
