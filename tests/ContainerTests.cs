@@ -11,6 +11,7 @@ using Renravio.Oogatron;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
+using WinFlags = MarkerMetro.Unity.WinLegacy.Reflection.BindingFlags;
 
 namespace CoreTests
 {
@@ -70,6 +71,13 @@ namespace CoreTests
             Assert.Equal(10, hp);
             p.ClearAll();
             Assert.False(p.Exist("hp"));
+        }
+
+        [Fact]
+        public void WinLegacyBindingFlagsCombineWithoutMatchingOtherFlags()
+        {
+            Assert.False((WinFlags.Public | WinFlags.Instance).HasFlag(WinFlags.InvokeMethod));
+            Assert.False(WinFlags.Static.HasFlag(WinFlags.Public) || WinFlags.DeclaredOnly.HasFlag(WinFlags.NonPublic));
         }
 
         [Fact]

@@ -11,11 +11,11 @@ namespace MarkerMetro.Unity.WinLegacy.Reflection
 		Default = 0,
 		Public = 1,
 		Instance = 2,
-		InvokeMethod = 3,
+		InvokeMethod = 16,
 		NonPublic = 4,
-		Static = 5,
-		FlattenHierarchy = 6,
-		DeclaredOnly = 7,
+		Static = 32,
+		FlattenHierarchy = 64,
+		DeclaredOnly = 128,
 		IgnoreCase = 8
 	}
 }
