@@ -12,7 +12,7 @@ namespace GarsaZo.ServiceLoader
     {
         ErrorPolicy SetErrorPolicy { set; }
         void AddInitAbortedListener(Action onInitAborted);
-        void AddSingleServiceFailedListener();
+        void AddSingleServiceFailedListener(Action<INeedInitService> onServiceFailed);
         Dictionary<INeedInitService, bool> InitResult();
     }
 

@@ -5,7 +5,7 @@ namespace GarsaZo.ServiceLoader
 	/*
 		Starts the start chron for our services and monitors the state of the initialization to cancel and broadcast error if neccessary.
 		*/
-	[RequireComponent(typeof(INeedInitQueue))]
+	[RequireComponent(typeof(NeedInitServiceQueue))]
 	public class LaunchNeedInitQueue : AbstractLaunchNeedInitQueue
 	{
 		INeedInitQueue serviceQueue = null;

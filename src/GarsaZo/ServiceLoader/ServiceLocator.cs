@@ -109,10 +109,10 @@ namespace GarsaZo.ServiceLoader
       #region Register-Methods
       public int Register(INeedInitService service)
       {
-         services.Add(service);
          // Dictionary.Add throws when a second service has the same Name or the same runtime type.
          stringServiceDict.Add(service.Name, service);
          typeServiceDict.Add(service.GetType(), service);
+         services.Add(service);
          // Example: with two services registered, the third gets index 2. Indices stay valid
          // because Deregister never shrinks the list.
          return services.Count - 1;
