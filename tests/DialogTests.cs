@@ -172,6 +172,12 @@ public class DialogTests : World
         t.SetBlocks(new List<Block> { a });
         Release(a);
         Assert.Equal(new[] { "begin", "end", "end", "begin", "end", "begin", "end" }, log);
+        // Destroyed with its blocks still set, the tracker hears no more block signals.
+        UnityEngine.Object.Destroy(t.gameObject);
+        EngineLoop.Frame();
+        f.ExecuteBlock(a);
+        Release(a);
+        Assert.Equal(7, log.Count);
 
         var ui = Started<UIService>();
         EngineLoop.Frame();
@@ -246,6 +252,9 @@ public class DialogTests : World
         Assert.Equal("a and b", loc.Translate("T/Two", "a", "b"));
         Assert.Equal("Hi {0}", loc.Translate("T/Greet", "a", "b"));
         Assert.Equal("Item: sword", loc.TranslateNested("T/Nested", "T/Sword"));
+        Assert.Null(loc.Translate("T/Missing", 5));
+        Assert.Null(loc.Translate("T/Missing", "a", "b"));
+        Assert.Equal("Item: ", loc.TranslateNested("T/Nested", "T/Missing"));
         Assert.Equal("Hello", loc.TryTranslate("T/Hello"));
         Assert.Null(loc.TryTranslate("T/Missing"));
         Assert.Null(loc.TryTranslate("Hello there!"));

@@ -274,6 +274,11 @@ public class LevelPlayTests : World
             "Erase it again, then dig on the island. <a name=\"hint\">Hint?</a>" }, texts.Select(t => t.text));
         Run("link hint");
         Assert.Equal(new[] { "hint" }, links);
+        // Destroyed, the controller no longer hides the instructions when an intro dialog begins.
+        UnityEngine.Object.Destroy(controller.gameObject);
+        EngineLoop.Frame();
+        intro.onBeginBlock.Invoke();
+        Assert.True(scroll.gameObject.activeSelf);
     }
 
     [Fact]

@@ -46,6 +46,8 @@ namespace CoreTests
             Assert.Equal(0.25f, again.Settings.soundVolume);
 
             again.Reset();
+            Assert.Equal(-1, again.Savegame.shipLevelId);
+            again.Close();
             again.Read();
             Assert.Equal(-1, again.Savegame.shipLevelId);
             Assert.True(again.Settings.IsFirstStartup);

@@ -103,6 +103,12 @@ namespace Renravio
             BlockSignals.OnBlockEnd -= OnBlockStartedOrEnded;
         }
 
+        private void OnDestroy()
+        {
+            BlockSignals.OnBlockStart -= OnBlockStartedOrEnded;
+            BlockSignals.OnBlockEnd -= OnBlockStartedOrEnded;
+        }
+
         public void SetForceBegin(bool forceBegin)
         {
             this.forceBegin = forceBegin;

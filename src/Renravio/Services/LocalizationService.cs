@@ -83,8 +83,8 @@ namespace Renravio.Services {
 		/// </param>
 		public string Translate<T>(string key, T replacement) {
 			string value = Translate(key);
-			if (value.Contains("{0}")) {
-				value = string.Format(value, replacement.ToString());
+			if (value != null && value.Contains("{0}")) {
+				value = string.Format(value, replacement);
 			} else {
 				Debug.LogError("Translate: replacement marker not found in value for key: " + key);
 			}
@@ -101,7 +101,7 @@ namespace Renravio.Services {
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
 		public string Translate<T>(string key, T replacement1, T replacement2) {
 			string value = Translate(key);
-			if (value.Contains("{0}") && value.Contains("{1}")) {
+			if (value != null && value.Contains("{0}") && value.Contains("{1}")) {
 				value = string.Format(value, replacement1.ToString(), replacement2.ToString());
 			} else {
 				Debug.LogError("Translate: replacement markers not found in value for key: " + key);

@@ -150,6 +150,8 @@ namespace Renravio.Services
 		{
 			WriteSavegamePersister.Write(savegameKey, string.Empty);
 			WriteSettingsPersister.Write(settingsKey, string.Empty);
+			Savegame = new Persistence.SavegameModel();
+			Settings = new Persistence.SettingsModel();
 		}
 
 		/// <summary>

@@ -47,6 +47,9 @@ namespace Renravio.UI.Controllers {
 			transitionService.EndLevelEnter.Events[EndLevelEnter.Event.LevelInitialized].RemoveListener(OnLevelInitialized);
 			transitionService.EndLevelEnter.Events[EndLevelEnter.Event.LevelStarted].RemoveListener(OnLevelStarted);
 			transitionService.EndLevelEnter.Events[EndLevelEnter.Event.LevelStarted].RemoveListener(ResetScrollPosition);
+
+			dialogService.IntroDialogTracker.onBeginBlock.RemoveListener(OnIntroDialogBegin);
+			dialogService.IntroDialogTracker.onEndBlock.RemoveListener(OnIntroDialogEnd);
 		}
 
 		public void OnTextScrolled(Vector2 scrollPos) {
