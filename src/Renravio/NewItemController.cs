@@ -73,6 +73,7 @@ namespace Renravio
 		private void Clear()
 		{
 			descriptionText.text = string.Empty;
+			titleText.text = string.Empty;
 			image.sprite = null;
 		}
 	

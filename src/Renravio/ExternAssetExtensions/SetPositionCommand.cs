@@ -51,6 +51,7 @@ namespace Renravio.ExternAssetExtensions
         
         protected Vector3 LocalEndPosition()
         {
+            if (toTransform != null && targetTransform.parent == null) return toTransform.position;
             return toTransform != null ? targetTransform.parent.InverseTransformPoint(toTransform.position) : toPosition;            
         }
 

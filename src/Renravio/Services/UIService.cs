@@ -59,7 +59,7 @@ namespace Renravio.Services {
 		}
 		public void RegisterInputBlocker(GameObject inputBlocker) {
 			inputBlockers.Add(inputBlocker);
-			ResetInputBlockerCounter();
+			inputBlocker.SetActive(IsInputBlocking);
 		}
 
 		public void RegisterErazerToggleButton(ToggleButton erazerToggleButton) {
