@@ -139,7 +139,23 @@ namespace CoreTests
             var db = Keys(AnimationKeys.ShipAppears);
             Assert.Equal("0:ShipAppears", db[AnimationKeys.ShipAppears]);
             Assert.Throws<IndexOutOfRangeException>(() => AnimationKeyDatabase.GetValue(AnimationKeys.ShipDisappears));
-            Assert.False(AnimationKeyDatabase.ContainsKey((AnimationKeys)42));
+            Assert.False(AnimationKeyDatabase.ContainsKey(AnimationKeys.ShipDisappears) || AnimationKeyDatabase.ContainsKey((AnimationKeys)42));
+        }
+
+        public enum Signed { Minus = -1, Zero, One, Two }
+        public class SignedNames : EnumDatabase<Signed, string, EnumDatabaseEntry<Signed, string>> { }
+
+        [Fact]
+        public void EnumDatabaseWithAnEmptyBodyCoversItsEnumAndEnumMetaSortsByValue()
+        {
+            var asset = ScriptableObject.CreateInstance<SignedNames>();
+            Build.Set(asset, "entries", new[] { new EnumDatabaseEntry<Signed, string> { key = Signed.Two, value = "two" } });
+            SignedNames.DeregisterInstance(asset);
+            Object.Instantiate(asset);
+            Assert.True(SignedNames.ContainsKey(Signed.Two));
+            Assert.Equal("two", SignedNames.GetValue(Signed.Two));
+            // Enum.GetValues lists Minus last; sorted by value it comes first.
+            Assert.Equal(new[] { 0, 1, 2, 3 }, new[] { Signed.Minus, Signed.Zero, Signed.One, Signed.Two }.Select(v => EnumMeta<Signed>.GetEntry(v).SortedIndex));
         }
 
         class Item { public int ctx = -1; }

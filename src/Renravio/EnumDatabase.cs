@@ -53,7 +53,7 @@ namespace Renravio
         // Unity can't serialize dictionaries, otherwise the lookup could have been prepared as asset!
         
         protected static int enumBegin  = 0;
-        protected static int enumEnd;
+        protected static int enumEnd = EnumMeta<TKey>.Count > 0 ? EnumMeta<TKey>.Max.IntValue : 0;
         private static int[] lookup;
 
         public static int EnumCount
@@ -95,7 +95,7 @@ namespace Renravio
         // DB ACCESS - INT KEYS
         public static bool ContainsKey(int intKey)
         {
-            return IsInEnumRange(intKey);
+            return IsInEnumRange(intKey) && lookup[GetLookUpIndex(intKey)] != -1;
         }
 
         public static TEntry GetEntry(int intKey)

@@ -95,7 +95,7 @@ namespace Renravio
             for (int i = 0; i < count; i++)
             {
                 Entry entry = sorted[i];
-                sorting[i] = entry.Index;
+                sorting[entry.Index] = i;
                 entry.UpdateSortedIndex();
             }
 
