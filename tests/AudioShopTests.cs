@@ -100,7 +100,8 @@ public class AudioShopTests : World
     public void FaderTypes_PlayStopOrPassThrough()
     {
         var p = Oog(F("pass", Faders.FadeType.PassThrough, "exc"), F("play", Faders.FadeType.PlayClip, "exc"), F("stop", Faders.FadeType.StopLayer, "", "S"),
-            F("in", Faders.FadeType.FadeInClip, "con"), F("cross", Faders.FadeType.CrossFadeLayer, "", "M", "L"));
+            F("in", Faders.FadeType.FadeInClip, "con"), F("cross", Faders.FadeType.CrossFadeLayer, "", "M", "L"),
+            F("playNone", Faders.FadeType.PlayClip), F("inNone", Faders.FadeType.FadeInClip), F("stopNone", Faders.FadeType.StopLayer));
         AudioSource s = Src(p, "S"), m = Src(p, "M"), l = Src(p, "L");
         p.Fade("pass");
         Assert.False(s.isPlaying);
@@ -111,6 +112,15 @@ public class AudioShopTests : World
         p.Fade("in");
         p.Fade("cross");
         Assert.True(m.isPlaying && m.clip.name == "con" && !l.isPlaying);
+        // Faders without their clip or layer, and no event music keys: nothing changes, nothing throws.
+        p.Fade("playNone");
+        p.Fade("inNone");
+        p.Fade("stopNone");
+        Assert.True(m.isPlaying && !s.isPlaying && !l.isPlaying);
+        Build.Set(p, "eventMusicClipKey", "", "eventMusicSyncLayerKey", "");
+        p.Init();
+        p.Play("exc");
+        Assert.True(Src(p, "S").isPlaying);
     }
 
     [Fact]

@@ -96,9 +96,11 @@ namespace Renravio.Oogatron
         }
       }
 
-      eventMusicClip = database.clipIndexTable[TryGetEntryIndex (0, eventMusicClipKey, "clip")];
-      eventMusicLayer = database.layerIndexTable[eventMusicClip.layerIndex];
-      eventMusicSyncLayer = database.layerIndexTable[TryGetEntryIndex (1, eventMusicSyncLayerKey, "layer")];
+      int eventMusicClipIndex = TryGetEntryIndex (0, eventMusicClipKey, "clip");
+      eventMusicClip = (eventMusicClipIndex == -1) ? null : database.clipIndexTable[eventMusicClipIndex];
+      eventMusicLayer = (eventMusicClip == null) ? null : database.layerIndexTable[eventMusicClip.layerIndex];
+      int eventMusicSyncLayerIndex = TryGetEntryIndex (1, eventMusicSyncLayerKey, "layer");
+      eventMusicSyncLayer = (eventMusicSyncLayerIndex == -1) ? null : database.layerIndexTable[eventMusicSyncLayerIndex];
     }
 
     public void PostInit ()
@@ -229,15 +231,24 @@ namespace Renravio.Oogatron
           break;
 
         case Faders.FadeType.PlayClip:
-          Play (fadeClip);
+          if (fadeClip != null)
+          {
+            Play (fadeClip);
+          }
           break;
 
         case Faders.FadeType.StopLayer:
-          Stop (fadeLayer);
+          if (fadeLayer != null)
+          {
+            Stop (fadeLayer);
+          }
           break;
 
         case Faders.FadeType.FadeInClip:
-          Play (fadeClip);
+          if (fadeClip != null)
+          {
+            Play (fadeClip);
+          }
           break;
 
         case Faders.FadeType.CrossFadeLayer:
