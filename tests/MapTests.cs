@@ -128,6 +128,21 @@ namespace CoreTests
             Assert.False(GameHost.Execute("key Escape"));
         }
 
+        [Fact]
+        public void EndingATransitionStopsItsWorkAndReportsTheEnd()
+        {
+            var t = new GameObject().AddComponent<EventCoroutine>();
+            int steps = 0, ends = 0;
+            t.onEnd.AddListener(() => ends++);
+            System.Collections.IEnumerator Work() { while (true) { steps++; yield return null; } }
+            Assert.True(t.Begin(Work()));
+            EngineLoop.Frame();
+            Assert.True(t.End());
+            int stepsAtEnd = steps;
+            EngineLoop.Frame();
+            Assert.Equal((stepsAtEnd, 1, false), (steps, ends, t.IsRunning));
+        }
+
         // The map content as the start makes it, with a level service holding its graph.
         static (IslandVisualizer, Plotter, LevelGraph) Content()
         {

@@ -46,8 +46,12 @@ namespace Renravio
                 return false;
 
             StopCoroutine(wapperCoroutine);
+            if (internalCoroutine != null)
+                StopCoroutine(internalCoroutine);
+            internalCoroutine = null;
             internalEnumerator = null;
 
+            onEnd.Invoke();
             return true;
         }
 
