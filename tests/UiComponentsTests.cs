@@ -487,6 +487,12 @@ public class UiComponentsTests : World
         EngineLoop.RunFor(0.2f);
         Assert.True(SceneManager.GetSceneByName("Cove").isLoaded);
         Assert.False(SceneManager.GetSceneByName("Island").isLoaded);
+
+        // An unload (of a scene that is not there) while a load is polled: the fields and events stay the unload's.
+        loader.Load("Island", LoadSceneMode.Additive);
+        loader.Unload("Reef");
+        EngineLoop.RunFor(2.5f);
+        Assert.Equal(("onBegin", false, 0f), (log[log.Count - 1], loader.Success, loader.Progress));
     }
 
     [Fact]

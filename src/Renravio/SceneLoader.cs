@@ -44,7 +44,7 @@ namespace Renravio
         LoadSceneMode mode = LoadSceneMode.Additive;
         AsyncOperation operation = null;
         /// <summary>
-        /// Kept so a later Load can stop this poll; null whenever no poll is running.
+        /// Kept so a later Load or Unload can stop this poll; null whenever no poll is running.
         /// </summary>
         Coroutine coroutine = null;
         float progress = 0;
@@ -172,11 +172,18 @@ namespace Renravio
         }
 
         /// <summary>
-        /// UnloadScene returns at once, so every unload event fires inside this call; onEndUnload
-        /// fires before the asset cleanup, the reverse of the load path.
+        /// Stops a running load poll as Load does. UnloadScene returns at once, so every unload event
+        /// fires inside this call; onEndUnload fires before the asset cleanup, the reverse of the
+        /// load path.
         /// </summary>
         public void Unload(string sceneName)
         {
+            if (coroutine != null)
+            {
+                StopCoroutine(coroutine);
+                coroutine = null;
+            }
+
             this.sceneName = sceneName;
             progress = 0;
             success = false;
