@@ -279,7 +279,11 @@ public class AudioShopTests : World
         Run("wait 3");
         Assert.False(scene.IsValid());
         Assert.True(music.isPlaying && music.clip.name == "MenuTheme");
-        Run("click PlayCutscene", "wait 0.3", "click StopCutscene");
+        // Stopped while the scene loads (after a playback that ran to its end): the load goes on and it plays.
+        var player = UnityEngine.Object.FindObjectOfType<CutscenePlayer>();
+        player.Load();
+        player.Stop();
+        Run("wait 0.3", "click StopCutscene");
         Assert.False(SceneManager.GetSceneByName(CutsceneScene.Name).IsValid());
     }
 }

@@ -72,7 +72,8 @@ namespace Renravio.UI{
 
 			}
 
-			animationCheckCoroutine = StartCoroutine(SceneCheckCoroutine());
+			sceneCheckCoroutine = SceneCheckCoroutine();
+			StartCoroutine(sceneCheckCoroutine);
 
 		}
 
