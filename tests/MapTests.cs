@@ -219,6 +219,8 @@ namespace CoreTests
             Assert.Equal("/1", View(0, 0.3f));
             Assert.Equal("3/", View(0.5f, 0.3f));
             Assert.Equal("2/3", View(0, 0.6f));
+            Assert.Equal("/2", View(0, 1f)); // above every rect on the first axis (y)
+            Assert.Equal("/", View(0, -0.5f)); // below every rect on it
         }
 
         [Fact]

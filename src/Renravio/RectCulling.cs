@@ -173,7 +173,8 @@ namespace Renravio
                 if (index == 0)
                 {
                     //Could not find exact position, found element which is bigger
-                    return 0;
+                    //(when the lower index is prefered none lies at or below, so -1 leaves the range empty)
+                    return preferLowerIndex ? -1 : 0;
                 }
                 else
                 {
@@ -187,8 +188,8 @@ namespace Renravio
                         //last index with the lower value prefered -> higher index
                         if (index == array.Length)
                         {
-                            //not covered by rects, so we just use the last one
-                            return index - 1;
+                            //not covered by rects: past the last one, so the range stays empty
+                            return index;
                         }
                         else
                         {
