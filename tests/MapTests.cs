@@ -128,6 +128,21 @@ namespace CoreTests
             Assert.False(GameHost.Execute("key Escape"));
         }
 
+        [Fact]
+        public void EndingATransitionStopsItsWorkAndReportsTheEnd()
+        {
+            var t = new GameObject().AddComponent<EventCoroutine>();
+            int steps = 0, ends = 0;
+            t.onEnd.AddListener(() => ends++);
+            System.Collections.IEnumerator Work() { while (true) { steps++; yield return null; } }
+            Assert.True(t.Begin(Work()));
+            EngineLoop.Frame();
+            Assert.True(t.End());
+            int stepsAtEnd = steps;
+            EngineLoop.Frame();
+            Assert.Equal((stepsAtEnd, 1, false), (steps, ends, t.IsRunning));
+        }
+
         // The map content as the start makes it, with a level service holding its graph.
         static (IslandVisualizer, Plotter, LevelGraph) Content()
         {
@@ -208,6 +223,8 @@ namespace CoreTests
             Assert.Equal("/1", View(0, 0.3f));
             Assert.Equal("3/", View(0.5f, 0.3f));
             Assert.Equal("2/3", View(0, 0.6f));
+            Assert.Equal("/2", View(0, 1f)); // above every rect on the first axis (y)
+            Assert.Equal("/", View(0, -0.5f)); // below every rect on it
         }
 
         [Fact]
