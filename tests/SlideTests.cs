@@ -85,10 +85,7 @@ namespace CoreTests
             Assert.Same(b, root.CurrentSlide);
 
             EngineLoop.Frame();
-            Input.SetKey(KeyCode.Escape, true);
-            EngineLoop.Frame();
-            Input.SetKey(KeyCode.Escape, false);
-            EngineLoop.Frame();
+            GameHost.Execute("key Escape");
             Assert.Same(a, root.CurrentSlide);
             Assert.True(a.gameObject.activeSelf);
             Assert.False(b.gameObject.activeInHierarchy);
@@ -104,10 +101,7 @@ namespace CoreTests
             d.SwitchTo(c);
 
             EngineLoop.Frame();
-            Input.SetKey(KeyCode.Escape, true);
-            EngineLoop.Frame();
-            Input.SetKey(KeyCode.Escape, false);
-            EngineLoop.Frame();
+            GameHost.Execute("key Escape");
             Assert.Same(d, root.CurrentSlide);
             Assert.True(a.gameObject.activeSelf && d.gameObject.activeSelf);
             Assert.Same(view, a.transform.parent);
