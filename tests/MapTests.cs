@@ -188,12 +188,12 @@ namespace CoreTests
             p.OnRectAppeared(null, 1);
             p.OnRectAppeared(null, 2);
             LineId main = new LineId(2, 1), secret = new LineId(3, 1);
-            Assert.Equal((0f, 0, 0), (p.GetLineVisiblity(main), Dots(p, 1, 2), Dots(p, 1, 3)));
+            Assert.Equal((0f, 0, 0), (p.GetLineVisibility(main), Dots(p, 1, 2), Dots(p, 1, 3)));
             g.SetLevelFinished(1, true);
-            Assert.Equal(0f, p.GetLineVisiblity(main));
+            Assert.Equal(0f, p.GetLineVisibility(main));
             ProgressionChanges.Reset();
             p.UpdateLine(main);
-            Assert.Equal((1f, 28, 0f), (p.GetLineVisiblity(main), Dots(p, 1, 2), p.GetLineVisiblity(secret)));
+            Assert.Equal((1f, 28, 0f), (p.GetLineVisibility(main), Dots(p, 1, 2), p.GetLineVisibility(secret)));
             p.OnRectDisappeared(null, 1);
             Assert.Equal((28, -1), (Dots(p, 1, 2), Dots(p, 1, 3)));
             p.OnRectDisappeared(null, 2);

@@ -23,8 +23,8 @@ namespace Renravio.Levels
       origin = points[0];
       dir = points[1] - points[0];
       float radius = dir.magnitude;
-      float holdAngle = Mathf.PI / subDivisions;
-      float dist = .5f * radius * (1f + 1f / Mathf.Cos (holdAngle));
+      float halfAngle = Mathf.PI / subDivisions;
+      float dist = .5f * radius * (1f + 1f / Mathf.Cos (halfAngle));
       float scaleFactor = dist / radius;
       dir.Scale (new Vector3 (scaleFactor, scaleFactor, 1));
 

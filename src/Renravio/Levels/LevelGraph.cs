@@ -443,8 +443,8 @@ namespace Renravio.Levels
 
             if ( bottleIdRequired )
             {
-                Int32 levelReqiredWithBottleId = bottleIdDict[levelId];
-                LevelNode levelNode = nodeDict[levelReqiredWithBottleId];
+                Int32 levelRequiringBottleId = bottleIdDict[levelId];
+                LevelNode levelNode = nodeDict[levelRequiringBottleId];
                 SetLevelUnlocked(levelNode.id, updateProgressionChanges, true);
             }
 

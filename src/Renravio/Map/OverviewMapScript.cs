@@ -249,7 +249,7 @@ namespace Renravio.Map
 
             bool newSecLevel = unlockedSecLev != invalidId;
             bool newMainLevel = unlockedMainLev1 != invalidId;
-            bool newEndLigvel = unlockedMainLev1 == graph.LastMainLineLevel;
+            bool newEndLevel = unlockedMainLev1 == graph.LastMainLineLevel;
             bool isShipMissing = this.persistenceService.Savegame.shipLevelId == invalidId;
 
             if ( contentUpdatePrepared && !newMainLevel)
@@ -272,7 +272,7 @@ namespace Renravio.Map
 
             this.updateParams.mainLevelLineId = new LineId
             {
-                fromId = newEndLigvel ? graph.SecondLastMainLineLevel : this.updateParams.islandUpdateLevelId,
+                fromId = newEndLevel ? graph.SecondLastMainLineLevel : this.updateParams.islandUpdateLevelId,
                 toId = unlockedMainLev1
             };
 
@@ -298,7 +298,7 @@ namespace Renravio.Map
                 this.updateParams.fromShipLevelId = this.persistenceService.Savegame.shipLevelId;
             }
 
-            if ( ( hasMainLineLev && newMainLevel) || newEndLigvel)
+            if ( ( hasMainLineLev && newMainLevel) || newEndLevel)
             {
                 this.updateParams.scrollLevelId = unlockedMainLev1;
                 this.updateParams.toShipLevelId = unlockedMainLev1;
@@ -322,7 +322,7 @@ namespace Renravio.Map
             {
                 this.updateParams.cloudLevelId = unlockedSecLev;
             }
-            else if ( newEndLigvel)
+            else if ( newEndLevel)
             {
                 this.updateParams.cloudLevelId = unlockedMainLev1;
             }

@@ -223,7 +223,7 @@ namespace Renravio.Map
             }
         }
 
-        public float GetLineVisiblity( LineId lineId)
+        public float GetLineVisibility( LineId lineId)
         {
             LevelNode fromNode = levelGraph.GetNode( lineId.fromId);
             LevelNode toNode = levelGraph.GetNode( lineId.toId);           
@@ -248,7 +248,7 @@ namespace Renravio.Map
             PlotterLine plotterLine = GetLine( lineId);            
 
             // Calculate lineVisibility
-            float lineVisibility = GetLineVisiblity( lineId);                
+            float lineVisibility = GetLineVisibility( lineId);                
             
             // Update plotterLine
             SetLineVisibility( plotterLine, lineVisibility);
