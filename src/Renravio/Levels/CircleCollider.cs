@@ -28,14 +28,14 @@ namespace Renravio.Levels
       float scaleFactor = dist / radius;
       dir.Scale (new Vector3 (scaleFactor, scaleFactor, 1));
 
-      Vector3 idx = Vector3.zero;
+      Vector3 pos = Vector3.zero;
       float angle;
 
       for (int i = subDivisions; --i >= 0;)
       {
         angle = (float)i / subDivisions * 360;
-        idx = origin + Quaternion.AngleAxis (angle, Vector3.forward) * dir;
-        pts[i] = idx;
+        pos = origin + Quaternion.AngleAxis (angle, Vector3.forward) * dir;
+        pts[i] = pos;
 
       }
 

@@ -31,17 +31,17 @@ namespace Renravio.Levels
       Vector3 origin = points[0];
       Vector3 direction = points[1] - points[0];
 
-      Vector2 idx = Vector2.zero;
+      Vector2 pos = Vector2.zero;
       float angle;
 
       for (int i = pointCount; --i >= 0;)
       {
         angle = (float)i / pointCount * 360;
-        idx = origin + Quaternion.AngleAxis (angle, Vector3.forward) * direction;
-        lineRenderer.SetPosition (i, idx);
+        pos = origin + Quaternion.AngleAxis (angle, Vector3.forward) * direction;
+        lineRenderer.SetPosition (i, pos);
       }
 
-      lineRenderer.SetPosition (pointCount, idx);
+      lineRenderer.SetPosition (pointCount, pos);
 
       centerVisual.localPosition = origin;
     }

@@ -68,9 +68,9 @@ namespace Renravio.Levels
 
     }
 
-    public static bool IsStandaloneAction (Action tool)
+    public static bool IsStandaloneAction (Action action)
     {
-      return tool >= Action.BeginErazer && tool <= Action.Undo;
+      return action >= Action.BeginErazer && action <= Action.Undo;
     }
 
     public static bool IsClickAction (Action action)

@@ -588,19 +588,19 @@ namespace Renravio.Levels
 
         public void ApplyCheat(Cheat cheat, Boolean updateProgressionChanges)
         {
-            Int32 levelsConcatenation = 0;
+            Int32 levelsLeftOut = 0;
             switch ( cheat )
             {
                 case Cheat.FinishMostNormalLevels:
-                    levelsConcatenation = 1;
+                    levelsLeftOut = 1;
                     cheat = Cheat.FinishAllNormalLevels;
                     break;
                 case Cheat.FinishMostSecretLevels:
-                    levelsConcatenation = 1;
+                    levelsLeftOut = 1;
                     cheat = Cheat.FinishAllSecretLevels;
                     break;
                 case Cheat.FindMostBottleMessages:
-                    levelsConcatenation = 1;
+                    levelsLeftOut = 1;
                     cheat = Cheat.FindAllBottleMessages;
                     break;
             }
@@ -608,13 +608,13 @@ namespace Renravio.Levels
             switch ( cheat )
             {
                 case Cheat.FinishAllNormalLevels:
-                    for ( Int32 i = 0; i < nodeOrder.Count - 1 - levelsConcatenation; i++ )
+                    for ( Int32 i = 0; i < nodeOrder.Count - 1 - levelsLeftOut; i++ )
                     {
                         SetLevelFinished(nodeOrder[i], updateProgressionChanges);
                     }
                     return;
                 case Cheat.FinishAllSecretLevels:
-                    for ( Int32 i = 0; i < unorderedNodes.Count - levelsConcatenation; i++ )
+                    for ( Int32 i = 0; i < unorderedNodes.Count - levelsLeftOut; i++ )
                     {
                         LevelNode node = GetNode(unorderedNodes[i]);
                         if ( node.IsSecretLevel )
@@ -622,7 +622,7 @@ namespace Renravio.Levels
                     }
                     return;
                 case Cheat.FindAllBottleMessages:
-                    for ( Int32 i = 0; i < unorderedNodes.Count - levelsConcatenation; i++ )
+                    for ( Int32 i = 0; i < unorderedNodes.Count - levelsLeftOut; i++ )
                     {
                         LevelNode node = GetNode(unorderedNodes[i]);
                         if ( node.IsSecretLevel )

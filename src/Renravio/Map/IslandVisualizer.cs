@@ -63,8 +63,8 @@ namespace Renravio.Map
             islandDict = new System.Collections.Generic.Dictionary<Int32, LevelData>( data.Length );
             for( Int32 i = 0; i < data.Length; ++i )
             {
-                LevelData iGameObject = data[ i ];
-                islandDict[ iGameObject.levelId ] = iGameObject;
+                LevelData island = data[ i ];
+                islandDict[ island.levelId ] = island;
             }
 
             RectTransform rect = gameObject.GetComponent<RectTransform>();

@@ -144,9 +144,9 @@ namespace Renravio.Map
             }
         } 
 
-        public void OnRectAppeared( RectCulling culling, int pointId)
+        public void OnRectAppeared( RectCulling culling, int rectId)
         {                        
-            LevelNode node = levelGraph.GetNode( pointId);
+            LevelNode node = levelGraph.GetNode( rectId);
             foreach ( var lineId in node.LineIds)
             {
                 IncrementOrCreateLine( lineId);
