@@ -306,7 +306,7 @@ namespace Renravio.Levels
 
             if (prefab != null)
             {
-                nextPrimitive = Instantiate(prefab, transform) as Primitive;
+                nextPrimitive = Instantiate(prefab, transform);
                 nextPrimitive.transform.localPosition = Vector3.zero;
 
                 nextPrimitive.SetPoint(point, 0);

@@ -51,7 +51,7 @@ namespace Renravio.Levels.Renderer
 
         protected LineRenderer InstantiateLine()
         {
-            LineRenderer line = Instantiate(linePrefab, transform) as LineRenderer;
+            LineRenderer line = Instantiate(linePrefab, transform);
             line.transform.localPosition = Vector3.zero;
             line.transform.localScale = Vector3.one;
             return line;
