@@ -278,8 +278,7 @@ namespace Renravio.Levels
 
         public virtual Vector2 GetLocalPoint(Vector2 coordWorld)
         {
-            Vector2 res = transform.InverseTransformPoint(levelService.SnapToGrid(coordWorld));
-            return res;
+            return transform.InverseTransformPoint(levelService.SnapToGrid(coordWorld));
         }
 
         protected virtual IPrimitive InstantiatePrimitivePrefab(DrawingTools tool, Vector2 point)

@@ -26,9 +26,7 @@ namespace Renravio.Map
                 player.Play( entry.value.sound );
             }
 
-            WaitForSeconds result =  new WaitForSeconds( entry.value.delay );
-            
-            return result;
+            return new WaitForSeconds( entry.value.delay );
         }
     }
 }

@@ -170,7 +170,7 @@ namespace Renravio.Map
                       
             Quaternion rotation = Quaternion.FromToRotation( Vector2.right, lineVector);
 
-            PlotterLineParameters parameters = new PlotterLineParameters
+            return new PlotterLineParameters
             {
                 activeParent = this.activeLineParent,
                 localLineStart = fromNode.LinePivot,
@@ -181,8 +181,6 @@ namespace Renravio.Map
                 initialOffset = segmentDistance,
                 perSegmentOffset = segmentDistance
             };
-
-            return parameters;
         }        
 
         public string BuildLineName( LineId lineId)
