@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Renravio.Services;
 using Renravio.Persistence;
+using Renravio.Map;
 using GarsaZo.ServiceLoader;
 
 namespace Renravio.Levels
@@ -39,7 +40,7 @@ namespace Renravio.Levels
         [SerializeField]
         private List<Int32> unorderedNodes;
         [NonSerialized]
-        private Int32 nextMainLineLevel = -1;
+        private Int32 nextMainLineLevel = LevelData.invalidId;
         [NonSerialized]
         private Int32 finishedMainLineLevels;
         [NonSerialized]
@@ -133,7 +134,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return IsValidLevel(nextMainLineLevel) ? nodeDict[nextMainLineLevel].levelOrder : -1;
+                return IsValidLevel(nextMainLineLevel) ? nodeDict[nextMainLineLevel].levelOrder : LevelData.invalidId;
             }
         }
 
@@ -141,7 +142,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return nodeOrder.Count > 0 ? nodeOrder[0] : -1;
+                return nodeOrder.Count > 0 ? nodeOrder[0] : LevelData.invalidId;
             }
         }
 
@@ -149,7 +150,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return nodeOrder.Count > 0 ? nodeOrder[nodeOrder.Count - 1] : -1;
+                return nodeOrder.Count > 0 ? nodeOrder[nodeOrder.Count - 1] : LevelData.invalidId;
             }
         }
 
@@ -157,7 +158,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return nodeOrder.Count > 1 ? nodeOrder[nodeOrder.Count - 2] : -1;
+                return nodeOrder.Count > 1 ? nodeOrder[nodeOrder.Count - 2] : LevelData.invalidId;
             }
         }
 
@@ -219,17 +220,17 @@ namespace Renravio.Levels
 
         public bool IsValidLevel(Int32 levelId)
         {
-            return levelId > -1;
+            return levelId > LevelData.invalidId;
         }
 
         public Boolean IsMainLineLevel(Int32 levelId)
         {
-            return IsValidLevel(levelId) && nodeDict[levelId].levelOrder > -1;
+            return IsValidLevel(levelId) && nodeDict[levelId].levelOrder > LevelData.invalidId;
         }
 
         public Boolean IsSecretLevel(Int32 levelId)
         {
-            return IsValidLevel(levelId) && nodeDict[levelId].levelOrder == -1;
+            return IsValidLevel(levelId) && nodeDict[levelId].levelOrder == LevelData.invalidId;
         }
 
         public Boolean IsBottleOfLevelRequired(Int32 bottleId)
@@ -288,7 +289,7 @@ namespace Renravio.Levels
             }
 
             // skip level graphs without any main line levels
-            if ( node.id <= -1 || nodeOrder.Count == 0 )
+            if ( node.id <= LevelData.invalidId || nodeOrder.Count == 0 )
             {
                 return true;
             }
@@ -387,7 +388,7 @@ namespace Renravio.Levels
             {
                 LevelNode nextNode = nodeDict[node.nextNodes[i]];
                 SetLevelUnlocked(nextNode.id, updateProgressionChanges, true);
-                if ( nextNode.levelOrder != -1 )
+                if ( nextNode.levelOrder != LevelData.invalidId )
                 {
                     nextMainLineLevel = nextNode.id;
                 }
@@ -396,7 +397,7 @@ namespace Renravio.Levels
             // update next main line level
             if ( levelId == LastMainLineLevel )
             {
-                nextMainLineLevel = -1;
+                nextMainLineLevel = LevelData.invalidId;
             }
 
             // find bottle message if required

@@ -8,12 +8,12 @@ namespace Renravio.Levels
     [Serializable]
     public class LevelNode : object
     {
-        public Int32 id = -1;
+        public Int32 id = LevelData.invalidId;
         public List<Int32> nextNodes = new List<Int32>();
         public List<Int32> prevNodes = new List<Int32>();
 
-        public Int32 levelOrder = -1;
-        public Int32 secretLevelId = -1;
+        public Int32 levelOrder = LevelData.invalidId;
+        public Int32 secretLevelId = LevelData.invalidId;
 
         // the pivot and center are always relative to the map
         public Vector2 pivotPos;
@@ -181,7 +181,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return levelOrder != -1;
+                return levelOrder != LevelData.invalidId;
             }
         }
 
@@ -189,7 +189,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return levelOrder == -1;
+                return levelOrder == LevelData.invalidId;
             }
         }
 
@@ -197,7 +197,7 @@ namespace Renravio.Levels
         {
             get
             {
-                return secretLevelId != -1;
+                return secretLevelId != LevelData.invalidId;
             }
         }
 
