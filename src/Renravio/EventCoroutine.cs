@@ -8,7 +8,7 @@ namespace Renravio
     {
         private IEnumerator internalEnumerator  = null;
         private Coroutine internalCoroutine     = null;
-        private Coroutine wapperCoroutine       = null;
+        private Coroutine wrapperCoroutine      = null;
 
         [SerializeField] public UnityEvent onBegin = new UnityEvent();
         [SerializeField] public UnityEvent onEnd = new UnityEvent();
@@ -34,7 +34,7 @@ namespace Renravio
             if (internalEnumerator == null && enumerator != null)
             {
                 internalEnumerator = enumerator;
-                wapperCoroutine = StartCoroutine(WrapperCoroutine());
+                wrapperCoroutine = StartCoroutine(WrapperCoroutine());
                 return true;
             }
             return false;
@@ -45,7 +45,7 @@ namespace Renravio
             if (internalEnumerator == null)
                 return false;
 
-            StopCoroutine(wapperCoroutine);
+            StopCoroutine(wrapperCoroutine);
             if (internalCoroutine != null)
                 StopCoroutine(internalCoroutine);
             internalCoroutine = null;
