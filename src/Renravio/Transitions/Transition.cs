@@ -106,26 +106,26 @@ namespace Renravio.Transitions
         {
             return WaitForTransition(this.Trans.HideLoadingScreen);
         }
-		public void BeginWaitForLoadScene(string loadSceen)
+		public void BeginWaitForLoadScene(string loadScene)
 		{
 			this.AttachToEvent (this.SceneLoader.onEnd);
-			this.SceneLoader.Load(loadSceen, LoadSceneMode.Additive);
+			this.SceneLoader.Load(loadScene, LoadSceneMode.Additive);
 		}
         public WaitForUnityEvent WaitForLoadScene(string loadScene)
         {
 			this.BeginWaitForLoadScene(loadScene);
 			return this.WaitForEvent();
         }
-		public void BeginWaitForUnloadScene(string unloadSceen)
+		public void BeginWaitForUnloadScene(string unloadScene)
 		{
-			Scene scene = SceneManager.GetSceneByName(unloadSceen);
+			Scene scene = SceneManager.GetSceneByName(unloadScene);
 			this.GameScreenService.DeregisterScreensFromScene (scene);
 			this.AttachToEvent (this.SceneLoader.onEndUnload);
-			this.SceneLoader.Unload (unloadSceen);
+			this.SceneLoader.Unload (unloadScene);
 		}
-		public WaitForUnityEvent WaitForUnloadScene (string unloadSceen)
+		public WaitForUnityEvent WaitForUnloadScene (string unloadScene)
 		{
-			this.BeginWaitForUnloadScene(unloadSceen);
+			this.BeginWaitForUnloadScene(unloadScene);
 			return this.WaitForEvent ();
 		}
 	}
