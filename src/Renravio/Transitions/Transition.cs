@@ -88,14 +88,14 @@ namespace Renravio.Transitions
 			this.audioService = ServiceLocator.Instance.GetService<Services.AudioService>();
 		}
 
-		public void BeginWaitForTransition (Transition trans)
+		public void BeginWaitForTransition (Transition transition)
 		{
-			this.AttachToEvent(trans.onEnd);
-			trans.Begin();
+			this.AttachToEvent(transition.onEnd);
+			transition.Begin();
 		}
-		public WaitForUnityEvent WaitForTransition (Transition trans)
+		public WaitForUnityEvent WaitForTransition (Transition transition)
 		{
-			this.BeginWaitForTransition(trans);
+			this.BeginWaitForTransition(transition);
 			return this.WaitForEvent ();
         }
         public WaitForUnityEvent WaitForShowLoadingScreen()
