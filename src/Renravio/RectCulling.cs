@@ -233,8 +233,8 @@ namespace Renravio
                 int id = this.firstPhaseRects[i];
                 var entry = this.entryDict[id];
 
-                var rekt = this.secondPhase.data.ranges[id];
-                if (screenRange[0] <= rekt[1] && screenRange[1] >= rekt[0] && entry.generation.Matches(this.currentEntry.generation.number, this.firstPhase.visibility))
+                var range = this.secondPhase.data.ranges[id];
+                if (screenRange[0] <= range[1] && screenRange[1] >= range[0] && entry.generation.Matches(this.currentEntry.generation.number, this.firstPhase.visibility))
                 {
                     entry.generation.Update(-1, Visibility.VisibleOnXY);
                     this.entryDict[id] = entry;
