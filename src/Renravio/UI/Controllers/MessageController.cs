@@ -43,13 +43,13 @@ namespace Renravio.UI.Controllers{
 
 		public void RegisterMessage( MessageVisuals visuals ){
 			
-			GameObject obj = visuals.messageObject;
-			if( obj == null)
-				obj = visuals.gameObject;
+			GameObject messageObject = visuals.messageObject;
+			if( messageObject == null)
+				messageObject = visuals.gameObject;
 
 			// A later registration for the same type replaces the earlier one.
-			messages[ visuals.type ] = obj;
-			obj.SetActive(false);
+			messages[ visuals.type ] = messageObject;
+			messageObject.SetActive(false);
 
 		}	
 		private void HideMessageObjects(){
