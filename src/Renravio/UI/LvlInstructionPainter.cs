@@ -50,7 +50,7 @@ namespace Renravio.UI
 
         protected void SpawnNewBlock()
         {
-            var block = Instantiate(instructionBlockPrefab, instructionsFrame) as InstructionBlockItem;
+            var block = Instantiate(instructionBlockPrefab, instructionsFrame);
             block.transform.localScale = Vector3.one;
             blocks.Add(block);
         }

@@ -34,7 +34,7 @@ namespace Renravio.UI.Controllers{
 			transitionService = GarsaZo.ServiceLoader.ServiceLocator.Instance.GetService<TransitionService>();
 
 			// instantiate the map content
-			contentObject = Instantiate(contentPrefab, scrollRect.viewport) as GameObject;
+			contentObject = Instantiate(contentPrefab, scrollRect.viewport);
 			contentTransform = contentObject.GetComponent<RectTransform>();
 
 			// scrollrect resetten
