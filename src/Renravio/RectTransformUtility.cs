@@ -48,9 +48,7 @@ namespace Renravio
             Vector2 relativeSize = new Vector2(dstLocalRect.size.x / srcLocalRect.size.x, dstLocalRect.size.y / srcLocalRect.size.y);
 
             //get highest possible value to fit into dstRect
-            float scale = Mathf.Min(relativeSize.x, relativeSize.y);
-
-            return scale;
+            return Mathf.Min(relativeSize.x, relativeSize.y);
         }
     }
 }
