@@ -22,7 +22,7 @@ namespace Critters.Meta
       /// <summary>
       /// With the default count of 1000, this holds "test number 0" up to "test number 999".
       /// </summary>
-      private List<string> testTaggs;
+      private List<string> testTags;
       [SerializeField]
       private int testStringCount = 1000;
       [SerializeField]
@@ -31,10 +31,10 @@ namespace Critters.Meta
       #region Methods
       private void Awake()
       {
-         testTaggs = new List<string>();
+         testTags = new List<string>();
          for (int i = 0; i < testStringCount; i++)
          {
-            testTaggs.Add("test number " + i);
+            testTags.Add("test number " + i);
          }
       }
 
@@ -81,49 +81,49 @@ namespace Critters.Meta
 
       private void TestAddTagged()
       {
-         for (int i = 0; i < testTaggs.Count; i++)
+         for (int i = 0; i < testTags.Count; i++)
          {
-            taggedObject.AddTag(testTaggs[i]);
+            taggedObject.AddTag(testTags[i]);
          }
       }
 
       private void TestAddHashTagged()
       {
-         for (int i = 0; i < testTaggs.Count; i++)
+         for (int i = 0; i < testTags.Count; i++)
          {
-            hashTaggedObject.AddTag(testTaggs[i]);
+            hashTaggedObject.AddTag(testTags[i]);
          }
       }
 
       private void TestHasTagged()
       {
-         for (int i = 0; i < testTaggs.Count; i++)
+         for (int i = 0; i < testTags.Count; i++)
          {
-            taggedObject.HasTag(testTaggs[i]);
+            taggedObject.HasTag(testTags[i]);
          }
       }
 
       private void TestHasHashTagged()
       {
-         for (int i = 0; i < testTaggs.Count; i++)
+         for (int i = 0; i < testTags.Count; i++)
          {
-            hashTaggedObject.HasTag(testTaggs[i]);
+            hashTaggedObject.HasTag(testTags[i]);
          }
       }
 
       private void TestRemoveTagged()
       {
-         for (int i = 0; i < testTaggs.Count; i++)
+         for (int i = 0; i < testTags.Count; i++)
          {
-            taggedObject.RemoveTag(testTaggs[i]);
+            taggedObject.RemoveTag(testTags[i]);
          }
       }
 
       private void TestRemoveHashTagged()
       {
-         for (int i = 0; i < testTaggs.Count; i++)
+         for (int i = 0; i < testTags.Count; i++)
          {
-            hashTaggedObject.RemoveTag(testTaggs[i]);
+            hashTaggedObject.RemoveTag(testTags[i]);
          }
       }
       #endregion Methods
