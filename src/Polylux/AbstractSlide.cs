@@ -50,7 +50,7 @@ namespace Polylux
 		public void SwitchBack () {
 			beforeLeaveFocus.Invoke(parentSlide);
 			onLeaveFocus.Invoke(parentSlide);
-			uiContext.SlidesOnCavas.Remove(this);
+			uiContext.SlidesOnCanvas.Remove(this);
 			Close();
 			if (parentSlide != null) {
 				parentSlide.gameObject.SetActive(true);
@@ -63,7 +63,7 @@ namespace Polylux
 		public void SwitchBackWithoutRegainFocus () {
 			beforeLeaveFocus.Invoke(parentSlide);
 			onLeaveFocus.Invoke(parentSlide);
-			uiContext.SlidesOnCavas.Remove(this);
+			uiContext.SlidesOnCanvas.Remove(this);
 			Close();
 			if (parentSlide != null) {
 				parentSlide.gameObject.SetActive(true);
@@ -97,7 +97,7 @@ namespace Polylux
 			slide.parentSlide = this;
 			slide.gameObject.SetActive(true);
 			
-			uiContext.SlidesOnCavas.Add(slide);
+			uiContext.SlidesOnCanvas.Add(slide);
 			uiContext.CurrentSlide = slide;
 			
 			slide.beforeFocus.Invoke(this);

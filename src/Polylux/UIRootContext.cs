@@ -54,7 +54,7 @@ namespace Polylux
 
         internal RectTransform RectTransf { get { return rectTransform; } }
 		internal AbstractSlide Stock { get { return stock; } }
-		internal List<AbstractSlide> SlidesOnCavas { get { return slidesOnCanvas; } }
+		internal List<AbstractSlide> SlidesOnCanvas { get { return slidesOnCanvas; } }
 		public AbstractSlide CurrentSlide { get { return currentSlide; } set { currentSlide = value; } }
 		internal int EscapeFrame { get { return escapeFrame; } set { escapeFrame = value; } }
 

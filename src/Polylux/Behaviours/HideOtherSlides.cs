@@ -14,7 +14,7 @@ namespace Polylux.Behaviours
 
 		public override void OnFocus(AbstractSlide oldFocus)
 		{
-			IList<AbstractSlide> slides = oldFocus.UIContext.SlidesOnCavas;
+			IList<AbstractSlide> slides = oldFocus.UIContext.SlidesOnCanvas;
 			for (int i = 0; i < slides.Count; i++) {
 				GameObject slideObject = slides[i].gameObject;
 				if (slideObject.activeSelf && slideObject != gameObject) {
