@@ -38,7 +38,7 @@ namespace Polylux
 
         private SlideEvent beforeFocus = new SlideEvent();
 		private SlideEvent beforeLeaveFocus = new SlideEvent();
-		private SlideEvent beforeReagainFocus = new SlideEvent();
+		private SlideEvent beforeRegainFocus = new SlideEvent();
 
 		private UnityEvent onClose = new UnityEvent();
 
@@ -55,7 +55,7 @@ namespace Polylux
 			if (parentSlide != null) {
 				parentSlide.gameObject.SetActive(true);
 				uiContext.CurrentSlide = parentSlide;
-				parentSlide.beforeReagainFocus.Invoke(this);
+				parentSlide.beforeRegainFocus.Invoke(this);
 				parentSlide.onRegainFocus.Invoke(this);
 			}
 		}		
@@ -68,7 +68,7 @@ namespace Polylux
 			if (parentSlide != null) {
 				parentSlide.gameObject.SetActive(true);
 				uiContext.CurrentSlide = parentSlide;
-				parentSlide.beforeReagainFocus.Invoke(this);
+				parentSlide.beforeRegainFocus.Invoke(this);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace Polylux
 
 		public SlideEvent BeforeFocusEvent { get { return beforeFocus; } }
 		public SlideEvent BeforeLeaveFocusEvent { get { return beforeLeaveFocus; } }
-		public SlideEvent BeforeRegainFocusEvent { get { return beforeReagainFocus; } }
+		public SlideEvent BeforeRegainFocusEvent { get { return beforeRegainFocus; } }
 
 
 		public void AwakeSlide()
