@@ -13,7 +13,7 @@ namespace GarsaZo.Persistence
 		[SerializeField]
 		string relativePath = "Wyldfarer/SaveGames/data.json";
 
-		Collections.SeralizableStringStringDict dataBuffer = new Collections.SeralizableStringStringDict();
+		Collections.SerializableStringStringDict dataBuffer = new Collections.SerializableStringStringDict();
 
         /*
          * Get a value from storage by key. 
@@ -71,7 +71,7 @@ namespace GarsaZo.Persistence
 				{
 					string json = reader.ReadToEnd();
 					if (!string.IsNullOrEmpty(json)) {
-                        dataBuffer = JsonUtility.FromJson<Collections.SeralizableStringStringDict> (json);
+                        dataBuffer = JsonUtility.FromJson<Collections.SerializableStringStringDict> (json);
 					}
 					reader.Close ();
 				}

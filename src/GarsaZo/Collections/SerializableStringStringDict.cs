@@ -5,7 +5,7 @@ using UnityEngine;
 namespace GarsaZo.Collections
 {
 	[Serializable]
-	public class SeralizableStringStringDict : ISerializationCallbackReceiver
+	public class SerializableStringStringDict : ISerializationCallbackReceiver
 	{
 		[SerializeField]
 		List<string> keys = new List<string>();
