@@ -126,11 +126,11 @@ namespace Polylux
 
 		public void AwakeSlide()
 		{
-			var animators = gameObject.GetComponents<ISlideAwakeReceiver>();
-			for (int i = 0; i < animators.Length; i++) {
+			var receivers = gameObject.GetComponents<ISlideAwakeReceiver>();
+			for (int i = 0; i < receivers.Length; i++) {
 
-				if (animators[i] != this)
-					animators[i].AwakeSlide();
+				if (receivers[i] != this)
+					receivers[i].AwakeSlide();
 			}
 		}
 
