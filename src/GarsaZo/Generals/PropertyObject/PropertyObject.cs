@@ -31,12 +31,12 @@ namespace GarsaZo.Generals.PropertyObject
 		/// <param name="name">The Name of the Property</param>
 		public bool Exist(string name, bool autoAdd = false)
 		{
-			var t = SetLastProp(name);
-			if (!t && autoAdd)
+			var found = SetLastProp(name);
+			if (!found && autoAdd)
 			{
 				return Add(name, 0, true);
 			}
-			return t;
+			return found;
 		}
 
 		/// <summary>
