@@ -56,27 +56,27 @@ namespace GarsaZo.UI
          // The foreach casts each child to RectTransform, so every child must have one; inactive
          // children are enumerated too.
          int newCount = rectTransform.childCount;
-         GameObject[] activeChildren = new GameObject[newCount];
+         GameObject[] children = new GameObject[newCount];
          int index = 0;
          foreach (RectTransform child in rectTransform)
          {
-            activeChildren[index] = child.gameObject;
+            children[index] = child.gameObject;
             index++;
          }
          Debug.Log("OnTransformChildrenChanged oldCount: " + itemCount + ", newCount: " + newCount);
          // find new child = newly added item.
          // have to check position in array this way, because all other childs may have changed their index as well.
          bool found = false;
-         if (activeChildren.Length > itemCount)
+         if (children.Length > itemCount)
          {
             // Compares only the first itemCount slots, the size of the old array. For example,
             // cached [A, B, C] and children [A, X, B, C] differ at index 1, so X gets the
             // component.
             for (int i = 0; i < itemCount; i++)
             {
-               if (activeChildren[i] != items[i].gameObject) // newly added item.
+               if (children[i] != items[i].gameObject) // newly added item.
                {
-                  AddRadialLayoutItemComponent(activeChildren[i]);
+                  AddRadialLayoutItemComponent(children[i]);
                   found = true;
                   break;
                }
@@ -84,7 +84,7 @@ namespace GarsaZo.UI
             if (!found)
             {
                // With no mismatch in the old range, the last child is taken as the new one.
-               AddRadialLayoutItemComponent(activeChildren[newCount - 1]); // at the end of the childlist.
+               AddRadialLayoutItemComponent(children[newCount - 1]); // at the end of the childlist.
             }
 
             // otherwise an item was removed from the rectTransform list, nothing to add.
@@ -95,7 +95,7 @@ namespace GarsaZo.UI
          items = new RadialLayoutItem[itemCount];
          for (int i = 0; i < itemCount; i++)
          {
-            items[i] = activeChildren[i].GetComponent<RadialLayoutItem>();
+            items[i] = children[i].GetComponent<RadialLayoutItem>();
          }
          CalculateLayout();
       }
