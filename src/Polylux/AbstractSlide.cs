@@ -38,7 +38,7 @@ namespace Polylux
 
         private SlideEvent beforeFocus = new SlideEvent();
 		private SlideEvent beforeLeaveFocus = new SlideEvent();
-		private SlideEvent beforeReagainFocus = new SlideEvent();
+		private SlideEvent beforeRegainFocus = new SlideEvent();
 
 		private UnityEvent onClose = new UnityEvent();
 
@@ -50,12 +50,12 @@ namespace Polylux
 		public void SwitchBack () {
 			beforeLeaveFocus.Invoke(parentSlide);
 			onLeaveFocus.Invoke(parentSlide);
-			uiContext.SlidesOnCavas.Remove(this);
+			uiContext.SlidesOnCanvas.Remove(this);
 			Close();
 			if (parentSlide != null) {
 				parentSlide.gameObject.SetActive(true);
 				uiContext.CurrentSlide = parentSlide;
-				parentSlide.beforeReagainFocus.Invoke(this);
+				parentSlide.beforeRegainFocus.Invoke(this);
 				parentSlide.onRegainFocus.Invoke(this);
 			}
 		}		
@@ -63,12 +63,12 @@ namespace Polylux
 		public void SwitchBackWithoutRegainFocus () {
 			beforeLeaveFocus.Invoke(parentSlide);
 			onLeaveFocus.Invoke(parentSlide);
-			uiContext.SlidesOnCavas.Remove(this);
+			uiContext.SlidesOnCanvas.Remove(this);
 			Close();
 			if (parentSlide != null) {
 				parentSlide.gameObject.SetActive(true);
 				uiContext.CurrentSlide = parentSlide;
-				parentSlide.beforeReagainFocus.Invoke(this);
+				parentSlide.beforeRegainFocus.Invoke(this);
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace Polylux
 			slide.parentSlide = this;
 			slide.gameObject.SetActive(true);
 			
-			uiContext.SlidesOnCavas.Add(slide);
+			uiContext.SlidesOnCanvas.Add(slide);
 			uiContext.CurrentSlide = slide;
 			
 			slide.beforeFocus.Invoke(this);
@@ -121,16 +121,16 @@ namespace Polylux
 
 		public SlideEvent BeforeFocusEvent { get { return beforeFocus; } }
 		public SlideEvent BeforeLeaveFocusEvent { get { return beforeLeaveFocus; } }
-		public SlideEvent BeforeRegainFocusEvent { get { return beforeReagainFocus; } }
+		public SlideEvent BeforeRegainFocusEvent { get { return beforeRegainFocus; } }
 
 
 		public void AwakeSlide()
 		{
-			var animators = gameObject.GetComponents<ISlideAwakeReceiver>();
-			for (int i = 0; i < animators.Length; i++) {
+			var receivers = gameObject.GetComponents<ISlideAwakeReceiver>();
+			for (int i = 0; i < receivers.Length; i++) {
 
-				if (animators[i] != this)
-					animators[i].AwakeSlide();
+				if (receivers[i] != this)
+					receivers[i].AwakeSlide();
 			}
 		}
 
