@@ -42,7 +42,7 @@ namespace Renravio.Oogatron
 
             public void OnFillKey(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.clipIndex  = provider.AddEntryIndex(0, clipKey);
+                entry.clipIndex  = provider.AddEntryIndex(TableIndex.ClipTable, clipKey);
                 entry.audioClip  = audioClip;
                 entry.playMode   = playMode;
             }
@@ -50,7 +50,7 @@ namespace Renravio.Oogatron
 
             public void OnFillReferences(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.layerIndex = provider.GetEntryIndex(1, layerKey);
+                entry.layerIndex = provider.GetEntryIndex(TableIndex.LayerTable, layerKey);
 
                 if (entry.layerIndex == -1)
                 {

@@ -54,7 +54,7 @@ namespace Renravio.Oogatron
 
             public void OnFillKey(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.faderIndex           = provider.AddEntryIndex(3, faderKey);
+                entry.faderIndex           = provider.AddEntryIndex(TableIndex.FaderTable, faderKey);
                 entry.fadeType             = fadeType;
                 entry.fadeLength           = fadeLength;
                 entry.useLevelMusicAsClip  = useLevelMusicAsClip;
@@ -63,9 +63,9 @@ namespace Renravio.Oogatron
 
             public void OnFillReferences(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.fadeClipIndex  = provider.GetEntryIndex(0, fadeClipKey);
-                entry.fadeLayerIndex = provider.GetEntryIndex(1, fadeLayerKey);
-                entry.crossFadeLayerIndex = provider.GetEntryIndex(1, crossFadeLayerKey);
+                entry.fadeClipIndex  = provider.GetEntryIndex(TableIndex.ClipTable, fadeClipKey);
+                entry.fadeLayerIndex = provider.GetEntryIndex(TableIndex.LayerTable, fadeLayerKey);
+                entry.crossFadeLayerIndex = provider.GetEntryIndex(TableIndex.LayerTable, crossFadeLayerKey);
 
                 if (!entry.HasFadeClip && !entry.useLevelMusicAsClip)
                 {

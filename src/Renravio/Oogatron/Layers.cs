@@ -34,14 +34,14 @@ namespace Renravio.Oogatron
 
             public void OnFillKey(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.layerIndex = provider.AddEntryIndex(1, layerKey);
+                entry.layerIndex = provider.AddEntryIndex(TableIndex.LayerTable, layerKey);
                 entry.audioMixer = audioMixer;
             }
 
 
             public void OnFillReferences(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.volumeIndex = provider.GetEntryIndex(2, volumeKey);
+                entry.volumeIndex = provider.GetEntryIndex(TableIndex.VolumeTable, volumeKey);
 
                 if (entry.volumeIndex == -1)
                 {

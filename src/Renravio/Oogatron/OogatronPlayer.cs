@@ -70,8 +70,8 @@ namespace Renravio.Oogatron
     {
       database.Init ();
 
-      soundVolumeIndex = TryGetEntryIndex (2, soundVolumeKey, "volume");
-      musicVolumeIndex = TryGetEntryIndex (2, musicVolumeKey, "volume");
+      soundVolumeIndex = TryGetEntryIndex (TableIndex.VolumeTable, soundVolumeKey, "volume");
+      musicVolumeIndex = TryGetEntryIndex (TableIndex.VolumeTable, musicVolumeKey, "volume");
 
       int numLayers = database.layerTable.table.Count;
       soundSources = new List<AudioSource> (numLayers);
@@ -96,10 +96,10 @@ namespace Renravio.Oogatron
         }
       }
 
-      int eventMusicClipIndex = TryGetEntryIndex (0, eventMusicClipKey, "clip");
+      int eventMusicClipIndex = TryGetEntryIndex (TableIndex.ClipTable, eventMusicClipKey, "clip");
       eventMusicClip = (eventMusicClipIndex == -1) ? null : database.clipIndexTable[eventMusicClipIndex];
       eventMusicLayer = (eventMusicClip == null) ? null : database.layerIndexTable[eventMusicClip.layerIndex];
-      int eventMusicSyncLayerIndex = TryGetEntryIndex (1, eventMusicSyncLayerKey, "layer");
+      int eventMusicSyncLayerIndex = TryGetEntryIndex (TableIndex.LayerTable, eventMusicSyncLayerKey, "layer");
       eventMusicSyncLayer = (eventMusicSyncLayerIndex == -1) ? null : database.layerIndexTable[eventMusicSyncLayerIndex];
     }
 
@@ -218,7 +218,7 @@ namespace Renravio.Oogatron
       if (faderEntry.useLevelMusicAsClip)
       {
         string levelMusic = audioService.GetLevelMusic ();
-        int tableIndex = TryGetEntryIndex (0, levelMusic, "clip");
+        int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, levelMusic, "clip");
         if (tableIndex != -1)
         {
           fadeClip = database.clipIndexTable[tableIndex];
@@ -259,7 +259,7 @@ namespace Renravio.Oogatron
 
     public void Play (string clipKey)
     {
-      int tableIndex = TryGetEntryIndex (0, clipKey, "clip");
+      int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
       if (tableIndex == -1)
       {
         return;
@@ -271,7 +271,7 @@ namespace Renravio.Oogatron
 
     public void Stop (string clipKey)
     {
-      int tableIndex = TryGetEntryIndex (0, clipKey, "clip");
+      int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
       if (tableIndex == -1)
       {
         return;
@@ -283,7 +283,7 @@ namespace Renravio.Oogatron
 
     public void StopLayer (string layerKey)
     {
-      int tableIndex = TryGetEntryIndex (1, layerKey, "layer");
+      int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, layerKey, "layer");
       if (tableIndex == -1)
       {
         return;
@@ -295,7 +295,7 @@ namespace Renravio.Oogatron
 
     public void Fade (string faderKey)
     {
-      int tableIndex = TryGetEntryIndex (3, faderKey, "fader");
+      int tableIndex = TryGetEntryIndex (TableIndex.FaderTable, faderKey, "fader");
       if (tableIndex == -1)
       {
         return;
@@ -310,7 +310,7 @@ namespace Renravio.Oogatron
     //
     void SetVolume (string volumeKey, float volume)
     {
-      int tableIndex = TryGetEntryIndex (2, volumeKey, "volume");
+      int tableIndex = TryGetEntryIndex (TableIndex.VolumeTable, volumeKey, "volume");
       if (tableIndex == -1)
       {
         return;
@@ -344,7 +344,7 @@ namespace Renravio.Oogatron
 
     public bool GetSpeechLayerEntry (out Layers.IndexEntry entry)
     {
-      int tableIndex = TryGetEntryIndex (1, speechLayerKey, "layer");
+      int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
       if (tableIndex == -1)
       {
         entry = null;
@@ -358,7 +358,7 @@ namespace Renravio.Oogatron
 
     public bool GetSpeechLayerVolume (out float volume)
     {
-      int tableIndex = TryGetEntryIndex (1, speechLayerKey, "layer");
+      int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
       if (tableIndex == -1)
       {
         volume = 0;

@@ -27,7 +27,7 @@ namespace Renravio.Oogatron
 
             public void OnFillKey(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.volumeIndex = provider.AddEntryIndex(2, volumeKey);
+                entry.volumeIndex = provider.AddEntryIndex(TableIndex.VolumeTable, volumeKey);
             }
 
 
