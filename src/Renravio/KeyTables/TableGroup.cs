@@ -19,7 +19,7 @@ namespace Renravio.KeyTables
                 return dicts[tableIndex][entryKey];
             }
 
-            return -1;
+            return Index.Invalid;
         }
 
         public int Count { get { return dicts.Length; } }

@@ -52,7 +52,7 @@ namespace Renravio.Oogatron
             {
                 entry.layerIndex = provider.GetEntryIndex(TableIndex.LayerTable, layerKey);
 
-                if (entry.layerIndex == -1)
+                if (entry.layerIndex == KeyTables.Index.Invalid)
                 {
                     Debug.LogErrorFormat("Can't find layer <i>{0}</i> via clip <i>{1}</i>", layerKey, clipKey);
                 }

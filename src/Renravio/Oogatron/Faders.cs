@@ -28,13 +28,13 @@ namespace Renravio.Oogatron
 
 
             public bool HasFadeClip
-            {  get { return fadeClipIndex != -1; }  }
+            {  get { return fadeClipIndex != KeyTables.Index.Invalid; }  }
 
             public bool HasFadeLayer
-            {  get { return fadeLayerIndex != -1; }  }
+            {  get { return fadeLayerIndex != KeyTables.Index.Invalid; }  }
 
             public bool HasCrossFadeLayer
-            {  get { return crossFadeLayerIndex != -1; }  }
+            {  get { return crossFadeLayerIndex != KeyTables.Index.Invalid; }  }
         }
 
         [Serializable]

@@ -43,7 +43,7 @@ namespace Renravio.Oogatron
             {
                 entry.volumeIndex = provider.GetEntryIndex(TableIndex.VolumeTable, volumeKey);
 
-                if (entry.volumeIndex == -1)
+                if (entry.volumeIndex == KeyTables.Index.Invalid)
                 {
                     Debug.LogErrorFormat("Can't find volume <i>{0}</i> via layer <i>{1}</i>", volumeKey, layerKey);
                 }

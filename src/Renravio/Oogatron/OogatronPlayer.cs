@@ -97,10 +97,10 @@ namespace Renravio.Oogatron
       }
 
       int eventMusicClipIndex = TryGetEntryIndex (TableIndex.ClipTable, eventMusicClipKey, "clip");
-      eventMusicClip = (eventMusicClipIndex == -1) ? null : database.clipIndexTable[eventMusicClipIndex];
+      eventMusicClip = (eventMusicClipIndex == KeyTables.Index.Invalid) ? null : database.clipIndexTable[eventMusicClipIndex];
       eventMusicLayer = (eventMusicClip == null) ? null : database.layerIndexTable[eventMusicClip.layerIndex];
       int eventMusicSyncLayerIndex = TryGetEntryIndex (TableIndex.LayerTable, eventMusicSyncLayerKey, "layer");
-      eventMusicSyncLayer = (eventMusicSyncLayerIndex == -1) ? null : database.layerIndexTable[eventMusicSyncLayerIndex];
+      eventMusicSyncLayer = (eventMusicSyncLayerIndex == KeyTables.Index.Invalid) ? null : database.layerIndexTable[eventMusicSyncLayerIndex];
     }
 
     public void PostInit ()
@@ -111,7 +111,7 @@ namespace Renravio.Oogatron
     public bool HasEntryIndex (int tableIndex, string entryKey)
     {
       int index = database.GetIndex (tableIndex, entryKey);
-      if (index == -1)
+      if (index == KeyTables.Index.Invalid)
       {
         return false;
       }
@@ -122,14 +122,14 @@ namespace Renravio.Oogatron
     int TryGetEntryIndex (int tableIndex, string entryKey, string entryTypeName)
     {
       int index = database.GetIndex (tableIndex, entryKey);
-      if (index != -1)
+      if (index != KeyTables.Index.Invalid)
       {
         return index;
       }
 
       Debug.LogErrorFormat ("Can't find {0} <i>{1}</i>", entryTypeName, entryKey);
 
-      return -1;
+      return KeyTables.Index.Invalid;
     }
 
     void Play (PlayData playData)
@@ -219,7 +219,7 @@ namespace Renravio.Oogatron
       {
         string levelMusic = audioService.GetLevelMusic ();
         int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, levelMusic, "clip");
-        if (tableIndex != -1)
+        if (tableIndex != KeyTables.Index.Invalid)
         {
           fadeClip = database.clipIndexTable[tableIndex];
         }
@@ -260,7 +260,7 @@ namespace Renravio.Oogatron
     public void Play (string clipKey)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         return;
       }
@@ -272,7 +272,7 @@ namespace Renravio.Oogatron
     public void Stop (string clipKey)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         return;
       }
@@ -284,7 +284,7 @@ namespace Renravio.Oogatron
     public void StopLayer (string layerKey)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, layerKey, "layer");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         return;
       }
@@ -296,7 +296,7 @@ namespace Renravio.Oogatron
     public void Fade (string faderKey)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.FaderTable, faderKey, "fader");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         return;
       }
@@ -311,7 +311,7 @@ namespace Renravio.Oogatron
     void SetVolume (string volumeKey, float volume)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.VolumeTable, volumeKey, "volume");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         return;
       }
@@ -345,7 +345,7 @@ namespace Renravio.Oogatron
     public bool GetSpeechLayerEntry (out Layers.IndexEntry entry)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         entry = null;
         return false;
@@ -359,7 +359,7 @@ namespace Renravio.Oogatron
     public bool GetSpeechLayerVolume (out float volume)
     {
       int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
-      if (tableIndex == -1)
+      if (tableIndex == KeyTables.Index.Invalid)
       {
         volume = 0;
         return false;
