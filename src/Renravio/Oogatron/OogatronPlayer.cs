@@ -218,10 +218,10 @@ namespace Renravio.Oogatron
       if (faderEntry.useLevelMusicAsClip)
       {
         string levelMusic = audioService.GetLevelMusic ();
-        int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, levelMusic, "clip");
-        if (tableIndex != KeyTables.Index.Invalid)
+        int entryIndex = TryGetEntryIndex (TableIndex.ClipTable, levelMusic, "clip");
+        if (entryIndex != KeyTables.Index.Invalid)
         {
-          fadeClip = database.clipIndexTable[tableIndex];
+          fadeClip = database.clipIndexTable[entryIndex];
         }
       }
 
@@ -259,49 +259,49 @@ namespace Renravio.Oogatron
 
     public void Play (string clipKey)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Clips.IndexEntry clipEntry = database.clipIndexTable[tableIndex];
+      Clips.IndexEntry clipEntry = database.clipIndexTable[entryIndex];
       Play (clipEntry);
     }
 
     public void Stop (string clipKey)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Clips.IndexEntry clipEntry = database.clipIndexTable[tableIndex];
+      Clips.IndexEntry clipEntry = database.clipIndexTable[entryIndex];
       Stop (clipEntry);
     }
 
     public void StopLayer (string layerKey)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, layerKey, "layer");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.LayerTable, layerKey, "layer");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Layers.IndexEntry layerEntry = database.layerIndexTable[entryIndex];
       Stop (layerEntry);
     }
 
     public void Fade (string faderKey)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.FaderTable, faderKey, "fader");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.FaderTable, faderKey, "fader");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Faders.IndexEntry faderEntry = database.faderIndexTable[tableIndex];
+      Faders.IndexEntry faderEntry = database.faderIndexTable[entryIndex];
       Fade (faderEntry);
     }
 
@@ -310,16 +310,16 @@ namespace Renravio.Oogatron
     //
     void SetVolume (string volumeKey, float volume)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.VolumeTable, volumeKey, "volume");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.VolumeTable, volumeKey, "volume");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[tableIndex];
+      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[entryIndex];
       volumeEntry.volumeValue = volume;
 
-      database.volumeIndexTable[tableIndex] = volumeEntry;
+      database.volumeIndexTable[entryIndex] = volumeEntry;
     }
 
     public void SetSoundVolume (float volume)
@@ -344,28 +344,28 @@ namespace Renravio.Oogatron
 
     public bool GetSpeechLayerEntry (out Layers.IndexEntry entry)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         entry = null;
         return false;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Layers.IndexEntry layerEntry = database.layerIndexTable[entryIndex];
       entry = layerEntry;
       return true;
     }
 
     public bool GetSpeechLayerVolume (out float volume)
     {
-      int tableIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
-      if (tableIndex == KeyTables.Index.Invalid)
+      int entryIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         volume = 0;
         return false;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Layers.IndexEntry layerEntry = database.layerIndexTable[entryIndex];
       Volumes.IndexEntry volumeEntry = database.volumeIndexTable[layerEntry.volumeIndex];
       volume = volumeEntry.volumeValue;
       return true;
