@@ -3,7 +3,7 @@ using System;
 namespace Renravio.Oogatron
 {
 	/// <summary>
-	/// Definitions of all the indices used in the preparse algorithm
+	/// Indices of the tables in the Oogatron database (see Database.Init)
 	/// </summary>
 	public static class TableIndex
 	{
@@ -14,13 +14,13 @@ namespace Renravio.Oogatron
 			ClipTable = 0;
 
 		/// <summary>
-		/// Index into the expression table.
+		/// Index into the table of layers.
 		/// </summary>
 		public const int
 			LayerTable = 1;
 
 		/// <summary>
-		/// Index into the volumes of all unique snippet voices.
+		/// Index into the table of volumes.
 		/// </summary>
 		public const int
 			VolumeTable = 2;
