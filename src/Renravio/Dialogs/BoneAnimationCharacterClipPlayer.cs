@@ -11,7 +11,7 @@ namespace Renravio.Dialogs
 
     public override void PlayCharacterClip(CharacterClipPlayData clipData)
     {
-      if (clipData.UseCustomeCrossFadeTime)
+      if (clipData.UseCustomCrossFadeTime)
       {
         if (clipData.CrossFadeTime == 0)
           boneAnimation.Play(clipData.Clip.name);

@@ -16,7 +16,7 @@ namespace Renravio.Dialogs
     public IDialogCharacter Character { get { return character; } }
     public AnimationClip Clip { get { return clip; } }
     public float StartTime { get { return startTime; } }
-    public bool UseCustomeCrossFadeTime { get { return useCustomeCrossFadeTime; } }
+    public bool UseCustomCrossFadeTime { get { return useCustomeCrossFadeTime; } }
     public float CrossFadeTime { get { return crossFadeTime; } }
     public bool OverrideWrapMode { get { return overrideWrapMode; } }
     public WrapMode WrapModeProp { get { return wrapMode; } }
