@@ -27,9 +27,9 @@ namespace Renravio.Dialogs
       bool hide = true;
       if (character != null)
       {
-        var charSpot = dialogService.GetCharacter(character.NameText);
-        if (charSpot != null) {
-          isLeft = charSpot.LastStageSpot == StageSpot.Left;
+        var dialogCharacter = dialogService.GetCharacter(character.NameText);
+        if (dialogCharacter != null) {
+          isLeft = dialogCharacter.LastStageSpot == StageSpot.Left;
           hide = false;
         }
       }

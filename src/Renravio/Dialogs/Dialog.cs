@@ -24,16 +24,16 @@ namespace Renravio.Dialogs
     }
 
     public override void PlayCharacterClip(CharacterClipPlayData clipData) {
-      var renderer = GetCharacterLazy(clipData.Character);
-      if (renderer != null)
-        renderer.PlayCharacterClip(clipData);
+      var dialogCharacter = GetCharacterLazy(clipData.Character);
+      if (dialogCharacter != null)
+        dialogCharacter.PlayCharacterClip(clipData);
     }
 
-    public override void EnterStage(IDialogCharacter character, StageSpot spotIndex)
+    public override void EnterStage(IDialogCharacter character, StageSpot spot)
     {
       var dialogCharacter = GetCharacterLazy(character);
       if (dialogCharacter != null)
-        dialogCharacter.EnterStage(spotIndex);
+        dialogCharacter.EnterStage(spot);
     }
 
     public override void EnterStage(IDialogCharacter character)
