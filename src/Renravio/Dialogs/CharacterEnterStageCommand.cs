@@ -16,7 +16,7 @@ namespace Renravio.Dialogs
 
     public override void OnEnter()
     {
-      ((IStage)DialogProp).EnterStage(character, stageSpot);
+      DialogProp.EnterStage(character, stageSpot);
       Continue();
     }
 

@@ -70,7 +70,7 @@ namespace Renravio.Dialogs
       dialogCharacters = new Dictionary<IDialogCharacter, IDialogCharacter>();
       dialogCharacterPrefabs.ForEach(character =>
       {
-        dialogCharacters[(IDialogCharacter)character] = Instantiate(character, transform, false) as IDialogCharacter;
+        dialogCharacters[character] = Instantiate(character, transform, false);
       });
     }
 
@@ -78,7 +78,7 @@ namespace Renravio.Dialogs
     {
       DialogCharacter spawnedChar = null;
       if (character is DialogCharacter) {
-        spawnedChar = (Instantiate((DialogCharacter)character, transform, false) as DialogCharacter);
+        spawnedChar = Instantiate((DialogCharacter)character, transform, false);
         spawnedChar.transform.localPosition = Vector3.zero;
         dialogCharacters[character] = spawnedChar;
       }

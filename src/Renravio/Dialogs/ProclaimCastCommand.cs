@@ -42,7 +42,7 @@ namespace Renravio.Dialogs
     protected IDialog DialogProp
     {
       get {
-        return dialog != null ? (IDialog)dialog : ServiceLocator.Instance.GetService<DialogService> ().DialogProp;
+        return dialog != null ? dialog : ServiceLocator.Instance.GetService<DialogService> ().DialogProp;
       }
     }
 	}
