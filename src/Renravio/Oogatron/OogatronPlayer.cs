@@ -351,8 +351,7 @@ namespace Renravio.Oogatron
         return false;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[entryIndex];
-      entry = layerEntry;
+      entry = database.layerIndexTable[entryIndex];
       return true;
     }
 

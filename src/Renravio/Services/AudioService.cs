@@ -62,9 +62,7 @@ namespace Renravio.Services
 
             Levels.LevelNode node = levelService.LevelGraph.GetNode(levelId);
 
-            string music = musicMap.MapLevelNodeToMusic(node);
-
-            return music;
+            return musicMap.MapLevelNodeToMusic(node);
         }
 
 
