@@ -197,9 +197,9 @@ namespace Renravio.Services
         public int DeregisterScreensFromScene(Scene scene)
         {
             var removeScreens = new List<GameScreen>();
-            foreach (var v in groupDict.Keys)
+            foreach (var groupName in groupDict.Keys)
             {
-                var groupObj = groupDict[v].GroupObject;
+                var groupObj = groupDict[groupName].GroupObject;
                 GetScreensFromScene(scene, groupObj.transform, removeScreens);
             }
             GetScreensFromScene(scene, disabledScreens, removeScreens);
