@@ -24,16 +24,16 @@ namespace Renravio.Dialogs
     }
 
     public override void PlayCharacterClip(CharacterClipPlayData clipData) {
-      var renderer = GetCharacterLazy(clipData.Character);
-      if (renderer != null)
-        renderer.PlayCharacterClip(clipData);
+      var dialogCharacter = GetCharacterLazy(clipData.Character);
+      if (dialogCharacter != null)
+        dialogCharacter.PlayCharacterClip(clipData);
     }
 
-    public override void EnterStage(IDialogCharacter character, StageSpot spotIndex)
+    public override void EnterStage(IDialogCharacter character, StageSpot spot)
     {
       var dialogCharacter = GetCharacterLazy(character);
       if (dialogCharacter != null)
-        dialogCharacter.EnterStage(spotIndex);
+        dialogCharacter.EnterStage(spot);
     }
 
     public override void EnterStage(IDialogCharacter character)
@@ -70,7 +70,7 @@ namespace Renravio.Dialogs
       dialogCharacters = new Dictionary<IDialogCharacter, IDialogCharacter>();
       dialogCharacterPrefabs.ForEach(character =>
       {
-        dialogCharacters[(IDialogCharacter)character] = Instantiate(character, transform, false) as IDialogCharacter;
+        dialogCharacters[character] = Instantiate(character, transform, false);
       });
     }
 
@@ -78,7 +78,7 @@ namespace Renravio.Dialogs
     {
       DialogCharacter spawnedChar = null;
       if (character is DialogCharacter) {
-        spawnedChar = (Instantiate((DialogCharacter)character, transform, false) as DialogCharacter);
+        spawnedChar = Instantiate((DialogCharacter)character, transform, false);
         spawnedChar.transform.localPosition = Vector3.zero;
         dialogCharacters[character] = spawnedChar;
       }

@@ -28,13 +28,13 @@ namespace Renravio.Oogatron
 
 
             public bool HasFadeClip
-            {  get { return fadeClipIndex != -1; }  }
+            {  get { return fadeClipIndex != KeyTables.Index.Invalid; }  }
 
             public bool HasFadeLayer
-            {  get { return fadeLayerIndex != -1; }  }
+            {  get { return fadeLayerIndex != KeyTables.Index.Invalid; }  }
 
             public bool HasCrossFadeLayer
-            {  get { return crossFadeLayerIndex != -1; }  }
+            {  get { return crossFadeLayerIndex != KeyTables.Index.Invalid; }  }
         }
 
         [Serializable]
@@ -54,7 +54,7 @@ namespace Renravio.Oogatron
 
             public void OnFillKey(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.faderIndex           = provider.AddEntryIndex(3, faderKey);
+                entry.faderIndex           = provider.AddEntryIndex(TableIndex.FaderTable, faderKey);
                 entry.fadeType             = fadeType;
                 entry.fadeLength           = fadeLength;
                 entry.useLevelMusicAsClip  = useLevelMusicAsClip;
@@ -63,9 +63,9 @@ namespace Renravio.Oogatron
 
             public void OnFillReferences(ref IndexEntry entry, ITableProvider<string> provider)
             {
-                entry.fadeClipIndex  = provider.GetEntryIndex(0, fadeClipKey);
-                entry.fadeLayerIndex = provider.GetEntryIndex(1, fadeLayerKey);
-                entry.crossFadeLayerIndex = provider.GetEntryIndex(1, crossFadeLayerKey);
+                entry.fadeClipIndex  = provider.GetEntryIndex(TableIndex.ClipTable, fadeClipKey);
+                entry.fadeLayerIndex = provider.GetEntryIndex(TableIndex.LayerTable, fadeLayerKey);
+                entry.crossFadeLayerIndex = provider.GetEntryIndex(TableIndex.LayerTable, crossFadeLayerKey);
 
                 if (!entry.HasFadeClip && !entry.useLevelMusicAsClip)
                 {

@@ -70,8 +70,8 @@ namespace Renravio.Oogatron
     {
       database.Init ();
 
-      soundVolumeIndex = TryGetEntryIndex (2, soundVolumeKey, "volume");
-      musicVolumeIndex = TryGetEntryIndex (2, musicVolumeKey, "volume");
+      soundVolumeIndex = TryGetEntryIndex (TableIndex.VolumeTable, soundVolumeKey, "volume");
+      musicVolumeIndex = TryGetEntryIndex (TableIndex.VolumeTable, musicVolumeKey, "volume");
 
       int numLayers = database.layerTable.table.Count;
       soundSources = new List<AudioSource> (numLayers);
@@ -96,11 +96,11 @@ namespace Renravio.Oogatron
         }
       }
 
-      int eventMusicClipIndex = TryGetEntryIndex (0, eventMusicClipKey, "clip");
-      eventMusicClip = (eventMusicClipIndex == -1) ? null : database.clipIndexTable[eventMusicClipIndex];
+      int eventMusicClipIndex = TryGetEntryIndex (TableIndex.ClipTable, eventMusicClipKey, "clip");
+      eventMusicClip = (eventMusicClipIndex == KeyTables.Index.Invalid) ? null : database.clipIndexTable[eventMusicClipIndex];
       eventMusicLayer = (eventMusicClip == null) ? null : database.layerIndexTable[eventMusicClip.layerIndex];
-      int eventMusicSyncLayerIndex = TryGetEntryIndex (1, eventMusicSyncLayerKey, "layer");
-      eventMusicSyncLayer = (eventMusicSyncLayerIndex == -1) ? null : database.layerIndexTable[eventMusicSyncLayerIndex];
+      int eventMusicSyncLayerIndex = TryGetEntryIndex (TableIndex.LayerTable, eventMusicSyncLayerKey, "layer");
+      eventMusicSyncLayer = (eventMusicSyncLayerIndex == KeyTables.Index.Invalid) ? null : database.layerIndexTable[eventMusicSyncLayerIndex];
     }
 
     public void PostInit ()
@@ -111,7 +111,7 @@ namespace Renravio.Oogatron
     public bool HasEntryIndex (int tableIndex, string entryKey)
     {
       int index = database.GetIndex (tableIndex, entryKey);
-      if (index == -1)
+      if (index == KeyTables.Index.Invalid)
       {
         return false;
       }
@@ -122,14 +122,14 @@ namespace Renravio.Oogatron
     int TryGetEntryIndex (int tableIndex, string entryKey, string entryTypeName)
     {
       int index = database.GetIndex (tableIndex, entryKey);
-      if (index != -1)
+      if (index != KeyTables.Index.Invalid)
       {
         return index;
       }
 
       Debug.LogErrorFormat ("Can't find {0} <i>{1}</i>", entryTypeName, entryKey);
 
-      return -1;
+      return KeyTables.Index.Invalid;
     }
 
     void Play (PlayData playData)
@@ -218,10 +218,10 @@ namespace Renravio.Oogatron
       if (faderEntry.useLevelMusicAsClip)
       {
         string levelMusic = audioService.GetLevelMusic ();
-        int tableIndex = TryGetEntryIndex (0, levelMusic, "clip");
-        if (tableIndex != -1)
+        int entryIndex = TryGetEntryIndex (TableIndex.ClipTable, levelMusic, "clip");
+        if (entryIndex != KeyTables.Index.Invalid)
         {
-          fadeClip = database.clipIndexTable[tableIndex];
+          fadeClip = database.clipIndexTable[entryIndex];
         }
       }
 
@@ -259,49 +259,49 @@ namespace Renravio.Oogatron
 
     public void Play (string clipKey)
     {
-      int tableIndex = TryGetEntryIndex (0, clipKey, "clip");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Clips.IndexEntry clipEntry = database.clipIndexTable[tableIndex];
+      Clips.IndexEntry clipEntry = database.clipIndexTable[entryIndex];
       Play (clipEntry);
     }
 
     public void Stop (string clipKey)
     {
-      int tableIndex = TryGetEntryIndex (0, clipKey, "clip");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.ClipTable, clipKey, "clip");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Clips.IndexEntry clipEntry = database.clipIndexTable[tableIndex];
+      Clips.IndexEntry clipEntry = database.clipIndexTable[entryIndex];
       Stop (clipEntry);
     }
 
     public void StopLayer (string layerKey)
     {
-      int tableIndex = TryGetEntryIndex (1, layerKey, "layer");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.LayerTable, layerKey, "layer");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Layers.IndexEntry layerEntry = database.layerIndexTable[entryIndex];
       Stop (layerEntry);
     }
 
     public void Fade (string faderKey)
     {
-      int tableIndex = TryGetEntryIndex (3, faderKey, "fader");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.FaderTable, faderKey, "fader");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Faders.IndexEntry faderEntry = database.faderIndexTable[tableIndex];
+      Faders.IndexEntry faderEntry = database.faderIndexTable[entryIndex];
       Fade (faderEntry);
     }
 
@@ -310,16 +310,16 @@ namespace Renravio.Oogatron
     //
     void SetVolume (string volumeKey, float volume)
     {
-      int tableIndex = TryGetEntryIndex (2, volumeKey, "volume");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.VolumeTable, volumeKey, "volume");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         return;
       }
 
-      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[tableIndex];
+      Volumes.IndexEntry volumeEntry = database.volumeIndexTable[entryIndex];
       volumeEntry.volumeValue = volume;
 
-      database.volumeIndexTable[tableIndex] = volumeEntry;
+      database.volumeIndexTable[entryIndex] = volumeEntry;
     }
 
     public void SetSoundVolume (float volume)
@@ -344,28 +344,27 @@ namespace Renravio.Oogatron
 
     public bool GetSpeechLayerEntry (out Layers.IndexEntry entry)
     {
-      int tableIndex = TryGetEntryIndex (1, speechLayerKey, "layer");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         entry = null;
         return false;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
-      entry = layerEntry;
+      entry = database.layerIndexTable[entryIndex];
       return true;
     }
 
     public bool GetSpeechLayerVolume (out float volume)
     {
-      int tableIndex = TryGetEntryIndex (1, speechLayerKey, "layer");
-      if (tableIndex == -1)
+      int entryIndex = TryGetEntryIndex (TableIndex.LayerTable, speechLayerKey, "layer");
+      if (entryIndex == KeyTables.Index.Invalid)
       {
         volume = 0;
         return false;
       }
 
-      Layers.IndexEntry layerEntry = database.layerIndexTable[tableIndex];
+      Layers.IndexEntry layerEntry = database.layerIndexTable[entryIndex];
       Volumes.IndexEntry volumeEntry = database.volumeIndexTable[layerEntry.volumeIndex];
       volume = volumeEntry.volumeValue;
       return true;
